@@ -1,0 +1,16 @@
+using System.Windows.Forms;
+using System.Runtime.InteropServices;
+
+namespace obroRex
+{
+    unsafe partial class Code1DReaderController : GenericChildController
+    {
+        /// <summary>
+        /// All setup happens in the base controller.
+        /// </summary>
+        public Code1DReaderController(Viz.Engine* engine, Viz.AnyVariable* variable, int argumentNode, int argumentIndex, int operationID, [MarshalAs(UnmanagedType.U1)]bool reset)
+            : base(engine, variable, argumentNode, argumentIndex, operationID, reset)
+        {
+        }
+    }
+}

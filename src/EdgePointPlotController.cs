@@ -1,0 +1,77 @@
+using System;
+using System.Windows.Forms;
+
+namespace obroRex
+{
+    /// <summary>
+    /// Plot view for edge points; when resized, it keeps its two checkboxes pinned to the top-right
+    /// corner.
+    /// </summary>
+    unsafe class EdgePointPlotController : GenericPlotController
+    {
+        private System.Windows.Forms.CheckBox checkBox1;
+        private System.Windows.Forms.CheckBox checkBox2;
+
+        private Viz.EdgePlot* edgePlot_;
+
+        private bool isButtonLeftDown_;
+
+        private int stepValue_;
+        private int slopeValue_;
+
+        /// <summary>
+        /// resizeMutex_ tells a resize made by code apart from one made by the user.
+        /// </summary>
+        public override void ImageForm_Resize( object sender, EventArgs e )
+        {
+            Control control = (Control)sender;
+            if ( !resizeMutex_ )
+            {
+                // This is a mouse/user event
+                if ( control.ClientSize.Width > minImageWidth_ && control.ClientSize.Height > toolBarHeight_ )
+                {
+                    // The checkboxes sit 90 pixels apart from the right edge; for example, with a
+                    // width of 600, they go to x=420 and x=510.
+                    checkBox2.Location = new System.Drawing.Point( control.ClientSize.Width - 180, 5 );
+                    checkBox1.Location = new System.Drawing.Point( control.ClientSize.Width - 90, 5 );
+
+                    // The plot gets the client area without the toolbar strip.
+                    SetSize( control.ClientSize.Width, control.ClientSize.Height - toolBarHeight_ );
+
+                    UpdateControl( false, false );
+                }
+            }
+            else
+            {
+                // This is a call from AutomaticResizeForm
+                checkBox2.Location = new System.Drawing.Point( control.ClientSize.Width - 180, 5 );
+                checkBox1.Location = new System.Drawing.Point( control.ClientSize.Width - 90, 5 );
+            }
+            // The flag is cleared on every path, so only the one resize right after it was set is
+            // treated as coming from code.
+            resizeMutex_ = false;
+        }
+
+        public override Control Control
+        {
+            get
+            {
+                return this;
+            }
+        }
+
+        private void ImageForm_MouseDown( object sender, MouseEventArgs e )
+        {
+            if ( e.Button == MouseButtons.Left )
+            {
+                isButtonLeftDown_ = true;
+            }
+            // This dereferences edgePlot_, so the pointer must be set before any mouse-down
+            // reaches this handler.
+            if ( edgePlot_->visible_ != 0 )
+            {
+                pictureBox2.Cursor = Cursors.Cross;
+            }
+        }        
+    }
+}

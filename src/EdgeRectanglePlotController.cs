@@ -1,0 +1,61 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace obroRex
+{
+    unsafe partial class EdgeRectanglePlotController : GenericPlotController
+    {
+        private CheckBox checkBox1;
+        private CheckBox checkBox2;
+        private Viz.EdgePlot* edgePlot_;
+
+        private bool isButtonLeftDown_;
+        private int stepValue_;
+        private int slopeValue_;
+
+        /// <summary>
+        /// Resizes the plot area and places the two toolbar check boxes 180 and 90 pixels from the
+        /// right edge. While resizeMutex_ is set, only the check boxes move.
+        /// </summary>
+        public override void ImageForm_Resize(object sender, EventArgs e)
+        {
+            Control control = (Control)sender;
+            if (resizeMutex_ == false)
+            {
+                if (control.ClientSize.Width > minImageWidth_  &&
+                    control.ClientSize.Height > toolBarHeight_)
+                {
+                    checkBox2.Location = new Point(control.ClientSize.Width - 180, 5);
+                    checkBox1.Location = new Point(control.ClientSize.Width - 90, 5);
+
+                    // The toolbar height is subtracted, so only the area below the toolbar is
+                    // handed to the plot.
+                    SetSize(control.ClientSize.Width, control.ClientSize.Height - toolBarHeight_);
+                    UpdateControl(false, false);
+                }
+            }
+            else
+            {
+                checkBox2.Location = new Point(control.ClientSize.Width - 180, 5);
+                checkBox1.Location = new Point(control.ClientSize.Width - 90, 5);
+            }
+            // Cleared on every call, so a suppressed resize affects only the next event.
+            resizeMutex_ = false;
+        }
+
+        public void ImageForm_MouseDown(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left)
+            {
+                isButtonLeftDown_ = true;
+            }
+            // The first int of the plot structure is taken as a flag; a nonzero value shows a
+            // cross cursor.
+            if (*(int*)edgePlot_ != 0)
+            {
+                pictureBox2.Cursor = Cursors.Cross;
+            }
+        }
+    }
+}

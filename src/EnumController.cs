@@ -1,0 +1,262 @@
+using System;
+using System.Windows.Forms;
+using System.Collections.ObjectModel;
+using Viz;
+
+
+namespace obroRex
+{
+	/// <summary>
+	/// Radio-button or list editor for an enumerated engine parameter; every selection change is
+	/// reported through controllerEventDelegate_, and in mixed mode a "Custom" entry enables the
+	/// numeric box for a free value.
+	/// </summary>
+	internal class EnumController : RadioButtonGroupWidget, IController
+	{
+        unsafe Engine * engine_;
+		int argumentIndex_;
+		int argumentNode_;
+		Collection<IController> container_;
+		string argumentName_;
+		string variableIdentifier_;
+		parameterType argumentType_;
+		attributeValue argumentAttr_;
+		controllerState argumentState_;
+		unsafe AnyVariable * currentVariable_;
+		bool isProperty_;
+        bool customEvent_;
+
+		public unsafe delegate void ControllerEventDelegate(Operation * operation, AnyVariable * modifiedVariable, bool updateControlsOnly,
+		bool updateMotherController, bool isMouseLeftButtonDown, bool isExternalParameter);
+		
+		public ControllerEventDelegate controllerEventDelegate_;
+		public unsafe Operation * currentOperation_;
+		public bool isExternalWidget_;
+		
+		public EnumController()
+		{
+		}
+
+		virtual public void UpdateChildControl()
+		{
+		}
+
+		/// <summary>
+		/// Always reports success; this controller has no hide logic of its own.
+		/// </summary>
+		virtual public bool HideCtrl( bool isChildCall)
+		{
+			return true;
+		}
+
+		virtual public void ShowCtrl( bool bringToFront)
+		{
+		}
+		virtual public void SetMotherController( IController motherController)
+		{
+		}
+
+		virtual public void AddChild( IController controller)
+		{
+		}
+
+		virtual public void RemoveChild( IController controller)
+		{
+		}
+		virtual public void SetWindowPossiblity( bool isPossible)
+		{
+		}
+
+		virtual public bool IsProperty
+		{
+			get{ return isProperty_; }			
+		}
+
+		virtual public string VariableIdentifier
+		{
+			get{ return variableIdentifier_; }
+			set{ variableIdentifier_ = value;}
+		}
+
+		virtual public string ControllerName
+		{
+			get{ return argumentName_; }
+			set
+			{
+				argumentName_ = value;
+				// Keeps the visible label in step with the controller name.
+				Label = value;
+			}
+		}
+
+		virtual public int ControllerNode
+		{
+			get{ return argumentNode_; }
+		}
+
+		virtual public Collection<IController> ControllerContainer
+		{
+			get{ return container_; }
+			set{ container_ = value;}
+		}
+
+		virtual public unsafe AnyVariable * CurrentVariable
+		{
+			get{ return currentVariable_; }
+			set{ currentVariable_ = value;}
+		}
+
+		virtual public unsafe Operation * CurrentOperation
+		{
+			get{ return currentOperation_; }
+			set{ currentOperation_ = value;}
+		}
+
+		virtual public bool IsExternalWidget
+		{
+			get{ return isExternalWidget_; }
+			set{ isExternalWidget_ = value; }
+		}
+
+		/// <summary>
+		/// No manipulator or mother controller is kept; the getters always return null and the
+		/// setter ignores its value.
+		/// </summary>
+		virtual public IController Manipulator
+		{
+			get{	return null; }
+			set{}
+		}
+
+		virtual public IController MotherController
+		{
+			get{	return null; }
+		}
+
+		virtual public attributeValue ControllerAttributes
+		{
+			get{ return argumentAttr_;}
+		}
+
+		virtual public parameterType ControllerType
+		{
+			get{ return argumentType_;}
+		}
+
+		virtual public controllerState ControllerState
+		{
+			get{ return argumentState_; }
+			set{ argumentState_ = value;}
+		}
+
+		virtual public Control Control
+		{
+			get{ return this; }
+		}
+
+		virtual public bool IsStructure
+		{
+			get{ return false;}
+		}
+
+
+
+		unsafe private void numericUpDown_ValueChanged(object sender, System.EventArgs e)
+		{
+			if( controllerEventDelegate_ != null)
+			{
+				controllerEventDelegate_(currentOperation_, currentVariable_, false, false  , false, IsExternalWidget);
+			}
+		}
+
+		/// <summary>
+		/// In mixed mode the "Custom" tag decides whether the numeric box is editable; the engine
+		/// is notified on every selection change either way.
+		/// </summary>
+		unsafe private void listView1_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			if(isMixed_)
+			{
+				if(GetItemTag().CompareTo("Custom") == 0)
+				{
+					customEvent_ = true;			 
+					numericUpDown.Enabled = true;
+				}
+				else
+				{
+					customEvent_ = false;
+					numericUpDown.Enabled = false;
+				}
+			}
+			
+			if(controllerEventDelegate_ != null)
+			{
+				controllerEventDelegate_(currentOperation_, currentVariable_, false, false  , false, IsExternalWidget);
+			}
+		}
+		unsafe private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			ComboBox cmb = (ComboBox)sender;
+
+			if(isMixed_)
+			{
+				// Assumes tags_ is index-aligned with the combo box items, so SelectedIndex must
+				// be valid (not -1) when this fires.
+				if(((string)tags_[cmb.SelectedIndex]).CompareTo("Custom") == 0)
+				{
+					customEvent_ = true;			 
+					numericUpDown.Enabled = true;
+				}
+				else
+				{
+					customEvent_ = false;
+					numericUpDown.Enabled = false;
+				}
+			}
+
+			if(controllerEventDelegate_ != null)
+			{
+				controllerEventDelegate_(currentOperation_, currentVariable_, false, false  , false, IsExternalWidget);
+			}
+		}
+
+		/// <summary>
+		/// Fires for both the button being checked and the one being unchecked; only the checked
+		/// one is acted on, so the engine hears one event per selection.
+		/// </summary>
+		unsafe private void radioButton_CheckedChanged(object sender, EventArgs e)
+		{
+			const bool TRUE = true;
+			RadioButton rdbButton = (RadioButton)sender;
+
+			if(rdbButton.Checked == TRUE)
+			{
+				// In mixed mode the last radio button is taken to be the "Custom" entry, and it is
+				// kept mutually exclusive with the others by hand.
+				if(isMixed_)
+				{
+					if(((string)rdbButton.Tag).CompareTo("Custom") == 0)
+					{
+						customEvent_ = true;			 
+						numericUpDown.Enabled = true;
+						//uncheck everything else
+						for(int i = 0; i < radioButtons_.Count-1; i++)
+							radioButtons_[i].Checked = false;
+					}
+					else
+					{
+						customEvent_ = false;
+						numericUpDown.Enabled = false;			
+						//setting the last entry to false
+						radioButtons_[radioButtons_.Count-1].Checked = false;
+					}
+				}
+
+				if(controllerEventDelegate_ != null)
+				{
+					controllerEventDelegate_(currentOperation_, currentVariable_, false, false , false, IsExternalWidget);
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Drawing;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+namespace obroRex
+{
+    unsafe partial class HistogramPlotController : GenericPlotController
+    {
+        private ContextMenu contextMenu;
+
+        /// <summary>
+        /// Fixed 512x256 plot. A right click opens a menu that copies the frequencies to the
+        /// clipboard. If setup fails, the base part is disposed before rethrowing.
+        /// </summary>
+        public HistogramPlotController(Form parentForm, Viz.Engine* engine, Viz.AnyVariable* variable, int argumentNode, int argumentIndex, int operationID, [MarshalAs(UnmanagedType.U1)]bool reset)
+            : base(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset)
+        {
+            try
+            {
+                this.SetSize(512, 256);
+
+                this.pictureBox2.MouseClick += new MouseEventHandler(HistogramPlot_MouseClick);
+
+                MenuItem menu = new MenuItem();
+                menu.Text = "&Copy frequencies to Clipboard";
+                menu.Click += new EventHandler(HistogramPlot_CopyMenuClick);
+                contextMenu = new ContextMenu();
+                contextMenu.MenuItems.Add(menu);
+            }
+            catch
+            {
+                base.Dispose(true);
+                throw;
+            }
+        }
+
+        void HistogramPlot_MouseClick(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Right)
+            {
+                Point point = e.Location;
+                // The menu is shown at the click point, relative to this controller.
+                contextMenu.Show(this, point);
+            }
+        }
+    }
+}

@@ -1,0 +1,312 @@
+namespace obroRex
+{
+  using System.Windows.Forms;
+  using System.Collections.ObjectModel;
+  using Viz;
+
+  /// <summary>
+  /// Controller Class for the Intwidget class.
+  /// </summary>
+  partial class IntPathController : IntWidget, IController
+  {
+    // Local variable declarations.
+    unsafe protected Engine *engine_;
+    /// <summary>
+    /// These fields mirror IntController, but manipulator and mother controllers are stored here.
+    /// </summary>
+    protected int argumentIndex_;
+    protected int argumentNode_;
+    protected Collection<IController> container_;
+    protected string argumentName_;
+    protected string variableIdentifier_;
+    protected parameterType argumentType_;
+    protected attributeValue argumentAttr_;
+    protected controllerState argumentState_;
+    unsafe protected AnyVariable *currentVariable_;
+    protected IController manipulatorController_;
+    protected IController motherController_;
+    /// <summary>
+    /// currentSite_ and currentIsAboveStatus_ are not read in this part of the class.
+    /// </summary>
+    unsafe protected Site *currentSite_;
+    protected bool currentIsAboveStatus_;
+
+    /// <summary>
+    /// The delegate object to handle events when the values are valid.
+    /// </summary>
+    unsafe public delegate void ControllerEventDelegate(Operation *operation,
+      AnyVariable* modifiedVariable,
+      bool updateControlsOnly,
+      bool updateMotherController,
+      bool isMouseLeftButtonDown,
+      bool isExternalParameter);
+    /// <summary>
+    /// A null value disables change reporting.
+    /// </summary>
+    public ControllerEventDelegate controllerEventDelegate_;
+    public bool isExternalWidget_;
+    unsafe public Operation *currentOperation_;
+
+    /// <summary>
+    /// Updates the child controls.
+    /// </summary>
+    public virtual void UpdateChildControl()
+    {
+      // No children are used for integer controllers.
+    }
+
+    /// <summary>
+    /// Hides the current controller and its mother controller window if the state of the controller is editable.
+    /// </summary>
+    /// <param name="isChildCall">true if the call was delegated from a mother controller.</param>
+    /// <returns>true for success and false for failure upon hiding the window.</returns>
+    public virtual bool HideCtrl(bool isChildCall)
+    {
+      // Hiding always succeeds for this controller.
+      return true;
+    }
+
+    /// <summary>
+    /// Makes the integer controller visible.
+    /// </summary>
+    /// <param name="bringToFront">If true, the controller control will be in the foreground</param>
+    public virtual void ShowCtrl(bool bringToFront)
+    {
+
+    }
+
+    public virtual void AddChild(IController controller)
+    {
+      // There cannot be children.
+    }
+
+    public virtual void RemoveChild(IController controller)
+    {
+      // There cannot be children.
+    }
+
+    /// <summary>
+    /// Sets the possibility to use the window controller.
+    /// </summary>
+    /// <param name="isPossible">If true the controller can show its window via double clicking.</param>
+    /// <returns>none.</returns>
+    public virtual void SetWindowPossiblity(bool isPossible)
+    {
+      // It is never possible to show a window of this controller.
+    }
+
+    /// <summary>
+    /// Gets a boolean if the controller is a property controller or not.
+    /// </summary>
+    public virtual bool IsProperty
+    {
+      get 
+      { 
+        // A path controller is never a property controller.
+        return false; 
+      }
+    }
+
+    /// <summary>
+    /// Identifier for the variable.
+    /// </summary>
+    public virtual string VariableIdentifier
+    {
+      get
+      {
+        return this.variableIdentifier_;
+      }
+      set
+      {
+        this.variableIdentifier_ = value;
+      }
+    }
+
+    /// <summary>
+    /// Sets the name of the controller and updates the window controller label.
+    /// </summary>
+    public virtual string ControllerName
+    {
+      get
+      {
+        return argumentName_;
+      }
+      set
+      {
+        argumentName_ = value;
+        Label = value;
+      }
+    }
+
+    public virtual int ControllerNode
+    {
+      get
+      {
+        return this.argumentNode_;
+      }
+    }
+
+    /// <summary>
+    /// Getter and setter functions for a mother container list.
+    /// </summary>
+    public virtual Collection<IController> ControllerContainer
+    {
+      get
+      {
+        return container_;
+      }
+      set
+      {
+        container_ = value;
+      }
+    }
+
+    /// <summary>
+    /// Sets the current variable for referencing the variable in the engine.
+    /// </summary>
+    unsafe public virtual AnyVariable* CurrentVariable
+    {
+      get
+      {
+        return this.currentVariable_;
+      }
+      set
+      {
+        currentVariable_ = value;
+      }
+    }
+
+    /// <summary>
+    /// Sets and gets a boolean flag to know if the widget is already embedded or an external widget.
+    /// </summary>
+    public virtual bool IsExternalWidget
+    {
+      get
+      {
+        return this.isExternalWidget_;
+      }
+      set
+      {
+        this.isExternalWidget_ = value;
+      }
+    }
+
+    /// <summary>
+    /// Sets the current operation name for referencing the operation in the engine.
+    /// </summary>
+    unsafe public virtual Operation *CurrentOperation
+    {
+      get
+      {
+        return this.currentOperation_;
+      }
+      set
+      {
+        currentOperation_ = value;
+      }
+    }
+
+    /// <summary>
+    /// Accesses the manipulator controller for the rendering.
+    /// </summary>
+    public virtual IController Manipulator
+    {
+      get
+      {
+        return manipulatorController_;
+      }
+      set
+      {
+        // SetManipulatorController is declared in another part of this partial class.
+        SetManipulatorController(value);
+      }
+    }
+
+    public virtual IController MotherController
+    {
+      get
+      {
+        return motherController_;
+      }
+    }
+
+    public virtual attributeValue ControllerAttributes
+    {
+      get
+      {
+        return argumentAttr_;
+      }
+    }
+
+    public virtual parameterType ControllerType
+    {
+      get
+      {
+        return argumentType_;
+      }
+    }
+
+    public virtual controllerState ControllerState
+    {
+      get
+      {
+        return argumentState_;
+      }
+      set
+      {
+        this.argumentState_ = value;
+      }
+    }
+
+    public virtual System.Windows.Forms.Control Control
+    {
+      get
+      {
+        return this;
+      }
+    }
+
+    public virtual bool IsStructure
+    {
+      get
+      {
+        return false;
+      }
+    }
+
+    /// <summary>
+    /// event handler for the trackbar.
+    /// </summary>
+    void trackBar_Scroll(object sender, System.EventArgs e)
+    {
+      trackBar_Scroll();
+    }
+
+    /// <summary>
+    /// Handles the integer control changed by text input.
+    /// </summary>
+    unsafe void textBox_TextChanged(object sender, System.EventArgs e)
+    {
+      // Handle textbox update
+      textBox_TextChanged();
+
+      // Upate operation if available.
+      if (controllerEventDelegate_ != null)
+      {
+        // Every text change is reported, with no gate, including the first change after
+        // construction. The mouse button flag is always reported as false.
+        controllerEventDelegate_(currentOperation_, this.currentVariable_, false, false, false, this.IsExternalWidget);
+      }
+    }
+
+    /// <summary>
+    /// Event handler for the textbox field with touch-up events.
+    /// </summary>
+    void numericUpDown_ValueChanged(object sender, System.EventArgs e)
+    {
+      // Up-down changes go through the Value setter, which updates the text box when the text
+      // differs and so triggers the report above.
+      numericUpDown_ValueChanged();
+    }
+  };
+}

@@ -1,0 +1,23 @@
+using System.Runtime.InteropServices;
+
+namespace obroRex {
+    class MaskController : GenericChildController {
+      public unsafe MaskController(miriRex.Engine* engine, miriRex.AnyVariable* variable, int argumentNode, int argumentIndex, int operationID, [MarshalAs(UnmanagedType.U1)]  bool reset) : base(engine, variable, argumentNode, argumentIndex, operationID, reset)
+      {
+      }
+
+      /// <summary>
+      /// Does nothing unless a parent controller is set; the fixed colour is assigned before the
+      /// region is passed to bic.
+      /// </summary>
+      public override unsafe void UpdateChildControl() {
+	if(motherController_ != null) {
+	  // The region sits 28 bytes into the current variable's memory, so this offset must match
+	  // that unmanaged layout.
+	  miriRex.Region* region = (miriRex.Region*)((byte*)currentVariable_ + 28);
+	  Module1.aiu = (miriRex.PredefinedColors)15;
+	  Module1.bic(region);
+	}
+      }
+    }
+}

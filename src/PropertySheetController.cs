@@ -1,0 +1,802 @@
+using System;
+
+using System.Drawing;
+using System.Windows.Forms;
+using System.Media;
+using System.Collections.ObjectModel;
+
+
+namespace obroRex
+{
+	partial class PropertySheetController : OperationForm,  IController
+	{
+		unsafe protected Viz.Engine*    engine_;
+		protected int                    argumentIndex_;
+		protected int                    argumentNode_;
+		protected Collection<IController> container_;
+		protected string                 argumentName_;
+		protected string                 variableIdentifier_;
+		protected parameterType          argumentType_;
+		protected attributeValue         argumentAttr_;
+		protected controllerState        argumentState_;
+		protected Form                   parentForm_;
+		protected IController            motherController_;
+		unsafe protected Viz.AnyVariable*      currentVariable_;
+		protected bool                   isDisplayed_;
+		protected CommandPanel           propertySheet_;
+		protected HelpWidget             helpPageNodeWidget_;
+		protected menuType               menuType_;
+		protected RadioButtonGroupWidget subRadioButtonMenu_;
+		protected TabGroupWidget         subTabMenu_;
+		protected int                    numberPages_;
+		protected Collection<IController> propertyControllers_;
+		public unsafe delegate void  ControllerEventDelegate(Viz.Operation* operation, Viz.AnyVariable* modifiedVariable, bool updateControlsOnly, bool updateMotherController, bool isMouseLeftButtonDown, bool isExternalParameter);
+		unsafe public ControllerEventDelegate          controllerEventDelegate_;
+		public CheckBox             viewFilled_;
+		public CheckBox             viewAll_;
+		public CheckBox             viewEndpoints_;
+		public CheckBox             viewScores_;
+		public CheckBox             viewContrasts_;
+		public Button               ToggleSymbologies_;
+
+
+
+		protected void AddControlFromExternalController(string controllerName,string targetPageName)
+		{
+			int propertiesIndex;
+
+			for(propertiesIndex = 0 ; propertiesIndex < propertyControllers_.Count ; propertiesIndex ++ )
+			{
+				// With a single page every external control goes on it; otherwise they are added
+				// only when the selected page name equals targetPageName, so controls for other
+				// pages are skipped until their page is shown.
+				if ( numberPages_ == 1 )
+				{
+					AddPropertyExternalControl(propertyControllers_[propertiesIndex].Control,false);
+				} else 
+					if (GetSelectedPageName(menuType_).CompareTo(targetPageName) == 0)
+				{
+					AddPropertyExternalControl(propertyControllers_[propertiesIndex].Control, false);
+				}
+
+			}
+		}
+
+		protected void AddPropertyController(IController controller)
+		{
+			propertySheet_.InsertController(controller);
+		}
+
+		/// <summary>
+		/// Builds the command panel, then places the help widget (if any) ahead of the user
+		/// controls group, either inside the tab group or directly on the form. Layout stays
+		/// suspended while adding so the form lays out once.
+		/// </summary>
+		protected unsafe void BuildPage()
+		{
+			propertySheet_.BuildCommandPanel();
+			if (menuType_ == menuType.SubMenuTabs )
+			{
+				SuspendOperationLayout();
+				subTabMenu_.SuspendTabGroupLayout();
+				if ( helpPageNodeWidget_ != null)
+				{
+					subTabMenu_.AddControl(helpPageNodeWidget_);
+				}
+				subTabMenu_.AddControl(propertySheet_.GetUserControlsGroup());
+				subTabMenu_.ResumeTabGroupLayout();
+				subTabMenu_.UpdateTabControl();
+				// The panel's layout is resumed here as well as the operation layout.
+				tableLayoutPanel1.ResumeLayout();
+				ResumeOperationLayout();
+			}
+			else
+			{
+				SuspendOperationLayout();
+				if ( helpPageNodeWidget_ != null)
+				{
+					AddControl(helpPageNodeWidget_);
+				}
+				AddControl(propertySheet_.GetUserControlsGroup());
+				tableLayoutPanel1.ResumeLayout();
+				ResumeOperationLayout();
+			
+			}
+		}
+
+		protected void SetColSpan(System.Windows.Forms.Control control,int nbbColumn)
+		{
+			propertySheet_.SetColSpan( control, nbbColumn);
+		}
+
+		protected unsafe void AddPropertyExternalControl(System.Windows.Forms.Control control,bool autoSizeRow)
+		{
+			propertySheet_.InsertExternalControl(control);
+		}
+
+		protected void UpdateProperties()
+		{
+			int s;
+			int p;
+
+			// Local controllers are read before external ones, so a value pushed by an external
+			// controller is taken last.
+			for(s = 0 ; s < propertySheet_.localControllers_.Count ; s ++ )
+			{
+					propertySheet_.localControllers_[s].UpdateProperty();
+			}
+
+			for(p = 0 ; p < propertyControllers_.Count ; p ++ )
+			{
+					propertyControllers_[p].UpdateProperty();
+			}
+		}
+
+		protected unsafe void UpdateControls(bool isMouseLeftButtonDown, bool isChildCall)
+		{
+			int s;
+			int p;
+
+			for(s = 0 ; s < propertySheet_.localControllers_.Count ; s ++ )
+			{
+					propertySheet_.localControllers_[s].UpdateControl(isChildCall, isMouseLeftButtonDown);
+			}
+
+			for(p = 0 ; p < propertyControllers_.Count ; p ++ )
+			{
+					propertyControllers_[p].UpdateControl(isChildCall, isMouseLeftButtonDown);
+			}
+
+		}
+		
+		/// <summary>
+		/// Radio buttons are created only for more than one page; with zero or one page
+		/// subRadioButtonMenu_ stays null. Tabs are always created, even for a single page.
+		/// </summary>
+		protected void  CreateSubMenu(Collection<int> propertyPageNodes)
+		{
+			switch (menuType_)
+			{
+				case	menuType.SubMenu :
+                    if (propertyPageNodes.Count > 1)
+						{
+							subRadioButtonMenu_ = new RadioButtonGroupWidget();
+							FillSubMenu(propertyPageNodes);
+							AddControl(subRadioButtonMenu_);
+							subRadioButtonMenu_.AddMenuHandler();
+					}
+					break;
+				case 	menuType.SubMenuTabs :
+					{
+						subTabMenu_ = new TabGroupWidget();
+						FillSubMenu(propertyPageNodes);
+						AddControl(subTabMenu_);
+					}
+					break;
+				default:
+					break;
+			}
+		}
+
+		protected void AddPage(string pageName)
+		{
+			switch(menuType_)
+			{
+			case menuType.SubMenu:
+				// The new radio item is added and then its group is rebuilt, so each call regroups
+				// all items.
+				subRadioButtonMenu_.AddItem(pageName,-1 );
+				subRadioButtonMenu_.CreateItemGroup();
+				break;
+			case menuType.SubMenuTabs:
+				subTabMenu_ .AddPage(pageName,-1);
+				break;
+			default:
+				break;
+			}
+		}
+
+		protected void ResetTabControl()
+		{
+			if( subTabMenu_ != null )
+			{
+				subTabMenu_.SuspendTabGroupLayout();
+				subTabMenu_.ClearTabControl();
+				subTabMenu_.ResumeTabGroupLayout();
+			}
+		}
+
+		/// <summary>
+		/// The controller is given this sheet's list as its container before it is appended, so it
+		/// can find its siblings.
+		/// </summary>
+		public void InsertExternalController(IController controller)
+		{
+			controller.ControllerContainer = propertyControllers_;
+			propertyControllers_.Add(controller);
+		}
+
+		/// <summary>
+		/// The delegate always receives CurrentOperation and currentVariable_, not the arguments
+		/// passed in, and updateControlsOnly is passed for both update flags.
+		/// </summary>
+		unsafe public void DispatchEvent(Viz.Operation* operation, Viz.AnyVariable* modifiedVariable, bool updateControlsOnly, bool updateMotherController, bool isMouseLeftButtonDown, bool isExternalParameter)
+		{  
+			if ( controllerEventDelegate_ != null )
+				controllerEventDelegate_(CurrentOperation, currentVariable_, updateControlsOnly, updateControlsOnly, isMouseLeftButtonDown, isExternalParameter);
+		}
+		public virtual Collection<int> GetPropertyPageNodes()
+		{
+			return null;
+		}	
+
+
+		public virtual void UpdateControl(bool isChildCall, bool isMouseLeftButtonDown)
+		{
+			UpdateControls(isMouseLeftButtonDown, isChildCall);
+			if (menuType_ == menuType.SubMenuTabs )
+			{
+				subTabMenu_.UpdateTabControl();
+			}
+		}
+		
+		public virtual void UpdateProperty()
+		{
+			UpdateProperties();
+		}
+
+
+		public virtual void UpdateChildControl()
+		{
+			int p;
+
+			for (p = 0; p < propertyControllers_.Count; p++)
+			{
+				propertyControllers_[p].UpdateChildControl();
+			}
+		}
+
+		/// <summary>
+		/// Children are asked first; the first child that refuses stops the walk and this window
+		/// stays. A window whose state is below PinedWindow is hidden and detached from the MDI
+		/// parent; pinned windows are never hidden here.
+		/// </summary>
+		public virtual bool HideCtrl(bool isChildCall)
+		{
+			int p;
+
+			for(p = 0 ; p < propertyControllers_.Count ; p ++ )
+			{
+					if (propertyControllers_[p].HideCtrl(isChildCall)== false)
+						return false;
+			}
+
+				if ( argumentState_ < controllerState.PinedWindow )
+				{
+	                    Hide();
+						MdiParent = null;
+						return true;
+				}
+				return false;
+		}
+
+		public virtual void ShowCtrl(bool bringToFront)
+		{
+
+			int p;
+
+			for(p = 0 ; p < propertyControllers_.Count ; p ++ )
+			{
+					propertyControllers_[p].ShowCtrl(bringToFront);
+			}
+			 
+			
+			if ( bringToFront )
+				BringToFront();
+
+			// The first image marks an open window, the second a pinned one.
+			if ( argumentState_ <= controllerState.openned)
+				pictureBox1.Image = imageList1.Images[0];
+			else
+				pictureBox1.Image = imageList1.Images[1];
+
+			pictureBox1.Show();
+			// After the first display the position is fixed to Manual, so reopening keeps where
+			// the user left the window.
+			if ( isDisplayed_ )
+			{
+				StartPosition = FormStartPosition.Manual;
+			}
+
+			// The MDI parent is attached just before showing because HideCtrl clears it.
+			if (!Visible ) 
+			{
+				MdiParent = parentForm_;
+				Show();
+			}
+
+			isDisplayed_  = true;
+			
+		}
+
+
+		public virtual void SetMotherController(IController motherController)
+		{
+			int p;
+			motherController_ = motherController;
+			for(p = 0 ; p < propertyControllers_.Count ; p ++ )
+			{
+					propertyControllers_[p].SetMotherController(motherController);
+			}
+		}
+		
+		public virtual void AddChild(IController controller)
+		{
+			int p;
+			for(p = 0 ; p < propertyControllers_.Count ; p ++ )
+			{
+					propertyControllers_[p].AddChild(controller);
+			}
+		}
+
+		public virtual void RemoveChild(IController controller)
+		{
+			int p;
+			for(p = 0 ; p < propertyControllers_.Count ; p ++ )
+			{
+					propertyControllers_[p].RemoveChild(controller);
+			}
+		}
+
+		public virtual void SetWindowPossiblity(bool isPossible)
+		{
+			int p;
+			for(p = 0 ; p < propertyControllers_.Count ; p ++ )
+			{
+					propertyControllers_[p].SetWindowPossiblity(isPossible);
+			}
+		}
+		
+
+
+		public virtual bool IsProperty
+		{
+			get
+			{
+				return false;
+			}
+		}
+
+
+		public virtual string VariableIdentifier
+		{
+			get
+			{
+				return variableIdentifier_;
+			}
+
+			set
+			{
+				variableIdentifier_ = value;
+				Text = value;
+			}
+		}
+		
+		public virtual string ControllerName
+		{
+			get
+			{
+				return argumentName_;
+			}
+
+			set
+			{
+				argumentName_ = value;
+			}
+		}
+
+		public virtual int ControllerNode
+		{
+			get
+			{
+				return argumentNode_;
+			}
+		}
+
+		public virtual Collection<IController> ControllerContainer
+		{
+			get
+			{
+				return container_;
+			}
+
+			set
+			{
+				container_ = value;
+			}
+		}
+
+		unsafe public virtual Viz.AnyVariable* CurrentVariable
+		{
+			get
+			{
+				return currentVariable_;
+			}
+
+			set
+			{
+				// Setting the variable, operation, external flag or state cascades to external
+				// controllers and, except for state, also to the panel's local controllers.
+				int p;
+				currentVariable_ = value;
+			
+				for(p = 0 ; p < propertyControllers_.Count ; p ++ )
+					{
+						propertyControllers_[p].CurrentVariable = value;
+					}
+				
+				for(p = 0 ; p < propertySheet_.localControllers_.Count ; p ++ )
+					{
+						propertySheet_.localControllers_[p].CurrentVariable = value;
+					}
+			}
+		}
+
+		unsafe public virtual Viz.Operation* CurrentOperation
+		{
+			get
+			{
+				return currentOperation_;
+			}
+			set
+			{
+				int p;
+				currentOperation_ = value;
+			
+				for(p = 0 ; p < propertyControllers_.Count ; p ++ )
+					{
+						propertyControllers_[p].CurrentOperation = value;
+					}
+				
+				for(p = 0 ; p < propertySheet_.localControllers_.Count ; p ++ )
+					{
+						propertySheet_.localControllers_[p].CurrentOperation = value;
+					}
+				
+			}
+		}
+		public bool isExternalWidget_;
+		public virtual bool IsExternalWidget
+		{
+			get
+			{
+				return isExternalWidget_;
+			}
+			set
+			{
+			    isExternalWidget_ = value;
+				int p;
+			
+				for(p = 0 ; p < propertyControllers_.Count ; p ++ )
+					{
+						propertyControllers_[p].IsExternalWidget = value;
+					}
+				
+				for(p = 0 ; p < propertySheet_.localControllers_.Count ; p ++ )
+					{
+						propertySheet_.localControllers_[p].IsExternalWidget = value;
+					}
+				
+			}
+		}
+
+
+		public unsafe Viz.Operation* currentOperation_;
+		public virtual IController Manipulator
+		{
+			get
+			{
+				return null;
+			}
+			set
+			{
+			}
+		}
+
+
+		public virtual IController MotherController
+		{
+			get
+			{
+				return motherController_;
+			}
+		}
+		
+		public virtual attributeValue ControllerAttributes
+		{
+			get
+			{
+				return argumentAttr_;
+			}
+		}
+		
+		public virtual parameterType ControllerType
+		{
+			get
+			{
+				return argumentType_;
+			}
+		}
+
+		public void SuspendImageLayout()
+		{
+			parentForm_.SuspendLayout();
+			SuspendOperationLayout();
+		}
+
+
+		public void ResumeImageLayout()
+		{
+			ResumeOperationLayout();
+			parentForm_.ResumeLayout();
+		}
+
+
+		/// <summary>
+		/// Orders MDI children so the parameter window is on top, the parameters panel below it,
+		/// and pinned windows below those, with MainListForm children at the bottom. It runs only
+		/// while visible and active, unless forced.
+		/// </summary>
+		public void SetFormOrder(bool forceActivation)
+		{
+			int k,l;
+			Form morphoParametersPanel = null;			
+			Form morphoParameterWindow = null;
+			
+			
+			if ( Visible && ( isActiveForm_ || forceActivation ))
+			{				
+				for (k = 0; k < MdiParent.MdiChildren.Length; k++) 
+				{
+					// Exact type match, so subclasses of OperationForm (including this one) are
+					// not taken as the parameter window; the contextual help form is excluded by
+					// name. If several match, the last one wins.
+					if ( MdiParent.MdiChildren[k].GetType().Equals(typeof(OperationForm) ))
+					{
+						if ( MdiParent.MdiChildren[k].Name.CompareTo("OperationContextualHelpForm") != 0 )
+							morphoParameterWindow = (Form)MdiParent.MdiChildren[k];
+					} 
+					else if ( MdiParent.MdiChildren[k].GetType().Equals(typeof(ParametersPanel) ))
+						morphoParametersPanel = (Form)MdiParent.MdiChildren[k];				
+				}
+
+				
+				if (argumentState_ > controllerState.openned)
+				{
+					// The Tag marks this window's state for other sheets scanning the children;
+					// every child's Tag is cast to string and compared, so each child needs a
+					// string Tag.
+					Tag = "Pined";
+					if ( morphoParameterWindow != null && morphoParametersPanel != null )
+					{
+						ZOrder.SetZOrderTop(morphoParameterWindow);
+						ZOrder.SetZOrder(morphoParametersPanel, morphoParameterWindow);
+						ZOrder.SetZOrder(this, morphoParametersPanel);
+					}					
+					else if ( morphoParameterWindow != null )
+					{
+						ZOrder.SetZOrderTop(morphoParameterWindow);
+						ZOrder.SetZOrder(this, morphoParameterWindow);
+					}
+					else if ( morphoParametersPanel != null )
+					{
+						ZOrder.SetZOrderTop(morphoParametersPanel);
+						ZOrder.SetZOrder(this, morphoParametersPanel);
+					}
+					
+					// Each other pinned window is placed under the previous one, giving a chain
+					// that starts at this window.
+					Form lastForm = (Form)this;
+
+					for (k = 0; k < MdiParent.MdiChildren.Length; k++) 
+					{
+						if ( ((string)MdiParent.MdiChildren[k].Tag).CompareTo("Pined") == 0 )
+						{
+							if ( MdiParent.MdiChildren[k] != (Form)this )
+							{
+								ZOrder.SetZOrder(MdiParent.MdiChildren[k], lastForm);
+								lastForm = (Form)MdiParent.MdiChildren[k];
+							}
+						}
+
+					}					
+
+				}
+				else
+				{
+					Tag = "UnPined";
+					// Unpinned windows are not moved themselves; only the pinned chain is
+					// restacked below the top parameter form.
+					if ( morphoParameterWindow != null || morphoParametersPanel != null )
+					{
+						Form topForm = null;
+						if ( morphoParameterWindow != null )
+						{
+							if ( morphoParametersPanel != null )
+							{
+								ZOrder.SetZOrderTop(morphoParameterWindow);
+								ZOrder.SetZOrder(morphoParametersPanel, morphoParameterWindow);
+								topForm = morphoParametersPanel;
+							}
+							else
+							{
+								ZOrder.SetZOrderTop(morphoParameterWindow);
+								topForm = morphoParameterWindow;
+							}				
+						}
+						else if ( morphoParametersPanel != null )
+						{
+							ZOrder.SetZOrderTop(morphoParametersPanel);
+							topForm = morphoParametersPanel;
+						}
+
+						for (l = 0; l < MdiParent.MdiChildren.Length; l++) 
+						{
+							if ( ((string)MdiParent.MdiChildren[l].Tag).CompareTo("Pined") == 0 )
+							{
+								ZOrder.SetZOrder(MdiParent.MdiChildren[l], topForm);
+								topForm = (Form)MdiParent.MdiChildren[l];
+							}
+						}
+
+					}
+				}
+				
+				for (k = 0; k < MdiParent.MdiChildren.Length; k++) 
+				{
+					if ( MdiParent.MdiChildren[k].GetType().Equals(typeof(MainListForm) ))
+					{
+						ZOrder.SetZOrderBottom( MdiParent.MdiChildren[k]);
+					}
+				}
+			}
+
+
+		}
+
+		public void  PropertySheetController_ResizeEnd(object  sender, System.EventArgs e)
+		{ 
+			SetFormOrder(false);
+		}
+		
+		
+		public void  PropertySheetController_Paint(object  sender,System.Windows.Forms.PaintEventArgs e)
+		{ 
+			SetFormOrder(false);
+		}
+		
+			
+		 
+		public void  PropertySheetController_Activated(object  sender, System.EventArgs e)
+		{
+			isActiveForm_ = true;
+			SetFormOrder(false);
+		}
+		 
+		
+		
+		public void  PropertySheetController_Deactivate(object  sender, System.EventArgs e)
+		{ 
+			isActiveForm_ = false;
+		}
+
+
+		public virtual controllerState ControllerState
+		{
+			get
+			{
+				return argumentState_;
+			}
+		
+			set
+			{
+				int p;
+                argumentState_ = value;
+			
+				for(p = 0 ; p < propertyControllers_.Count ; p ++ )
+					{
+						propertyControllers_[p].ControllerState = value;
+					}
+			
+				// Without an MDI parent there is no sibling list to reorder.
+				if ( MdiParent != null )
+					SetFormOrder(true);
+			}
+		}
+
+
+
+		public virtual System.Windows.Forms.Control Control
+		{
+			get
+			{
+				return this;
+			}
+		}
+
+		public virtual bool IsStructure
+		{
+			get
+			{
+				return true;
+			}
+		}
+
+
+ 		public bool SelectPage(string pageName, menuType type)
+		{
+			switch( type)
+			{
+				case menuType.SubMenu:
+					if ( subRadioButtonMenu_ != null)
+						return subRadioButtonMenu_.SelectItem(pageName);
+					else return true;
+				case menuType.SubMenuTabs:
+					// The tab branch has no null check: subTabMenu_ must exist when type is
+					// SubMenuTabs.
+					return subTabMenu_.SelectPage(pageName);
+				default:
+					return true;
+			}
+		}
+
+		public bool SelectPage(int index, menuType type)
+		{
+			switch( type)
+			{
+				case menuType.SubMenu:
+					if ( subRadioButtonMenu_ != null)
+						subRadioButtonMenu_.SelectItemFromIndex(index);
+						return true;
+				case menuType.SubMenuTabs:
+					return subTabMenu_.SelectPage(index);
+				default:
+					return true;
+			}
+		}
+
+		public string GetSelectedPageName(menuType type)
+		{
+			switch( type)
+			{
+				case menuType.SubMenu:
+					if (subRadioButtonMenu_ != null)
+					{
+						string pageName = subRadioButtonMenu_.GetSelectedItemName();
+						return pageName;
+					}
+					else return "";
+				case menuType.SubMenuTabs:
+					return subTabMenu_.GetSelectedPageName();
+				default:
+					return "";
+			}
+		}
+
+		public int GetSelectedPageIndex(menuType type)
+		{
+			switch( type)
+			{
+				case menuType.SubMenu:
+					int index = 0;
+					if ( subRadioButtonMenu_ == null )
+						index = ~index;
+						return index;
+				case menuType.SubMenuTabs:
+					return subTabMenu_.GetSelectedPageIndex();
+				default:
+					return -1; // There is no menu
+			}
+		}
+    }
+}

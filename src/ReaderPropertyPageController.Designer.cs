@@ -1,0 +1,9 @@
+#pragma warning disable 1591
+
+namespace obroRex
+{
+    partial class ReaderPropertyPageController
+    {
+        private static System.Collections.ObjectModel.Collection<int> propertyPageNodes_ = new System.Collections.ObjectModel.Collection<int>();
+    }
+}

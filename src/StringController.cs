@@ -1,0 +1,157 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using mToolset;
+using Viz;
+
+namespace obroRex
+{
+    /// <summary>
+    /// Controller for string parameters, fed by free text or a list choice; unlike the thickness
+    /// controller it has no mother or manipulator.
+    /// </summary>
+    internal class StringController : StringInputWidget, IController
+    {
+        /// <summary>
+        /// Must match the native callback signature exactly, including the one-byte bool
+        /// marshalling, since the engine invokes it through a function pointer.
+        /// </summary>
+        [MarshalAs(UnmanagedType.FunctionPtr)]
+        public unsafe delegate void ControllerEventDelegate(Operation* operation, AnyVariable* modifiedVariable,
+                                                            [MarshalAs(UnmanagedType.U1)] bool updateControlsOnly,
+                                                            [MarshalAs(UnmanagedType.U1)] bool updateMotherController,
+                                                            [MarshalAs(UnmanagedType.U1)] bool isMouseLeftButtonDown,
+                                                            [MarshalAs(UnmanagedType.U1)] bool isExternalParameter);
+
+
+        private unsafe Engine* engine_;
+        private int argumentIndex_;
+        private int argumentNode_;
+        private Collection<IController> container_;
+        private string argumentName_;
+        private string variableIdentifier_;
+        private parameterType argumentType_;
+        private attributeValue argumentAttr_;
+        private controllerState argumentState_;
+        private unsafe AnyVariable* currentVariable_;
+        private bool isProperty_;
+        private string status_;
+        private int operationID_;
+
+        public ControllerEventDelegate controllerEventDelegate_;
+
+        public unsafe Operation* currentOperation_;
+
+        public bool isExternalWidget_;
+        private int fileFilterIndex;
+
+        public virtual void UpdateChildControl() { }
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual bool HideCtrl([MarshalAs(UnmanagedType.U1)] bool isChildCall) { return true; }
+        public virtual void ShowCtrl([MarshalAs(UnmanagedType.U1)] bool bringToFront) { }
+        public virtual void SetMotherController(IController motherController) { }
+
+        public virtual void AddChild(IController controller) { }
+        public virtual void RemoveChild(IController controller) { }
+        public virtual void SetWindowPossiblity([MarshalAs(UnmanagedType.U1)] bool isPossible) { }
+
+        #region properties
+
+        /// <summary>
+        /// Unlike the thickness controller, this one can report being a property, from isProperty_.
+        /// </summary>
+        public virtual bool IsProperty { [return: MarshalAs(UnmanagedType.U1)] get { return isProperty_; } }
+
+        public virtual string VariableIdentifier
+        {
+            get { return variableIdentifier_; }
+            set { variableIdentifier_ = value; }
+        }
+
+        public string Status { get { return status_; } }
+
+        public virtual string ControllerName
+        {
+            get { return argumentName_; }
+            // Setting the name also sets the shown label.
+            set { argumentName_ = value; Label = value; }
+        }
+
+        public virtual int ControllerNode { get { return argumentNode_; } }
+
+        public virtual Collection<IController> ControllerContainer
+        {
+            get { return container_; }
+            set { container_ = value; }
+        }
+
+        public virtual unsafe AnyVariable* CurrentVariable
+        {
+            get { return currentVariable_; }
+            set { currentVariable_ = value; }
+        }
+
+        public virtual unsafe Operation* CurrentOperation
+        {
+            get { return currentOperation_; }
+            set { currentOperation_ = value; }
+        }
+
+        public virtual bool IsExternalWidget
+        {
+            [return: MarshalAs(UnmanagedType.U1)]
+            get { return isExternalWidget_; }
+            [param: MarshalAs(UnmanagedType.U1)]
+            set { isExternalWidget_ = value; }
+        }
+
+        /// <summary>
+        /// This controller never has a manipulator; assigning one is ignored and reading always
+        /// gives null.
+        /// </summary>
+        public virtual IController Manipulator { get { return null; } set { } }
+
+        /// <summary>
+        /// There is never a mother controller, so callers always get null here.
+        /// </summary>
+        public virtual IController MotherController { get { return null; } }
+
+        public virtual attributeValue ControllerAttributes { get { return argumentAttr_; } }
+
+        public virtual parameterType ControllerType { get { return argumentType_; } }
+
+        public virtual controllerState ControllerState
+        {
+            get { return argumentState_; }
+            set { argumentState_ = value; }
+        }
+
+        public virtual Control Control { get { return this; } }
+
+        public virtual bool IsStructure { [return: MarshalAs(UnmanagedType.U1)]get { return false; } }
+
+        #endregion
+
+        /// <summary>
+        /// Typing only updates Value; the engine is not notified from here, so text edits reach it
+        /// by other means than this handler.
+        /// </summary>
+        private void textBox1_TextChanged(object sender, EventArgs e)
+        {
+            Value = textBox1.Text;
+        }
+
+        /// <summary>
+        /// A list choice both updates Value and reports the edit at once, with the three update
+        /// flags false and the external flag passed through; nothing is sent when no delegate is
+        /// attached.
+        /// </summary>
+        private unsafe void listBox1_SelectedValueChanged(object sender, EventArgs e)
+        {
+            Value = listBox1.Text;
+            if (controllerEventDelegate_ != null)
+                controllerEventDelegate_(currentOperation_, currentVariable_, false, false, false, IsExternalWidget);
+        }
+    }
+}

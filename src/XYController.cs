@@ -1,0 +1,275 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using System.Collections.ObjectModel;
+
+namespace obroRex
+{
+    partial class XYController : XYWidget, IController
+    {
+        #region Methods
+
+        /// <summary>
+        /// Hiding is refused once the state is eLocked or later in the controllerState order; the
+        /// caller receives false and the control stays.
+        /// </summary>
+        public virtual bool HideCtrl([MarshalAs(UnmanagedType.U1)]bool isChildCall)
+        {
+            if (argumentState_ < controllerState.eLocked)
+            {
+                IController motherCntl = this.motherController_;
+                if (motherCntl != null)
+                {
+                    // Detaches from the parent before asking it to hide and refresh, so the parent
+                    // redraws without this child.
+                    motherCntl.RemoveChild(this);
+                    // isChildCall=true tells the parent the request came from a child.
+                    motherController_.HideCtrl(true);
+                    motherController_.UpdateControl(true, false);
+
+                }  
+                return true;
+            }
+            return false;
+        }
+
+        public virtual void ShowCtrl(bool bringToFront)
+        {
+
+            // Copied to a local for the null test; the calls below read the field again.
+            IController motherCntl = this.motherController_;
+            if (motherCntl != null)
+            {
+                // Mirrors HideCtrl: register with the parent, show it without bringing it to
+                // front, then refresh it.
+                motherCntl.AddChild(this);
+                motherController_.ShowCtrl(false);
+                motherController_.UpdateControl(true, false);
+
+
+            }
+        }	
+
+
+		public virtual void SetMotherController(IController motherController)
+		{
+			// Relocates only when the parent actually changes, so setting the same parent twice
+			// does not reset the position.
+			if (motherController_ != motherController)
+			{
+                motherController_ = motherController;
+                this.ResetLocation();
+            }
+        }
+
+        public virtual void AddChild(IController controller)
+        {
+        }
+
+        public virtual void RemoveChild(IController controller)
+        {
+        }
+
+        public virtual void SetWindowPossiblity(bool isPossible)
+        {
+        }
+
+        public virtual bool IsProperty
+        {
+            get { return false; }
+        }
+
+        public virtual string VariableIdentifier
+        {
+            get { return variableIdentifier_; }
+            set { variableIdentifier_ = value; }
+        }
+
+        public virtual string ControllerName
+        {
+            get
+            {
+                return argumentName_;
+            }
+            set
+            {
+                argumentName_ = value;
+                base.Label = value;
+            }
+        }
+
+        public virtual int ControllerNode
+        {
+            get
+            {
+                return argumentNode_;
+            }
+        }
+
+        public virtual Collection<IController>ControllerContainer
+        {
+            get
+            {
+                return container_;
+            }
+            set
+            {
+                container_ = value;
+            }
+        }
+
+        public virtual unsafe Viz.AnyVariable *CurrentVariable
+        {
+            get
+            {
+                return currentVariable_;
+            }
+            set
+            {
+                currentVariable_ = value;
+            }
+        }
+
+        public virtual bool IsExternalWidget
+        {
+            get { return isExternalWidget_; }
+            set { isExternalWidget_ = value; }
+        }
+
+        public virtual unsafe Viz.Operation* CurrentOperation
+        {
+            get { return currentOperation_; }
+            set { currentOperation_ = value; }
+        }
+
+        public virtual IController Manipulator
+        {
+            get
+            {
+                return null;
+            }
+            set
+            {
+            }
+        }
+
+        public virtual IController MotherController
+        {
+            get
+            {
+                return motherController_;
+            }
+        }
+
+        public virtual attributeValue ControllerAttributes
+        {
+            get
+            {
+                return argumentAttr_;
+            }
+        }
+
+        public virtual parameterType ControllerType
+        {
+            get
+            {
+                return argumentType_;
+            }
+        }
+
+        public virtual controllerState ControllerState
+        {
+            get
+            {
+                return argumentState_;
+            }
+            set
+            {
+                argumentState_ = value;
+            }
+        }
+
+        public virtual Control Control
+        {
+            get
+            {
+                return this;
+            }
+        }
+
+        public virtual bool IsStructure
+        {
+            get
+            {
+                return false;
+            }
+        }
+        
+        /// <summary>
+        /// executionMutex_ set means the text was changed by code, not the user; that one change is
+        /// swallowed and the flag cleared, so the next edit notifies again.
+        /// </summary>
+        public unsafe void textBox_TextChanged(object sender, EventArgs e)
+        {
+            if (!executionMutex_)
+            {
+                // Marks the value as coming from the widget before the sync runs.
+                updateFromWidget_ = true;
+                textBox_TextChanged();
+
+                if (controllerEventDelegate_ != null)
+                {
+                    // Text edits always report the mouse button as up.
+                    controllerEventDelegate_(currentOperation_, currentVariable_, false, false , false, this.IsExternalWidget);
+                }
+            }
+            else
+            {
+                executionMutex_ = false;
+            }
+        }
+
+        /// <summary>
+        /// Spin-box changes are forwarded without the guard and without notifying the engine here.
+        /// </summary>
+        public void numericUpDown_ValueChanged(object sender, EventArgs e)
+        {
+            numericUpDown_ValueChanged();
+        }
+        #endregion
+
+        #region Fields
+
+        protected unsafe Viz.Engine *engine_;
+        protected int argumentIndex_;
+        protected int argumentNode_;
+        protected Collection<IController> container_;
+        protected string argumentName_;
+        protected string variableIdentifier_;
+        protected parameterType argumentType_;
+        protected attributeValue argumentAttr_;
+        protected controllerState argumentState_;
+        protected unsafe Viz.AnyVariable *currentVariable_;
+        protected IController motherController_;
+        protected Viz.DraggingHandles direction_;
+
+        protected string operationName_;
+
+        protected bool updateFromWidget_;
+
+        protected bool isProperty_;
+        //delegates for controller event
+
+        public unsafe delegate void ControllerEventDelegate(Viz.Operation *operation, Viz.AnyVariable *modifiedVariable,
+            [MarshalAs(UnmanagedType.U1)]bool updateControlsOnly,
+            [MarshalAs(UnmanagedType.U1)]bool updateMotherController,
+            [MarshalAs(UnmanagedType.U1)]bool isMouseLeftButtonDown,
+            [MarshalAs(UnmanagedType.U1)]bool isExternalParameter);
+        public ControllerEventDelegate controllerEventDelegate_;
+
+        public bool isExternalWidget_;
+
+        public unsafe Viz.Operation* currentOperation_;
+        #endregion
+    }
+}

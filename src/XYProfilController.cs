@@ -1,0 +1,233 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Windows.Forms;
+using Viz;
+
+
+namespace obroRex
+{
+    internal class XYProfilController : XYWidget, IController
+    {        
+    #region protected               
+
+    protected unsafe Engine* engine_;        
+    protected int argumentIndex_, argumentNode_;
+    protected Collection<IController> container_;
+    protected unsafe AnyVariable* currentVariable_;
+    protected string argumentName_, variableIdentifier_;
+    protected parameterType argumentType_;
+    protected attributeValue argumentAttr_;
+    protected controllerState argumentState_;    
+    protected IController manipulatorController_;
+    protected IController motherController_;
+    protected DraggingHandles direction_;
+    protected string operationName_;
+    protected double anchorX_ , anchorY_ ;
+    protected bool updateFromWidget_ = false;    
+
+#endregion
+
+
+    public XYProfilController.ControllerEventDelegate controllerEventDelegate_;
+    public bool isExternalWidget_ = false;
+    public unsafe Operation* currentOperation_;
+
+#region && PUBLIC members  
+        
+        public unsafe delegate void ControllerEventDelegate(Operation* operation, AnyVariable* modifiedVariable, Boolean updateControlsOnly, bool updateMotherController, bool isMouseLeftButtonDown, bool isExternalParameter);
+
+        public virtual bool HideCtrl(bool isChildCall)
+        {
+            bool isSuccess = false;
+            // Only states below 3 let the controller hide; at 3 or above nothing is changed and
+            // false is returned.
+            if ( (int)argumentState_ < 3 )
+            {          
+                // Detaching first means the parent no longer lists this controller when it is
+                // hidden and refreshed next.
+                if( this.motherController_ != null ) 
+                    motherController_.RemoveChild(this);      
+          
+                if( motherController_ != null ) 
+                {
+                    // Hiding a child always hides and refreshes the parent too, passing true so it
+                    // knows the call came from a child.
+                    motherController_.HideCtrl(true);
+                    motherController_.UpdateControl(true, false);
+                }
+            
+                // Returns true directly; isSuccess stays false and is only the result for the
+                // refused case.
+                return true;
+            }                 
+            return isSuccess;
+        }
+
+        public virtual void ShowCtrl(bool bringToFront)
+        {
+            // Mirrors HideCtrl: re-register with the parent before it is shown and refreshed.
+            if( this.motherController_ != null ) 
+              motherController_.AddChild(this);      
+          
+            if( motherController_ != null ) 
+            {
+                // The parent is shown with false, so bringToFront is not passed on and this method
+                // never uses it.
+                motherController_.ShowCtrl(false);
+                motherController_.UpdateControl(true, false);
+            }
+
+        }
+
+        public virtual string VariableIdentifier
+        {
+           get { return this.variableIdentifier_;  }
+           set { this.variableIdentifier_ = value; }
+        }
+
+        public virtual void SetMotherController(IController motherController)
+        {          
+           // The parent is replaced only when it differs and a manipulator is already set; without
+           // a manipulator the call does nothing, so SetManipulatorController must come first.
+           if( motherController_ != motherController )
+           {
+             if( manipulatorController_ != null )  
+             {
+              motherController_ = motherController;      
+              // Position depends on the parent, so it is recomputed only after a real change.
+              ResetLocation();      
+            }
+          }          
+        }        
+
+        public virtual string ControllerName
+        {
+          get{ return this.argumentName_; }
+          set{ this.argumentName_ = value;
+               // Setting the name also overwrites the displayed label, so the two cannot differ
+               // after this setter runs.
+               this.Label = value; //for profile controller, name and lable are synonyms.
+             }
+        }
+
+        public virtual int ControllerNode
+        {
+          get{ return this.argumentNode_; }          
+        }
+
+        public virtual Collection<IController> ControllerContainer
+        {
+          get{ return this.container_; }
+          set{ this.container_ = value; }
+        }
+
+        public virtual unsafe AnyVariable * CurrentVariable
+        {
+          get{ return this.currentVariable_; }
+          set{ currentVariable_ = value;      }
+        }
+
+        public virtual void AddChild(IController controller)
+        {       
+        }
+
+        public virtual void RemoveChild(IController controller)
+        {            
+        }
+
+        public void SetManipulatorController(IController profileController)
+        {
+         if( this.manipulatorController_ != profileController )
+         {
+            this.manipulatorController_ = profileController;
+            
+         }
+        }
+        
+
+        public virtual bool IsExternalWidget
+        {
+          get{ return this.isExternalWidget_; }
+          set{ this.isExternalWidget_ = value; }
+        }
+
+        public virtual unsafe Operation* CurrentOperation
+        {
+          get{ return this.currentOperation_; }
+          set{ this.currentOperation_ = value; }
+        }        
+
+        public virtual IController Manipulator
+        {
+           get{ return this.manipulatorController_;}
+           set{ SetManipulatorController(value);}
+        }
+
+        public virtual IController MotherController
+        {
+           get{ return this.motherController_; }           
+        }
+
+        public virtual attributeValue ControllerAttributes
+        {
+          get{ return this.argumentAttr_; }
+        }
+
+        public virtual parameterType ControllerType
+        {
+          get{ return this.argumentType_; }
+        }
+
+        public virtual controllerState ControllerState
+        {
+          get{ return this.argumentState_; }          
+          set{ this.argumentState_ = value; }
+        }
+
+        public virtual Control Control
+        {
+         // Null if the instance is not a Control.
+         get{ return this as Control;}
+        }
+
+        public virtual void SetWindowPossiblity(bool isPossible)
+        {
+        }
+
+        public virtual bool IsProperty
+        {
+          get{ return false; }
+        }
+
+        public virtual bool IsStructure
+        {
+          get{ return false; }
+        }
+
+        public unsafe void textBox_TextChanged(Object sender, EventArgs e)
+        {            
+            // executionMutex_ marks one text change as coming from code rather than the user: that
+            // change is swallowed and the flag cleared, so exactly one event is suppressed per
+            // set.
+            if (!executionMutex_)
+            {
+                // Marks the change as widget-originated before the local update runs, so that
+                // update can tell user edits apart.
+                updateFromWidget_ = true;
+                textBox_TextChanged();
+                if (controllerEventDelegate_ != null)
+                    controllerEventDelegate_(currentOperation_, currentVariable_, false, false, false, IsExternalWidget);
+            }
+            else                        
+                executionMutex_ = false;
+            
+        }
+
+        public  void numericUpDown_ValueChanged(Object sender, EventArgs e)
+        {
+            numericUpDown_ValueChanged();
+        }
+
+#endregion
+    }//class XYProfilController ends
+}//namespace obroRex ends
