@@ -11,7 +11,7 @@ namespace obroRex
 	/// </summary>
 	
 	[DefaultMember("Item")]
-	class BlobsFeaturesController : GenericFeaturesController
+	partial class BlobsFeaturesController : GenericFeaturesController
 	{
 		private ContextMenu contextMenu;
 		public int blobRow_;

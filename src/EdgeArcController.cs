@@ -35,5 +35,14 @@ namespace obroRex
                 ResetEdgeArcPosition();
             }
         }
+
+        /// <summary>
+        /// Places the tool on the mother controller's image after the mother changes (image size
+        /// and origin in imageWidth_, imageHeight_, orgX_, orgY_).
+        /// </summary>
+        public void ResetEdgeArcPosition()
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

@@ -35,5 +35,14 @@ namespace obroRex
                 ResetEdgeEllipsePosition();
             }
         }
+
+        /// <summary>
+        /// Places the tool on the mother controller's image after the mother changes (image size
+        /// and origin in imageWidth_, imageHeight_, orgX_, orgY_).
+        /// </summary>
+        public void ResetEdgeEllipsePosition()
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

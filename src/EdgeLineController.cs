@@ -37,5 +37,14 @@ namespace obroRex
                 ResetEdgeLinePosition();
             }
         }
+
+        /// <summary>
+        /// Places the tool on the mother controller's image after the mother changes (image size
+        /// and origin in imageWidth_, imageHeight_, orgX_, orgY_).
+        /// </summary>
+        public void ResetEdgeLinePosition()
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

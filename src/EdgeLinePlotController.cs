@@ -63,5 +63,23 @@ namespace obroRex
                 pictureBox2.Cursor = Cursors.Cross;
             }
         }
+
+        /// <summary>
+        /// Builds the engine's edge plot for the tool (edgePlot_), the two toolbar checkboxes and
+        /// the mouse wiring of the canvas; the plot cannot exist without the engine.
+        /// </summary>
+        unsafe public EdgeLinePlotController( Form parentForm, Viz.Engine* engine, Viz.AnyVariable* variable, int argumentNode, int argumentIndex, int operationID, bool reset )
+            : base( parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset )
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Draws the grey-value profile along the gauge, its derivative and the threshold.
+        /// </summary>
+        public override void UpdateControl( bool isChildCall, bool isMouseLeftButtonDown )
+        {
+            throw new NotImplementedException();
+        }
     }
 }

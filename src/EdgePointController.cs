@@ -38,5 +38,14 @@ namespace obroRex
                 ResetEdgePointPosition();
             }
         }
+
+        /// <summary>
+        /// Places the tool on the mother controller's image after the mother changes (image size
+        /// and origin in imageWidth_, imageHeight_, orgX_, orgY_).
+        /// </summary>
+        public void ResetEdgePointPosition()
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

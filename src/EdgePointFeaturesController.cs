@@ -28,5 +28,13 @@ namespace obroRex
                 isDisplayed_ = true;
             }
         }
+
+        /// <summary>
+        /// Fills the grid with one row per edge point found (position, contrast, polarity).
+        /// </summary>
+        public override void UpdateControl( bool isChildCall, bool isMouseLeftButtonDown )
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

@@ -47,5 +47,14 @@ namespace obroRex
 
         private int orgX_;
         private int orgY_;
+
+        /// <summary>
+        /// Places the rectangle on the mother controller's image after the mother changes (image
+        /// size and origin in imageWidth_, imageHeight_, orgX_, orgY_).
+        /// </summary>
+        public void ResetEdgeRectanglePosition()
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

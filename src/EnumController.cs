@@ -258,5 +258,40 @@ namespace obroRex
 				}
 			}
 		}
+
+		/// <summary>
+		/// Stores where the argument lives and wires the widget's events; the name, style, items
+		/// and selection come from the engine in UpdateControl. The "Custom" spin box exists only
+		/// once AddCustomItem has made it, so it is wired where the items are added.
+		/// </summary>
+		public unsafe EnumController(Engine * engine, AnyVariable * variable, int argumentNode, int argumentIndex,
+		int operationID, bool reset, bool isProperty)
+		{
+			engine_ = engine;
+			currentVariable_ = variable;
+			argumentNode_ = argumentNode;
+			argumentIndex_ = argumentIndex;
+			isProperty_ = isProperty;
+
+			checkedChanged_ = new CheckedChanged(radioButton_CheckedChanged);
+			listView1.SelectedIndexChanged += new EventHandler(listView1_SelectedIndexChanged);
+			comboBox1.SelectedIndexChanged += new EventHandler(comboBox1_SelectedIndexChanged);
+		}
+
+		/// <summary>
+		/// Engine to widget: shows the argument's name, style, items and selection.
+		/// </summary>
+		virtual public void UpdateControl( bool isChildCall, bool isMouseLeftButtonDown)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>
+		/// Widget to engine: writes the selected item (or the custom value) into the argument.
+		/// </summary>
+		virtual public void UpdateProperty()
+		{
+			throw new NotImplementedException();
+		}
 	}
 }

@@ -213,5 +213,41 @@ namespace obroRex
 				}
 			}
 		}
+
+		/// <summary>
+		/// Stores where the argument lives and wires the widget's events; the name, range, style
+		/// and value come from the engine in UpdateControl.
+		/// </summary>
+		public unsafe FloatController(Engine * engine, AnyVariable * variable, int argumentNode, int argumentIndex,
+		int operationID, bool reset, bool isProperty)
+		{
+			engine_ = engine;
+			currentVariable_ = variable;
+			argumentNode_ = argumentNode;
+			argumentIndex_ = argumentIndex;
+			isProperty_ = isProperty;
+
+			trackBar1.Scroll += new System.EventHandler(trackBar_Scroll);
+			trackBar1.MouseDown += new System.Windows.Forms.MouseEventHandler(trackBar_MouseDown);
+			trackBar1.MouseUp += new System.Windows.Forms.MouseEventHandler(trackBar_MouseUp);
+			textBox1.TextChanged += new System.EventHandler(textBox_TextChanged);
+			numericUpDown1.ValueChanged += new System.EventHandler(numericUpDown_ValueChanged);
+		}
+
+		/// <summary>
+		/// Engine to widget: shows the argument's name, range, style and value.
+		/// </summary>
+		virtual public void UpdateControl( bool isChildCall, bool isMouseLeftButtonDown)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>
+		/// Widget to engine: writes the value into the argument.
+		/// </summary>
+		virtual public void UpdateProperty()
+		{
+			throw new NotImplementedException();
+		}
 	}
 }

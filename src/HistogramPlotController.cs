@@ -44,5 +44,21 @@ namespace obroRex
                 contextMenu.Show(this, point);
             }
         }
+
+        /// <summary>
+        /// Draws the histogram of the current image on the canvas.
+        /// </summary>
+        public override void UpdateControl([MarshalAs(UnmanagedType.U1)]bool isChildCall, [MarshalAs(UnmanagedType.U1)]bool isMouseLeftButtonDown)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Copies the histogram frequencies to the clipboard.
+        /// </summary>
+        void HistogramPlot_CopyMenuClick(object sender, EventArgs e)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

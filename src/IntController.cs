@@ -381,5 +381,41 @@ namespace obroRex
     /// </summary>
     public bool isExternalWidget_;
     unsafe public Operation *currentOperation_;
+
+    /// <summary>
+    /// Stores where the argument lives and wires the widget's events; the name, range, style and
+    /// value come from the engine in UpdateControl.
+    /// </summary>
+    unsafe public IntController(Viz.Engine *engine, AnyVariable *variable, int argumentNode, int argumentIndex,
+      int operationID, bool reset, bool isProperty)
+    {
+      engine_ = engine;
+      currentVariable_ = variable;
+      argumentNode_ = argumentNode;
+      argumentIndex_ = argumentIndex;
+      isProperty_ = isProperty;
+
+      trackBar1.Scroll += new System.EventHandler(trackBar_Scroll);
+      trackBar1.MouseDown += new MouseEventHandler(trackBar_MouseDown);
+      trackBar1.MouseUp += new MouseEventHandler(trackBar_MouseUp);
+      textBox1.TextChanged += new System.EventHandler(textBox_TextChanged);
+      numericUpDown1.ValueChanged += new System.EventHandler(numericUpDown_ValueChanged);
+    }
+
+    /// <summary>
+    /// Engine to widget: shows the argument's name, range, style and value.
+    /// </summary>
+    public virtual void UpdateControl(bool isChildCall, bool isMouseLeftButtonDown)
+    {
+      throw new System.NotImplementedException();
+    }
+
+    /// <summary>
+    /// Widget to engine: writes the value into the argument.
+    /// </summary>
+    public virtual void UpdateProperty()
+    {
+      throw new System.NotImplementedException();
+    }
   };
 }

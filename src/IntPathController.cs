@@ -308,5 +308,56 @@ namespace obroRex
       // differs and so triggers the report above.
       numericUpDown_ValueChanged();
     }
+
+    /// <summary>
+    /// Stores where the argument lives and wires the widget's events; the name, range, style and
+    /// value come from the engine in UpdateControl.
+    /// </summary>
+    unsafe public IntPathController(Engine *engine, AnyVariable *variable, int argumentNode, int argumentIndex,
+      int operationID, bool reset)
+    {
+      engine_ = engine;
+      currentVariable_ = variable;
+      argumentNode_ = argumentNode;
+      argumentIndex_ = argumentIndex;
+
+      trackBar1.Scroll += new System.EventHandler(trackBar_Scroll);
+      textBox1.TextChanged += new System.EventHandler(textBox_TextChanged);
+      numericUpDown1.ValueChanged += new System.EventHandler(numericUpDown_ValueChanged);
+    }
+
+    /// <summary>
+    /// Engine to widget: shows the argument's name, range, style and value.
+    /// </summary>
+    public virtual void UpdateControl(bool isChildCall, bool isMouseLeftButtonDown)
+    {
+      throw new System.NotImplementedException();
+    }
+
+    /// <summary>
+    /// Widget to engine: writes the value into the argument.
+    /// </summary>
+    public virtual void UpdateProperty()
+    {
+      throw new System.NotImplementedException();
+    }
+
+    /// <summary>
+    /// Sets the mother window controller and places the position on the manipulator's path.
+    /// </summary>
+    /// <param name="motherController">Sets the window of the controllers mother controller.</param>
+    public virtual void SetMotherController(IController motherController)
+    {
+      throw new System.NotImplementedException();
+    }
+
+    /// <summary>
+    /// Sets the path manipulator controller whose path the position runs along.
+    /// </summary>
+    /// <param name="pathController">The manipulator controller to use.</param>
+    public void SetManipulatorController(IController pathController)
+    {
+      throw new System.NotImplementedException();
+    }
   };
 }

@@ -358,5 +358,54 @@ namespace obroRex
       // The profile controller wires no mouse handlers, so no drag state is reported.
       numericUpDown_ValueChanged();
     }
+
+    /// <summary>
+    /// Stores where the argument lives and wires the widget's events; the name, range, style and
+    /// value come from the engine in UpdateControl.
+    /// </summary>
+    unsafe public IntProfilController(Engine *engine, AnyVariable *variable, int argumentNode, int argumentIndex,
+      int operationID, bool reset)
+    {
+      engine_ = engine;
+      currentVariable_ = variable;
+      argumentNode_ = argumentNode;
+      argumentIndex_ = argumentIndex;
+
+      trackBar1.Scroll += new System.EventHandler(trackBar_Scroll);
+      textBox1.TextChanged += new System.EventHandler(textBox_TextChanged);
+      numericUpDown1.ValueChanged += new System.EventHandler(numericUpDown_ValueChanged);
+    }
+
+    /// <summary>
+    /// Engine to widget: shows the argument's name, range, style and value.
+    /// </summary>
+    public virtual void UpdateControl(bool isChildCall, bool isMouseLeftButtonDown)
+    {
+      throw new System.NotImplementedException();
+    }
+
+    /// <summary>
+    /// Widget to engine: writes the value into the argument.
+    /// </summary>
+    public virtual void UpdateProperty()
+    {
+      throw new System.NotImplementedException();
+    }
+
+    /// <summary>
+    /// Draws the profile position on the mother controller's image.
+    /// </summary>
+    public virtual void UpdateChildControl()
+    {
+      throw new System.NotImplementedException();
+    }
+
+    /// <summary>
+    /// Places the position on the manipulator's profile line after the mother changes.
+    /// </summary>
+    public void ResetProfilePosition()
+    {
+      throw new System.NotImplementedException();
+    }
   };
 }

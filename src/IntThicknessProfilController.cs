@@ -13,7 +13,6 @@ namespace obroRex
         /// The unmanaged engine calls back through this signature, so the U1 marshalling on each
         /// bool must match the native one-byte bool; a change of order or width breaks the call.
         /// </summary>
-        [MarshalAs(UnmanagedType.FunctionPtr)]
         public unsafe delegate void ControllerEventDelegate(Operation* operation, AnyVariable* modifiedVariable,
                                                             [MarshalAs(UnmanagedType.U1)] bool updateControlsOnly,
                                                             [MarshalAs(UnmanagedType.U1)] bool updateMotherController,
@@ -176,6 +175,47 @@ namespace obroRex
         private void numericUpDown_ValueChanged(object sender, EventArgs e)
         {
             numericUpDown_ValueChanged();
+        }
+
+        /// <summary>
+        /// Stores where the argument lives and wires the widget's events; the name, range, style
+        /// and value come from the engine in UpdateControl.
+        /// </summary>
+        public unsafe IntThicknessProfilController(Engine* engine, AnyVariable* variable, int argumentNode, int argumentIndex,
+                                                   int operationID, [MarshalAs(UnmanagedType.U1)] bool reset)
+        {
+            engine_ = engine;
+            currentVariable_ = variable;
+            argumentNode_ = argumentNode;
+            argumentIndex_ = argumentIndex;
+
+            trackBar1.Scroll += new EventHandler(trackBar_Scroll);
+            textBox1.TextChanged += new EventHandler(textBox_TextChanged);
+            numericUpDown1.ValueChanged += new EventHandler(numericUpDown_ValueChanged);
+        }
+
+        /// <summary>
+        /// Engine to widget: shows the argument's name, range, style and value.
+        /// </summary>
+        public virtual void UpdateControl([MarshalAs(UnmanagedType.U1)] bool isChildCall, [MarshalAs(UnmanagedType.U1)] bool isMouseLeftButtonDown)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Widget to engine: writes the value into the argument.
+        /// </summary>
+        public virtual void UpdateProperty()
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Takes the profile thickness from the new manipulator's profile band.
+        /// </summary>
+        public void ResetProfileThickness()
+        {
+            throw new NotImplementedException();
         }
     }
 }

@@ -9,7 +9,7 @@ namespace obroRex
 	/// </summary>
 	
 	[DefaultMember("Item")]
-	class LocatorFeaturesController : GenericFeaturesController
+	partial class LocatorFeaturesController : GenericFeaturesController
 	{
 		unsafe public LocatorFeaturesController(Form parentForm,
 		                                 Engine *engine,

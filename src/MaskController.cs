@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 
 namespace obroRex {
     class MaskController : GenericChildController {
-      public unsafe MaskController(miriRex.Engine* engine, miriRex.AnyVariable* variable, int argumentNode, int argumentIndex, int operationID, [MarshalAs(UnmanagedType.U1)]  bool reset) : base(engine, variable, argumentNode, argumentIndex, operationID, reset)
+      public unsafe MaskController(Viz.Engine* engine, Viz.AnyVariable* variable, int argumentNode, int argumentIndex, int operationID, [MarshalAs(UnmanagedType.U1)]  bool reset) : base(engine, variable, argumentNode, argumentIndex, operationID, reset)
       {
       }
 
@@ -14,8 +14,8 @@ namespace obroRex {
 	if(motherController_ != null) {
 	  // The region sits 28 bytes into the current variable's memory, so this offset must match
 	  // that unmanaged layout.
-	  miriRex.Region* region = (miriRex.Region*)((byte*)currentVariable_ + 28);
-	  Module1.aiu = (miriRex.PredefinedColors)15;
+	  Viz.Region* region = (Viz.Region*)((byte*)currentVariable_ + 28);
+	  Module1.aiu = (Viz.PredefinedColors)15;
 	  Module1.bic(region);
 	}
       }

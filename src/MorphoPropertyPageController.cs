@@ -124,5 +124,37 @@ namespace obroRex
 		}
 
 
+		/// <summary>
+		/// Handler of the shape radio menu: rebuilds the page for the chosen shape's node.
+		/// </summary>
+		public void SubmenuType_ChangeEvent(object sender, System.EventArgs e)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>
+		/// Selects the shape item (and builds its page) that matches the kernel shape held in the
+		/// current variable.
+		/// </summary>
+		unsafe public void SelectShapeFromCurrentProperties()
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>
+		/// Clears the kernel preview image.
+		/// </summary>
+		unsafe public void ResetKernelImage()
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>
+		/// Draws the current kernel into the preview picture box.
+		/// </summary>
+		unsafe public void DrawKernel()
+		{
+			throw new NotImplementedException();
+		}
 	}
 }

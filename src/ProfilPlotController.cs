@@ -22,5 +22,13 @@ namespace obroRex
                 throw;
             }
         }
+
+        /// <summary>
+        /// Draws the grey-value profile on the canvas.
+        /// </summary>
+        public override void UpdateControl([MarshalAs(UnmanagedType.U1)]bool isChildCall, [MarshalAs(UnmanagedType.U1)]bool isMouseLeftButtonDown)
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

@@ -113,5 +113,13 @@ namespace obroRex
                 contextMenu.Show(this, point);
             }
         }
+
+        /// <summary>
+        /// Copies the plotted profile values to the clipboard.
+        /// </summary>
+        void ProfilPlot_CopyMenuClick(object sender, EventArgs e)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

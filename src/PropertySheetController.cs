@@ -798,5 +798,112 @@ namespace obroRex
 					return -1; // There is no menu
 			}
 		}
+
+
+		/// <summary>
+		/// How a sheet offers its pages: radio buttons (SubMenu) or tabs (SubMenuTabs). param_ and
+		/// TABSUBMENU_MENU are the tabs; labelMenu, type_, RIGHT_MENU and GEOMETRYPROPERTYSHEET
+		/// show no menu and are 0, the value of a sheet that never sets its type.
+		/// </summary>
+		public enum menuType
+		{
+			labelMenu = 0,
+			type_ = 0,
+			RIGHT_MENU = 0,
+			GEOMETRYPROPERTYSHEET = 0,
+			SubMenu = 1,
+			SubMenuTabs = 2,
+			param_ = SubMenuTabs,
+			TABSUBMENU_MENU = SubMenuTabs
+		}
+
+		/// <summary>
+		/// Page nodes registered for sheets that have no page class of their own; each page class
+		/// keeps its own list behind its own AddNode.
+		/// </summary>
+		static private Collection<int> sheetPageNodes_ = new Collection<int>();
+
+		public static void AddNode(int node)
+		{
+			sheetPageNodes_.Add(node);
+		}
+
+		/// <summary>
+		/// Stores where the tool argument lives and creates the sheet's controller lists first, so
+		/// the cascading properties can be set right away. The pages are built by the subclass.
+		/// </summary>
+		unsafe public PropertySheetController(Form parentForm, Viz.Engine* engine, Viz.AnyVariable* variable, int argumentNode, int argumentIndex, int operationID, bool reset)
+		{
+			propertyControllers_ = new Collection<IController>();
+			propertySheet_ = new CommandPanel();
+
+			parentForm_ = parentForm;
+			engine_ = engine;
+			currentVariable_ = variable;
+			argumentNode_ = argumentNode;
+			argumentIndex_ = argumentIndex;
+			isDisplayed_ = false;
+
+			Name = "PropertySheetController";
+
+			ResizeEnd += new EventHandler(PropertySheetController_ResizeEnd);
+			Paint += new PaintEventHandler(PropertySheetController_Paint);
+			Activated += new EventHandler(PropertySheetController_Activated);
+			Deactivate += new EventHandler(PropertySheetController_Deactivate);
+		}
+
+		/// <summary>
+		/// Adds to the page one controller for each property the catalogue lists under node.
+		/// </summary>
+		protected void AddProperties(int node)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>
+		/// Shows the page's help (helpPageNodeWidget_) for node, under title.
+		/// </summary>
+		protected void SetPageTitle(int node, string title)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>
+		/// Removes the current page's controls and controllers before another page is built.
+		/// </summary>
+		protected void ResetPage()
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>
+		/// Adds one radio item or tab per page node, named after the node in the catalogue and
+		/// tagged with it.
+		/// </summary>
+		protected void FillSubMenu(Collection<int> propertyPageNodes)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>
+		/// Handler of the tab menu: hands the chosen node to the page class's ChangePage, which
+		/// each page declares itself, public or private.
+		/// </summary>
+		public void SubTabMenuChangeEvent(ValueType node)
+		{
+			System.Reflection.MethodInfo changePage = GetType().GetMethod("ChangePage",
+				System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic,
+				null, new Type[] { typeof(ValueType) }, null);
+			if (changePage == null)
+				throw new NotImplementedException(GetType().Name + " has no ChangePage");
+			try
+			{
+				changePage.Invoke(this, new object[] { node });
+			}
+			catch (System.Reflection.TargetInvocationException e)
+			{
+				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+			}
+		}
     }
 }

@@ -410,5 +410,54 @@ namespace obroRex
         public unsafe Viz.Operation *currentOperation_;
         public bool isExternalWidget_;
         #endregion
+
+        #region Construction and engine updates
+
+        /// <summary>
+        /// Stores where the argument lives and wires the widget's events; the name, style and
+        /// colour come from the engine in UpdateControl.
+        /// </summary>
+        public unsafe RgbController(Viz.Engine *engine, Viz.AnyVariable *variable, int argumentNode, int argumentIndex,
+            int operationID, [MarshalAs(UnmanagedType.U1)]bool reset, [MarshalAs(UnmanagedType.U1)]bool isProperty)
+        {
+            engine_ = engine;
+            currentVariable_ = variable;
+            argumentNode_ = argumentNode;
+            argumentIndex_ = argumentIndex;
+            isProperty_ = isProperty;
+
+            trackBar1.Scroll += new EventHandler(trackBar1_Scroll);
+            trackBar2.Scroll += new EventHandler(trackBar2_Scroll);
+            trackBar3.Scroll += new EventHandler(trackBar3_Scroll);
+            textBox1.TextChanged += new EventHandler(textBox1_TextChanged);
+            textBox2.TextChanged += new EventHandler(textBox2_TextChanged);
+            textBox3.TextChanged += new EventHandler(textBox3_TextChanged);
+            numericUpDown1.ValueChanged += new EventHandler(numericUpDown1_ValueChanged);
+            numericUpDown2.ValueChanged += new EventHandler(numericUpDown2_ValueChanged);
+            numericUpDown3.ValueChanged += new EventHandler(numericUpDown3_ValueChanged);
+            trackBar1.MouseDown += new MouseEventHandler(trackBar_MouseDown);
+            trackBar2.MouseDown += new MouseEventHandler(trackBar_MouseDown);
+            trackBar3.MouseDown += new MouseEventHandler(trackBar_MouseDown);
+            trackBar1.MouseUp += new MouseEventHandler(trackBar_MouseUp);
+            trackBar2.MouseUp += new MouseEventHandler(trackBar_MouseUp);
+            trackBar3.MouseUp += new MouseEventHandler(trackBar_MouseUp);
+        }
+
+        /// <summary>
+        /// Engine to widget: shows the argument's name, style and colour.
+        /// </summary>
+        public virtual void UpdateControl([MarshalAs(UnmanagedType.U1)]bool isChildCall, [MarshalAs(UnmanagedType.U1)]bool isMouseLeftButtonDown)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Widget to engine: writes the colour into the argument.
+        /// </summary>
+        public virtual void UpdateProperty()
+        {
+            throw new NotImplementedException();
+        }
+        #endregion
     }
 }

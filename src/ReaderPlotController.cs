@@ -59,5 +59,34 @@ namespace obroRex
                 return this.tableLayoutPanel1;
             }
         }
+
+        /// <summary>
+        /// Draws the segmented characters (raw or not, per checkBox1) on the canvas.
+        /// </summary>
+        public override void UpdateControl([MarshalAs(UnmanagedType.U1)]bool isChildCall, [MarshalAs(UnmanagedType.U1)]bool isMouseLeftButtonDown)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Selects the character under the mouse.
+        /// </summary>
+        private void ImageForm_MouseDown(object sender, MouseEventArgs e)
+        {
+            throw new NotImplementedException();
+        }
+
+        private void ImageForm_MouseMove(object sender, MouseEventArgs e)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Moves the character selection with the keyboard.
+        /// </summary>
+        private void ImageForm_KeyDown(object sender, KeyEventArgs e)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

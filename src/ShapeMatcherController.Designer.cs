@@ -6,7 +6,7 @@ namespace obroRex
 	/// <summary>
 	/// Description of ShapeMatcherController.
 	/// </summary>
-	class ShapeMatcherController:GenericPlotController
+	partial class ShapeMatcherController:GenericPlotController
 	{
 		unsafe public ShapeMatcherController(Form parentForm,
                                       Engine *engine,

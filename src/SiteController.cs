@@ -41,5 +41,13 @@ namespace obroRex
         private int orgX_;
         private int orgY_;
         #endregion
+
+        /// <summary>
+        /// Places the site on the mother controller's image after the mother changes.
+        /// </summary>
+        public void ResetSitePosition()
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

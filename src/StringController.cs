@@ -17,7 +17,6 @@ namespace obroRex
         /// Must match the native callback signature exactly, including the one-byte bool
         /// marshalling, since the engine invokes it through a function pointer.
         /// </summary>
-        [MarshalAs(UnmanagedType.FunctionPtr)]
         public unsafe delegate void ControllerEventDelegate(Operation* operation, AnyVariable* modifiedVariable,
                                                             [MarshalAs(UnmanagedType.U1)] bool updateControlsOnly,
                                                             [MarshalAs(UnmanagedType.U1)] bool updateMotherController,
@@ -152,6 +151,41 @@ namespace obroRex
             Value = listBox1.Text;
             if (controllerEventDelegate_ != null)
                 controllerEventDelegate_(currentOperation_, currentVariable_, false, false, false, IsExternalWidget);
+        }
+
+        /// <summary>
+        /// Stores where the argument lives and wires the widget's events; the name, style, choices
+        /// and text come from the engine in UpdateControl.
+        /// </summary>
+        public unsafe StringController(Engine* engine, AnyVariable* variable, int argumentNode, int argumentIndex,
+                                       int operationID, [MarshalAs(UnmanagedType.U1)] bool reset,
+                                       [MarshalAs(UnmanagedType.U1)] bool isProperty)
+        {
+            engine_ = engine;
+            currentVariable_ = variable;
+            argumentNode_ = argumentNode;
+            argumentIndex_ = argumentIndex;
+            operationID_ = operationID;
+            isProperty_ = isProperty;
+
+            textBox1.TextChanged += new EventHandler(textBox1_TextChanged);
+            listBox1.SelectedValueChanged += new EventHandler(listBox1_SelectedValueChanged);
+        }
+
+        /// <summary>
+        /// Engine to widget: shows the argument's name, style, choices and text.
+        /// </summary>
+        public virtual void UpdateControl([MarshalAs(UnmanagedType.U1)] bool isChildCall, [MarshalAs(UnmanagedType.U1)] bool isMouseLeftButtonDown)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Widget to engine: writes the text into the argument.
+        /// </summary>
+        public virtual void UpdateProperty()
+        {
+            throw new NotImplementedException();
         }
     }
 }

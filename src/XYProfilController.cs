@@ -229,5 +229,57 @@ namespace obroRex
         }
 
 #endregion
+#region && construction and engine updates
+
+        /// <summary>
+        /// Stores where the argument lives and wires the widget's events; the name, style and
+        /// point come from the engine in UpdateControl.
+        /// </summary>
+        public unsafe XYProfilController(Engine* engine, AnyVariable* variable, int argumentNode, int argumentIndex, int operationID, bool reset)
+        {
+            engine_ = engine;
+            currentVariable_ = variable;
+            argumentNode_ = argumentNode;
+            argumentIndex_ = argumentIndex;
+
+            textBox1.TextChanged += new EventHandler(textBox_TextChanged);
+            textBox2.TextChanged += new EventHandler(textBox_TextChanged);
+            numericUpDown1.ValueChanged += new EventHandler(numericUpDown_ValueChanged);
+            numericUpDown2.ValueChanged += new EventHandler(numericUpDown_ValueChanged);
+        }
+
+        /// <summary>
+        /// Engine to widget: shows the argument's name, style and point.
+        /// </summary>
+        public virtual void UpdateControl(bool isChildCall, bool isMouseLeftButtonDown)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Widget to engine: writes the point into the argument.
+        /// </summary>
+        public virtual void UpdateProperty()
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Draws the point on the mother controller's image.
+        /// </summary>
+        public virtual void UpdateChildControl()
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Places the point on the profile of the manipulator after the mother changes.
+        /// </summary>
+        public void ResetLocation()
+        {
+            throw new NotImplementedException();
+        }
+
+#endregion
     }//class XYProfilController ends
 }//namespace obroRex ends

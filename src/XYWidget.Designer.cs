@@ -6,7 +6,7 @@ using System.ComponentModel;
 
 namespace obroRex
 {
-	public class XYWidget : System.Windows.Forms.UserControl
+	public partial class XYWidget : System.Windows.Forms.UserControl
 	{
         #region Methods
 

@@ -1,0 +1,222 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+namespace obroRex
+{
+    /// <summary>
+    /// The window of an image argument. Its child controllers (tools, points, sites) draw on it
+    /// and are dragged on it with the mouse.
+    /// </summary>
+    partial class ImageController : ImageForm, IController
+    {
+        /// <summary>
+        /// Blob chosen on the image, handed to the engine after the next run; int.MinValue means
+        /// none is pending.
+        /// </summary>
+        public static int blobIndex_ = int.MinValue;
+
+        #region Fields
+
+        protected Form parentForm_;
+        protected unsafe Viz.Engine* engine_;
+        protected int argumentIndex_;
+        protected int argumentNode_;
+        protected Collection<IController> container_;
+        protected string argumentName_;
+        protected string variableIdentifier_;
+        protected parameterType argumentType_;
+        protected attributeValue argumentAttr_;
+        protected controllerState argumentState_;
+        protected unsafe Viz.AnyVariable* currentVariable_;
+        protected IController motherController_;
+        protected Collection<IController> children_;
+        protected bool isWindowPossible_;
+
+        public unsafe delegate void ControllerEventDelegate(Viz.Operation* operation, Viz.AnyVariable* modifiedVariable,
+            [MarshalAs(UnmanagedType.U1)]bool updateControlsOnly,
+            [MarshalAs(UnmanagedType.U1)]bool updateMotherController,
+            [MarshalAs(UnmanagedType.U1)]bool isMouseLeftButtonDown,
+            [MarshalAs(UnmanagedType.U1)]bool isExternalParameter);
+        public ControllerEventDelegate controllerEventDelegate_;
+
+        public bool isExternalWidget_;
+        public unsafe Viz.Operation* currentOperation_;
+        #endregion
+
+        /// <summary>
+        /// Stores where the argument lives; the image itself is shown by UpdateControl.
+        /// </summary>
+        public unsafe ImageController(Form parentForm, Viz.Engine* engine, Viz.AnyVariable* variable, int argumentNode, int argumentIndex, int operationID, [MarshalAs(UnmanagedType.U1)]bool reset)
+        {
+            children_ = new Collection<IController>();
+            parentForm_ = parentForm;
+            engine_ = engine;
+            currentVariable_ = variable;
+            argumentNode_ = argumentNode;
+            argumentIndex_ = argumentIndex;
+            Name = "ImageController";
+        }
+
+        #region Methods
+
+        /// <summary>
+        /// Engine to window: draws the image, then lets every child draw on it.
+        /// </summary>
+        public virtual void UpdateControl([MarshalAs(UnmanagedType.U1)]bool isChildCall, [MarshalAs(UnmanagedType.U1)]bool isMouseLeftButtonDown)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Window to engine.
+        /// </summary>
+        public virtual void UpdateProperty()
+        {
+            throw new NotImplementedException();
+        }
+
+        public virtual void UpdateChildControl()
+        {
+            int c;
+            for (c = 0; c < children_.Count; c++)
+            {
+                children_[c].UpdateChildControl();
+            }
+        }
+
+        /// <summary>
+        /// Hides the window (or keeps it for its pinned state and remaining children).
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public virtual bool HideCtrl([MarshalAs(UnmanagedType.U1)]bool isChildCall)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Shows the window in the MDI parent with its pin icon.
+        /// </summary>
+        public virtual void ShowCtrl([MarshalAs(UnmanagedType.U1)]bool bringToFront)
+        {
+            throw new NotImplementedException();
+        }
+
+        public virtual void SetMotherController(IController motherController)
+        {
+            motherController_ = motherController;
+        }
+
+        public virtual void AddChild(IController controller)
+        {
+            if (!children_.Contains(controller))
+                children_.Add(controller);
+        }
+
+        public virtual void RemoveChild(IController controller)
+        {
+            children_.Remove(controller);
+        }
+
+        public virtual void SetWindowPossiblity([MarshalAs(UnmanagedType.U1)]bool isPossible)
+        {
+            isWindowPossible_ = isPossible;
+        }
+        #endregion
+
+        #region Properties
+
+        public virtual bool IsProperty
+        {
+            [return: MarshalAs(UnmanagedType.U1)]
+            get { return false; }
+        }
+
+        public virtual string VariableIdentifier
+        {
+            get { return variableIdentifier_; }
+            set
+            {
+                variableIdentifier_ = value;
+                Text = value;
+            }
+        }
+
+        public virtual string ControllerName
+        {
+            get { return argumentName_; }
+            set { argumentName_ = value; }
+        }
+
+        public virtual int ControllerNode
+        {
+            get { return argumentNode_; }
+        }
+
+        public virtual Collection<IController> ControllerContainer
+        {
+            get { return container_; }
+            set { container_ = value; }
+        }
+
+        public virtual unsafe Viz.AnyVariable* CurrentVariable
+        {
+            get { return currentVariable_; }
+            set { currentVariable_ = value; }
+        }
+
+        public virtual unsafe Viz.Operation* CurrentOperation
+        {
+            get { return currentOperation_; }
+            set { currentOperation_ = value; }
+        }
+
+        public virtual bool IsExternalWidget
+        {
+            [return: MarshalAs(UnmanagedType.U1)]
+            get { return isExternalWidget_; }
+            [param: MarshalAs(UnmanagedType.U1)]
+            set { isExternalWidget_ = value; }
+        }
+
+        public virtual IController Manipulator
+        {
+            get { return null; }
+            set { }
+        }
+
+        public virtual IController MotherController
+        {
+            get { return motherController_; }
+        }
+
+        public virtual attributeValue ControllerAttributes
+        {
+            get { return argumentAttr_; }
+        }
+
+        public virtual parameterType ControllerType
+        {
+            get { return argumentType_; }
+        }
+
+        public virtual controllerState ControllerState
+        {
+            get { return argumentState_; }
+            set { argumentState_ = value; }
+        }
+
+        public virtual Control Control
+        {
+            get { return this; }
+        }
+
+        public virtual bool IsStructure
+        {
+            [return: MarshalAs(UnmanagedType.U1)]
+            get { return false; }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,23 @@
+using Viz;
+
+/// <summary>
+/// The names other files use on Module1 that its declarations lack; each hands on to the engine
+/// stand-in.
+/// </summary>
+internal partial class Module1
+{
+	/// <summary>The selected blob index handed to the engine after each run.</summary>
+	internal static int bhe;
+
+	/// <summary>The engine's licence version.</summary>
+	internal unsafe static int* bhm = License.Version();
+
+	/// <summary>The current drawing colour.</summary>
+	internal static PredefinedColors aiu;
+
+	/// <summary>Draws a region, as RegionDraw does.</summary>
+	internal unsafe static void bic(Region* region)
+	{
+		Region.Draw(region);
+	}
+}

@@ -1,0 +1,4 @@
+// The toolset namespace that StringController and IntThicknessProfilController import.
+namespace mToolset
+{
+}
