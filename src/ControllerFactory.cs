@@ -3,7 +3,7 @@ using Viz;
 
 namespace obroRex
 {
-    class ControllerFactory
+    partial class ControllerFactory
     {        
         public ControllerFactory()
         {

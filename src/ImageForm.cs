@@ -39,8 +39,8 @@ namespace obroRex
             SuspendLayout();
 
             imageList1.ImageSize = new Size(16, 16);
-            imageList1.Images.Add("open", PinImage(false));
-            imageList1.Images.Add("pinned", PinImage(true));
+            imageList1.Images.Add("open", OperationForm.PinImage(false));
+            imageList1.Images.Add("pinned", OperationForm.PinImage(true));
 
             pictureBox1.Size = new Size(16, 16);
             pictureBox1.Anchor = AnchorStyles.Top | AnchorStyles.Right;
@@ -77,28 +77,6 @@ namespace obroRex
             tableLayoutPanel1.ResumeLayout(false);
             ResumeLayout(false);
             PerformLayout();
-        }
-
-        /// <summary>The pin icon drawn in code: open (the window closes with its operation) or pinned.</summary>
-        private static Bitmap PinImage(bool pinned)
-        {
-            Bitmap image = new Bitmap(16, 16);
-            using (Graphics g = Graphics.FromImage(image))
-            {
-                g.Clear(Color.Transparent);
-                Brush brush = pinned ? Brushes.Firebrick : Brushes.DimGray;
-                if (pinned)
-                {
-                    g.FillEllipse(brush, 4, 1, 8, 8);
-                    g.FillRectangle(brush, 7, 8, 2, 7);
-                }
-                else
-                {
-                    g.FillEllipse(brush, 7, 4, 8, 8);
-                    g.FillRectangle(brush, 1, 7, 7, 2);
-                }
-            }
-            return image;
         }
 
         /// <summary>

@@ -88,7 +88,7 @@ namespace obroRex
         }
 
         /// <summary>The pin icon drawn in code: open (the window closes with its operation) or pinned.</summary>
-        private static Bitmap PinImage(bool pinned)
+        internal static Bitmap PinImage(bool pinned)
         {
             Bitmap image = new Bitmap(16, 16);
             using (Graphics g = Graphics.FromImage(image))

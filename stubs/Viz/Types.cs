@@ -46,9 +46,18 @@ namespace Viz
     public enum KeyTypes { None, Key }
     public enum Features { Area, CenterX, CenterY, Left, Top, Width, Height }
 
+    /// <summary>The engine: the number of operations at offset 0, then its id.</summary>
     [StructLayout(LayoutKind.Sequential)] public partial struct Engine { public int count_; public int id_; }
     [StructLayout(LayoutKind.Sequential)] public partial struct Operation { public int id_; }
-    [StructLayout(LayoutKind.Sequential, Size = 64)] public struct AnyVariable { public int id_; }
+    /// <summary>A variable: its id, its type, its image when it is one, and a region at byte 28.</summary>
+    [StructLayout(LayoutKind.Explicit, Size = 64)]
+    public unsafe partial struct AnyVariable
+    {
+        [FieldOffset(0)] public int id_;
+        [FieldOffset(4)] public parameterType type_;
+        [FieldOffset(8)] public Image* image_;
+        [FieldOffset(28)] public Region region_;
+    }
     [StructLayout(LayoutKind.Sequential)] public partial struct Image { public int id_; public int width_; public int height_; }
     [StructLayout(LayoutKind.Sequential)] public struct Point2D { public double x_; public double y_; }
     [StructLayout(LayoutKind.Sequential)] public struct Pose { public double x_; public double y_; public double angle_; public double score_; }

@@ -1,0 +1,53 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using Viz;
+
+namespace obroRex
+{
+    /// <summary>
+    /// The parameterType → controller mapping that the operation form and the property sheets
+    /// share, and the wiring of a controller's event delegate to its receiver.
+    /// </summary>
+    partial class ControllerFactory
+    {
+        public static unsafe IController CreateController(Form parentForm, Engine* engine, AnyVariable* variable, int argumentNode, int argumentIndex, int operationID, bool reset, bool isProperty)
+        {
+            switch (Catalogue.Get(argumentNode).Type)
+            {
+                case parameterType.String:
+                    return new StringController(engine, variable, argumentNode, argumentIndex, operationID, reset, isProperty);
+                case parameterType.Int:
+                    return new IntController(engine, variable, argumentNode, argumentIndex, operationID, reset, isProperty);
+                case parameterType.Float:
+                    return new FloatController(engine, variable, argumentNode, argumentIndex, operationID, reset, isProperty);
+                case parameterType.Bool:
+                    return new BoolController(engine, variable, argumentNode, argumentIndex, operationID, reset, isProperty);
+                case parameterType.Enum:
+                    return new EnumController(engine, variable, argumentNode, argumentIndex, operationID, reset, isProperty);
+                case parameterType.XY:
+                    return new XYController(engine, variable, argumentNode, argumentIndex, operationID, reset, isProperty);
+                case parameterType.RGB:
+                    return new RgbController(engine, variable, argumentNode, argumentIndex, operationID, reset, isProperty);
+                case parameterType.Image:
+                    return new ImageController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset);
+                default:
+                    throw new NotImplementedException(Catalogue.Get(argumentNode).Type + " has no controller");
+            }
+        }
+
+        /// <summary>
+        /// Points the controller's controllerEventDelegate_ (each controller class declares its own
+        /// delegate type) at the receiver's method of that name, the most derived one.
+        /// </summary>
+        public static void SetEventDelegate(object controller, object receiver, string methodName)
+        {
+            FieldInfo field = controller.GetType().GetField("controllerEventDelegate_", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (field == null)
+                return;
+            MethodInfo method = receiver.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                ?? receiver.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            field.SetValue(controller, Delegate.CreateDelegate(field.FieldType, receiver, method));
+        }
+    }
+}
