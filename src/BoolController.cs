@@ -39,8 +39,8 @@ namespace obroRex
         private bool isProperty_;
 
         /// <summary>
-        /// Stores where the argument lives and builds the check box; the name, value and state
-        /// come from the engine in UpdateControl.
+        /// Stores where the argument lives, builds the check box captioned with the argument's
+        /// name (enabled for an input only) and shows the engine's value.
         /// </summary>
         public unsafe BoolController(Engine* engine, AnyVariable* variable, int argumentNode, int argumentIndex,
                                      int operationID, [MarshalAs(UnmanagedType.U1)] bool reset,
@@ -54,7 +54,17 @@ namespace obroRex
             isProperty_ = isProperty;
 
             InitializeComponent();
+
+            Node argument = Catalogue.Get(argumentNode);
+            argumentName_ = argument.Name;
+            checkBox1.Text = argument.Name;
+            argumentType_ = argument.Type;
+            argumentAttr_ = argument.Attributes;
+            checkBox1.Enabled = argument.IsInput;
+
             checkBox1.CheckedChanged += new EventHandler(checkBox1_CheckedChanged);
+
+            UpdateControl(false, false);
         }
 
         private void InitializeComponent()
@@ -85,19 +95,32 @@ namespace obroRex
         }
 
         /// <summary>
-        /// Engine to check box: reads the argument's name, value and input or output state.
+        /// Engine to check box: shows the argument's value. The delegate is taken off meanwhile,
+        /// so showing the engine's value does not report it back as an edit.
         /// </summary>
-        public virtual void UpdateControl([MarshalAs(UnmanagedType.U1)] bool isChildCall, [MarshalAs(UnmanagedType.U1)] bool isMouseLeftButtonDown)
+        public virtual unsafe void UpdateControl([MarshalAs(UnmanagedType.U1)] bool isChildCall, [MarshalAs(UnmanagedType.U1)] bool isMouseLeftButtonDown)
         {
-            throw new NotImplementedException();
+            ControllerEventDelegate controllerEventDelegate = controllerEventDelegate_;
+            controllerEventDelegate_ = null;
+            try
+            {
+                checkBox1.Checked = Convert.ToBoolean(AnyVariable.Get(currentVariable_, argumentNode_));
+            }
+            finally
+            {
+                controllerEventDelegate_ = controllerEventDelegate;
+            }
         }
 
         /// <summary>
-        /// Check box to engine: writes the checked state into the argument.
+        /// Check box to engine: writes the checked state into the argument. An output is the
+        /// engine's to write, and an unchanged state is not written again (a write marks the
+        /// variable changed).
         /// </summary>
-        public virtual void UpdateProperty()
+        public virtual unsafe void UpdateProperty()
         {
-            throw new NotImplementedException();
+            if (Catalogue.Get(argumentNode_).IsInput && Convert.ToBoolean(AnyVariable.Get(currentVariable_, argumentNode_)) != checkBox1.Checked)
+                AnyVariable.Set(currentVariable_, argumentNode_, checkBox1.Checked);
         }
 
         // A check box has no children, no mother and no window of its own.

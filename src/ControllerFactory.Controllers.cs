@@ -11,6 +11,16 @@ namespace obroRex
     /// </summary>
     partial class ControllerFactory
     {
+        /// <summary>
+        /// Registers each page class's page nodes from the catalogue, once and in page order,
+        /// before the first controller is made.
+        /// </summary>
+        static ControllerFactory()
+        {
+            foreach (int node in Catalogue.GetPages(parameterType.Morpho))
+                MorphoPropertyPageController.AddNode(node);
+        }
+
         public static unsafe IController CreateController(Form parentForm, Engine* engine, AnyVariable* variable, int argumentNode, int argumentIndex, int operationID, bool reset, bool isProperty)
         {
             switch (Catalogue.Get(argumentNode).Type)
@@ -31,6 +41,8 @@ namespace obroRex
                     return new RgbController(engine, variable, argumentNode, argumentIndex, operationID, reset, isProperty);
                 case parameterType.Image:
                     return new ImageController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset);
+                case parameterType.Morpho:
+                    return new MorphoPropertyPageController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset);
                 default:
                     throw new NotImplementedException(Catalogue.Get(argumentNode).Type + " has no controller");
             }

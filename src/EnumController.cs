@@ -260,9 +260,9 @@ namespace obroRex
 		}
 
 		/// <summary>
-		/// Stores where the argument lives and wires the widget's events; the name, style, items
-		/// and selection come from the engine in UpdateControl. The "Custom" spin box exists only
-		/// once AddCustomItem has made it, so it is wired where the items are added.
+		/// Stores where the argument lives, takes its name and style from the catalogue node, adds
+		/// its items (and the "Custom" entry in mixed style), wires the widget's events and shows
+		/// the engine's choice.
 		/// </summary>
 		public unsafe EnumController(Engine * engine, AnyVariable * variable, int argumentNode, int argumentIndex,
 		int operationID, bool reset, bool isProperty)
@@ -273,25 +273,96 @@ namespace obroRex
 			argumentIndex_ = argumentIndex;
 			isProperty_ = isProperty;
 
+			Node argument = Catalogue.Get(argumentNode);
+			argumentName_ = argument.Name;
+			Label = argument.Name;
+			argumentType_ = argument.Type;
+			argumentAttr_ = argument.Attributes;
+			isMixed_ = (argument.Attributes & attributeValue.ATTR_STYLE_MIXED) != 0;
+			SetState(argument.IsInput, argument.Attributes);
+
 			checkedChanged_ = new CheckedChanged(radioButton_CheckedChanged);
 			listView1.SelectedIndexChanged += new EventHandler(listView1_SelectedIndexChanged);
 			comboBox1.SelectedIndexChanged += new EventHandler(comboBox1_SelectedIndexChanged);
+
+			// An output shows its value in a label only: it gets no items.
+			if(argument.IsInput)
+			{
+				for(int i = 0; i < argument.Items.Length; i++)
+					AddItem(argument.Items[i], argument.Items[i]);
+				if(isMixed_)
+				{
+					AddCustomItem();
+					numericUpDown.ValueChanged += new EventHandler(numericUpDown_ValueChanged);
+				}
+				CreateItemGroup();
+				AddMenuHandler();
+				SelectItemFromTag(Convert.ToString(AnyVariable.Get(currentVariable_, argumentNode_)));
+			}
+
+			UpdateControl(false, false);
 		}
 
 		/// <summary>
-		/// Engine to widget: shows the argument's name, style, items and selection.
+		/// The tag of the selected item, or null while none is selected.
 		/// </summary>
-		virtual public void UpdateControl( bool isChildCall, bool isMouseLeftButtonDown)
+		private string SelectedItemTag()
 		{
-			throw new NotImplementedException();
+			if((argumentAttr_ & attributeValue.ATTR_STYLE_VIEWER) != 0)
+				return listView1.SelectedItems.Count == 0 ? null : GetItemTag();
+			if((argumentAttr_ & attributeValue.ATTR_STYLE_SCANNER) != 0)
+				return comboBox1.SelectedIndex < 0 ? null : GetItemTag();
+			return GetItemTag();
 		}
 
 		/// <summary>
-		/// Widget to engine: writes the selected item (or the custom value) into the argument.
+		/// Engine to widget: selects the engine's item, or "Custom" with its value when the value
+		/// is none of the items. The selection is changed only when it differs, and the delegate
+		/// is taken off meanwhile, so showing the engine's choice does not report it back. While
+		/// nothing is selected (a list view between the old item's deselection and the new one's
+		/// selection) the selection is left to the user.
 		/// </summary>
-		virtual public void UpdateProperty()
+		virtual public unsafe void UpdateControl( bool isChildCall, bool isMouseLeftButtonDown)
 		{
-			throw new NotImplementedException();
+			Node argument = Catalogue.Get(argumentNode_);
+			string value = Convert.ToString(AnyVariable.Get(currentVariable_, argumentNode_));
+
+			if(!argument.IsInput)
+			{
+				label1.Text = value;
+				return;
+			}
+
+			ControllerEventDelegate controllerEventDelegate = controllerEventDelegate_;
+			controllerEventDelegate_ = null;
+			try
+			{
+				bool isCustom = Array.IndexOf(argument.Items, value) < 0;
+				string selected = SelectedItemTag();
+				if(selected != null && (isCustom ? selected != "Custom" : selected != value))
+					SelectItemFromTag(value);
+				if(isCustom && numericUpDown != null && numericUpDown.Value != Convert.ToDecimal(value))
+					numericUpDown.Value = Convert.ToDecimal(value);
+			}
+			finally
+			{
+				controllerEventDelegate_ = controllerEventDelegate;
+			}
+		}
+
+		/// <summary>
+		/// Widget to engine: writes the selected item, or the custom value, into the argument. An
+		/// output is the engine's to write, and an unchanged choice is not written again (a write
+		/// marks the variable changed). A list view reports the old item's deselection before the
+		/// new item's selection: in between nothing is selected, and nothing is written.
+		/// </summary>
+		virtual public unsafe void UpdateProperty()
+		{
+			string value = customEvent_ ? Convert.ToInt32(numericUpDown.Value).ToString() : SelectedItemTag();
+			if(value != null && Catalogue.Get(argumentNode_).IsInput && value != Convert.ToString(AnyVariable.Get(currentVariable_, argumentNode_)))
+			{
+				AnyVariable.Set(currentVariable_, argumentNode_, value);
+			}
 		}
 	}
 }

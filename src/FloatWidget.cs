@@ -124,6 +124,7 @@ namespace obroRex
 			this.trackBar1.Name = "trackBar1";
 			this.trackBar1.Size = new System.Drawing.Size(145, 45);
 			this.trackBar1.TabIndex = 0;
+			this.trackBar1.TickStyle = System.Windows.Forms.TickStyle.None;
 			// 
 			// FloatWidget
 			// 

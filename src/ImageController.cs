@@ -57,6 +57,7 @@ namespace obroRex
             argumentNode_ = argumentNode;
             argumentIndex_ = argumentIndex;
             Name = "ImageController";
+            Location = new System.Drawing.Point(640 + 24 * argumentIndex, 24 * argumentIndex);
         }
 
         #region Methods
@@ -64,9 +65,25 @@ namespace obroRex
         /// <summary>
         /// Engine to window: draws the image, then lets every child draw on it.
         /// </summary>
-        public virtual void UpdateControl([MarshalAs(UnmanagedType.U1)]bool isChildCall, [MarshalAs(UnmanagedType.U1)]bool isMouseLeftButtonDown)
+        public virtual unsafe void UpdateControl([MarshalAs(UnmanagedType.U1)]bool isChildCall, [MarshalAs(UnmanagedType.U1)]bool isMouseLeftButtonDown)
         {
-            throw new NotImplementedException();
+            Text = variableIdentifier_;
+            Viz.Image* image = currentVariable_ == null ? null : Viz.AnyVariable.GetImage(currentVariable_);
+            if (image == null || image->width_ == 0)
+            {
+                pictureBox2.Image = null;
+                return;
+            }
+            System.Drawing.Bitmap canvas = pictureBox2.Image as System.Drawing.Bitmap;
+            if (canvas == null || canvas.Width != image->width_ || canvas.Height != image->height_)
+            {
+                canvas = new System.Drawing.Bitmap(image->width_, image->height_);
+                SetSize(Math.Max(image->width_, minImageWidth_), image->height_);
+            }
+            Viz.Image.Draw(image, canvas);
+            pictureBox2.Image = canvas;
+            UpdateChildControl();
+            pictureBox2.Invalidate();
         }
 
         /// <summary>
@@ -74,7 +91,7 @@ namespace obroRex
         /// </summary>
         public virtual void UpdateProperty()
         {
-            throw new NotImplementedException();
+            // An image window edits nothing itself: its children write their own values.
         }
 
         public virtual void UpdateChildControl()
@@ -92,7 +109,13 @@ namespace obroRex
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual bool HideCtrl([MarshalAs(UnmanagedType.U1)]bool isChildCall)
         {
-            throw new NotImplementedException();
+            if (argumentState_ < controllerState.PinedWindow)
+            {
+                Hide();
+                MdiParent = null;
+                return true;
+            }
+            return false;
         }
 
         /// <summary>
@@ -100,7 +123,15 @@ namespace obroRex
         /// </summary>
         public virtual void ShowCtrl([MarshalAs(UnmanagedType.U1)]bool bringToFront)
         {
-            throw new NotImplementedException();
+            pictureBox1.Image = imageList1.Images[argumentState_ < controllerState.PinedWindow ? 0 : 1];
+            pictureBox1.Show();
+            if (!Visible)
+            {
+                MdiParent = parentForm_;
+                Show();
+            }
+            if (bringToFront)
+                BringToFront();
         }
 
         public virtual void SetMotherController(IController motherController)

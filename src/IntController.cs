@@ -383,8 +383,8 @@ namespace obroRex
     unsafe public Operation *currentOperation_;
 
     /// <summary>
-    /// Stores where the argument lives and wires the widget's events; the name, range, style and
-    /// value come from the engine in UpdateControl.
+    /// Stores where the argument lives, takes its name, style and range from the catalogue node,
+    /// wires the widget's events and shows the engine's value.
     /// </summary>
     unsafe public IntController(Viz.Engine *engine, AnyVariable *variable, int argumentNode, int argumentIndex,
       int operationID, bool reset, bool isProperty)
@@ -395,27 +395,55 @@ namespace obroRex
       argumentIndex_ = argumentIndex;
       isProperty_ = isProperty;
 
+      Node argument = Catalogue.Get(argumentNode);
+      argumentName_ = argument.Name;
+      Label = argument.Name;
+      argumentType_ = argument.Type;
+      argumentAttr_ = argument.Attributes;
+      SetState(argument.IsInput, argument.Attributes);
+      // Minimum first: the track bar's range is taken from it when Maximum is set.
+      Minimum = (int)argument.Min;
+      Maximum = (int)argument.Max;
+
       trackBar1.Scroll += new System.EventHandler(trackBar_Scroll);
       trackBar1.MouseDown += new MouseEventHandler(trackBar_MouseDown);
       trackBar1.MouseUp += new MouseEventHandler(trackBar_MouseUp);
       textBox1.TextChanged += new System.EventHandler(textBox_TextChanged);
       numericUpDown1.ValueChanged += new System.EventHandler(numericUpDown_ValueChanged);
+
+      UpdateControl(false, false);
     }
 
     /// <summary>
-    /// Engine to widget: shows the argument's name, range, style and value.
+    /// Engine to widget: shows the argument's value when it differs from the widget's, so text
+    /// being typed (such as "-") that already stands for the engine's value is left alone. The
+    /// text box changes only when the shown text does, and that one change is swallowed through
+    /// executionMutex_, so showing the engine's value does not report it back as an edit.
     /// </summary>
-    public virtual void UpdateControl(bool isChildCall, bool isMouseLeftButtonDown)
+    public virtual unsafe void UpdateControl(bool isChildCall, bool isMouseLeftButtonDown)
     {
-      throw new System.NotImplementedException();
+      int value = System.Convert.ToInt32(AnyVariable.Get(currentVariable_, argumentNode_));
+      if (value != Value)
+      {
+        string text = value == int.MinValue ? "Auto" : value == int.MaxValue ? "MaxInt" : value.ToString();
+        if (text.CompareTo(textBox1.Text) != 0)
+        {
+          executionMutex_ = true;
+        }
+        Value = value;
+      }
     }
 
     /// <summary>
-    /// Widget to engine: writes the value into the argument.
+    /// Widget to engine: writes the value into the argument. An output is the engine's to write,
+    /// and an unchanged value is not written again (a write marks the variable changed).
     /// </summary>
-    public virtual void UpdateProperty()
+    public virtual unsafe void UpdateProperty()
     {
-      throw new System.NotImplementedException();
+      if (Catalogue.Get(argumentNode_).IsInput && System.Convert.ToInt32(AnyVariable.Get(currentVariable_, argumentNode_)) != Value)
+      {
+        AnyVariable.Set(currentVariable_, argumentNode_, Value);
+      }
     }
   };
 }

@@ -72,6 +72,8 @@ namespace obroRex
             helpMenu_.DropDownItems.Add(contextualHelpMenuItem_);
             helpMenu_.DropDownItems.Add(new ToolStripMenuItem("Getting Started", null, new EventHandler(gettingStartedMenuItem_Click)));
             helpMenu_.DropDownItems.Add(new ToolStripMenuItem("License...", null, new EventHandler(licenseMenuItem_Click)));
+            foreach (int menu in Viz.Catalogue.GetMenus())
+                menuStrip1.Items.Add(CreateOperationMenu(menu));
             menuStrip1.Items.Add(helpMenu_);
 
             IsMdiContainer = true;
@@ -83,6 +85,25 @@ namespace obroRex
             Text = "miriRex+";
             ResumeLayout(false);
             PerformLayout();
+        }
+
+        /// <summary>A menu of the catalogue: its classes as submenus holding their operations.</summary>
+        private ToolStripMenuItem CreateOperationMenu(int menu)
+        {
+            ToolStripMenuItem menuItem = new ToolStripMenuItem(Viz.Catalogue.Get(menu).Name);
+            foreach (int classNode in Viz.Catalogue.GetChildren(menu))
+            {
+                ToolStripMenuItem classItem = new ToolStripMenuItem(Viz.Catalogue.Get(classNode).Name);
+                foreach (int choiceNode in Viz.Catalogue.GetChildren(classNode))
+                {
+                    ToolStripMenuItem choiceItem = new ToolStripMenuItem(Viz.Catalogue.Get(choiceNode).Name);
+                    int menuNode = menu, operationClass = classNode, operationChoice = choiceNode;
+                    choiceItem.Click += delegate { operationHandler_.NewOperation(menuNode, operationClass, operationChoice); };
+                    classItem.DropDownItems.Add(choiceItem);
+                }
+                menuItem.DropDownItems.Add(classItem);
+            }
+            return menuItem;
         }
 
         private void MainForm_Load(object sender, EventArgs e)

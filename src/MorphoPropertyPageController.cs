@@ -125,11 +125,19 @@ namespace obroRex
 
 
 		/// <summary>
-		/// Handler of the shape radio menu: rebuilds the page for the chosen shape's node.
+		/// The morphology the kernel preview is drawn with.
 		/// </summary>
-		public void SubmenuType_ChangeEvent(object sender, System.EventArgs e)
+		unsafe private Viz.Morpho* kernelMorpho_ = Viz.Morpho.New();
+
+		/// <summary>
+		/// Handler of the shape radio menu: the chosen shape (the radio item's text, tagged with
+		/// its page node) becomes the variable's value, then its page is built.
+		/// </summary>
+		unsafe public void SubmenuType_ChangeEvent(object sender, System.EventArgs e)
 		{
-			throw new NotImplementedException();
+			RadioButton shape = (RadioButton)sender;
+			Viz.AnyVariable.Set(currentVariable_, argumentNode_, shape.Text);
+			ChangePage((int)shape.Tag);
 		}
 
 		/// <summary>
@@ -138,23 +146,54 @@ namespace obroRex
 		/// </summary>
 		unsafe public void SelectShapeFromCurrentProperties()
 		{
-			throw new NotImplementedException();
+			SelectPage((string)Viz.AnyVariable.Get(currentVariable_, argumentNode_), menuType_);
 		}
 
 		/// <summary>
-		/// Clears the kernel preview image.
+		/// Clears the kernel preview image: black, but for its centre pixel, which the kernel
+		/// applied to it turns into the kernel's shape.
 		/// </summary>
 		unsafe public void ResetKernelImage()
 		{
-			throw new NotImplementedException();
+			byte[] pixels = new byte[101 * 101];
+			pixels[50 * 101 + 50] = 255;
+			fixed (byte* data = pixels)
+			{
+				Viz.Image.SetData(kernelSrc_, 101, 101, Viz.PixelTypes.miriRex_UInt8, data, 101, 0);
+			}
 		}
 
 		/// <summary>
-		/// Draws the current kernel into the preview picture box.
+		/// Draws the current kernel into the preview picture box: the centre pixel is dilated
+		/// once by the kernel of the variable's shape and size.
 		/// </summary>
 		unsafe public void DrawKernel()
 		{
-			throw new NotImplementedException();
+			string shapeName = (string)Viz.AnyVariable.Get(currentVariable_, argumentNode_);
+			int shape;
+			int property;
+
+			for (shape = 0; shape < propertyPageNodes_.Count; shape++)
+			{
+				if (Viz.Catalogue.Get(propertyPageNodes_[shape]).Name.CompareTo(shapeName) == 0)
+				{
+					int[] propertyNodes = Viz.Catalogue.GetChildren(propertyPageNodes_[shape]);
+					for (property = 0; property < propertyNodes.Length; property++)
+					{
+						if (Viz.Catalogue.Get(propertyNodes[property]).Name.CompareTo("Size") == 0)
+						{
+							int size = Convert.ToInt32(Viz.AnyVariable.Get(currentVariable_, propertyNodes[property]));
+							Viz.Morpho.SetShape(kernelMorpho_, shape, size, size);
+						}
+					}
+				}
+			}
+			Viz.Morpho.SetOperation(kernelMorpho_, 1);
+			Viz.Morpho.SetIterations(kernelMorpho_, 1);
+			Viz.Morpho.Apply(kernelMorpho_, kernelSrc_);
+
+			Viz.Image.Draw(kernelSrc_, (Bitmap)kernelImagePictureBox_.Image);
+			kernelImagePictureBox_.Invalidate();
 		}
 	}
 }

@@ -74,11 +74,10 @@ namespace obroRex
 
             AutoSize = true;
             AutoSizeMode = AutoSizeMode.GrowAndShrink;
-            AutoScroll = true;
             FormBorderStyle = FormBorderStyle.SizableToolWindow;
             MinimumSize = new Size(200, 60);
             StartPosition = FormStartPosition.Manual;
-            Location = isHelpForm_ ? new Point(640, 0) : new Point(230, 0);
+            Location = isHelpForm_ ? new Point(0, 430) : new Point(230, 0);
             Controls.Add(tableLayoutPanel1);
             Controls.Add(panel1);
             Name = "OperationForm";

@@ -574,8 +574,7 @@ namespace obroRex
 				if (argumentState_ > controllerState.openned)
 				{
 					// The Tag marks this window's state for other sheets scanning the children;
-					// every child's Tag is cast to string and compared, so each child needs a
-					// string Tag.
+					// a child without a Tag counts as unpinned.
 					Tag = "Pined";
 					if ( morphoParameterWindow != null && morphoParametersPanel != null )
 					{
@@ -600,7 +599,7 @@ namespace obroRex
 
 					for (k = 0; k < MdiParent.MdiChildren.Length; k++) 
 					{
-						if ( ((string)MdiParent.MdiChildren[k].Tag).CompareTo("Pined") == 0 )
+						if ( string.Compare((string)MdiParent.MdiChildren[k].Tag, "Pined") == 0 )
 						{
 							if ( MdiParent.MdiChildren[k] != (Form)this )
 							{
@@ -642,7 +641,7 @@ namespace obroRex
 
 						for (l = 0; l < MdiParent.MdiChildren.Length; l++) 
 						{
-							if ( ((string)MdiParent.MdiChildren[l].Tag).CompareTo("Pined") == 0 )
+							if ( string.Compare((string)MdiParent.MdiChildren[l].Tag, "Pined") == 0 )
 							{
 								ZOrder.SetZOrder(MdiParent.MdiChildren[l], topForm);
 								topForm = (Form)MdiParent.MdiChildren[l];
@@ -829,6 +828,13 @@ namespace obroRex
 		}
 
 		/// <summary>
+		/// Where the tool argument's operation lies and whether its values are reset: handed on to
+		/// each property controller.
+		/// </summary>
+		protected int                    operationID_;
+		protected bool                   reset_;
+
+		/// <summary>
 		/// Stores where the tool argument lives and creates the sheet's controller lists first, so
 		/// the cascading properties can be set right away. The pages are built by the subclass.
 		/// </summary>
@@ -842,38 +848,102 @@ namespace obroRex
 			currentVariable_ = variable;
 			argumentNode_ = argumentNode;
 			argumentIndex_ = argumentIndex;
+			operationID_ = operationID;
+			reset_ = reset;
 			isDisplayed_ = false;
 
+			Viz.Node argument = Viz.Catalogue.Get(argumentNode);
+			argumentName_ = argument.Name;
+			argumentType_ = argument.Type;
+			argumentAttr_ = argument.Attributes;
+
 			Name = "PropertySheetController";
+			Location = new Point(230, 270);
 
 			ResizeEnd += new EventHandler(PropertySheetController_ResizeEnd);
 			Paint += new PaintEventHandler(PropertySheetController_Paint);
 			Activated += new EventHandler(PropertySheetController_Activated);
 			Deactivate += new EventHandler(PropertySheetController_Deactivate);
+			pictureBox1.Click += new EventHandler(pictureBox1_Click);
 		}
 
 		/// <summary>
-		/// Adds to the page one controller for each property the catalogue lists under node.
+		/// The pin icon: pins the open sheet (it then stays when its operation is left) or unpins
+		/// the pinned one, and shows the icon of the new state.
 		/// </summary>
-		protected void AddProperties(int node)
+		public void pictureBox1_Click(object sender, System.EventArgs e)
 		{
-			throw new NotImplementedException();
+			if ( argumentState_ < controllerState.PinedWindow )
+				ControllerState = controllerState.PinedWindow;
+			else
+				ControllerState = controllerState.openned;
+
+			if ( argumentState_ <= controllerState.openned)
+				pictureBox1.Image = imageList1.Images[0];
+			else
+				pictureBox1.Image = imageList1.Images[1];
 		}
 
 		/// <summary>
-		/// Shows the page's help (helpPageNodeWidget_) for node, under title.
+		/// Adds to the page one controller for each property the catalogue lists under node, made
+		/// by the mapping the operation form uses and bound to the tool's variable. Each reports
+		/// through the sheet's DispatchEvent, the page class's own when it declares one. A page
+		/// that is no catalogue node (tagged -1, such as a plot page) has no property.
+		/// </summary>
+		protected unsafe void AddProperties(int node)
+		{
+			if ( node < 0 )
+				return;
+
+			int[] propertyNodes = Viz.Catalogue.GetChildren(node);
+			for (int index = 0 ; index < propertyNodes.Length ; index ++ )
+			{
+				IController controller = ControllerFactory.CreateController(parentForm_, engine_, currentVariable_, propertyNodes[index], index, operationID_, reset_, true);
+				controller.CurrentOperation = CurrentOperation;
+				controller.IsExternalWidget = IsExternalWidget;
+				ControllerFactory.SetEventDelegate(controller, this, "DispatchEvent");
+				AddPropertyController(controller);
+			}
+		}
+
+		/// <summary>
+		/// Shows the page's help (helpPageNodeWidget_) while help is on: the legend of node, or
+		/// title for a page that is no catalogue node.
 		/// </summary>
 		protected void SetPageTitle(int node, string title)
 		{
-			throw new NotImplementedException();
+			if ( MainForm.IsHelp )
+				helpPageNodeWidget_ = new HelpWidget(node < 0 ? title : Viz.Catalogue.Get(node).Legend, 12, FontStyle.Regular);
+			else
+				helpPageNodeWidget_ = null;
 		}
 
 		/// <summary>
-		/// Removes the current page's controls and controllers before another page is built.
+		/// Removes the current page's controls and controllers before another page is built: the
+		/// tab group's page, or every control of the form but its radio menu (the page's help, its
+		/// user controls and what the page class added after them), leaves, and a new, empty
+		/// command panel takes the page's controllers.
 		/// </summary>
 		protected void ResetPage()
 		{
-			throw new NotImplementedException();
+			int c;
+
+			if (menuType_ == menuType.SubMenuTabs )
+			{
+				ResetTabControl();
+			}
+			else
+			{
+				SuspendOperationLayout();
+				for(c = tableLayoutPanel1.Controls.Count - 1 ; c >= 0 ; c -- )
+				{
+					if ( tableLayoutPanel1.Controls[c] != subRadioButtonMenu_ )
+						RemoveControl(tableLayoutPanel1.Controls[c]);
+				}
+				ResumeOperationLayout();
+			}
+			helpPageNodeWidget_ = null;
+			propertySheet_ = new CommandPanel();
 		}
 
 		/// <summary>
@@ -882,7 +952,26 @@ namespace obroRex
 		/// </summary>
 		protected void FillSubMenu(Collection<int> propertyPageNodes)
 		{
-			throw new NotImplementedException();
+			int p;
+
+			switch (menuType_)
+			{
+				case menuType.SubMenu:
+					for(p = 0 ; p < propertyPageNodes.Count ; p ++ )
+					{
+						subRadioButtonMenu_.AddItem(Viz.Catalogue.Get(propertyPageNodes[p]).Name, propertyPageNodes[p]);
+					}
+					subRadioButtonMenu_.CreateItemGroup();
+					break;
+				case menuType.SubMenuTabs:
+					for(p = 0 ; p < propertyPageNodes.Count ; p ++ )
+					{
+						subTabMenu_.AddPage(Viz.Catalogue.Get(propertyPageNodes[p]).Name, propertyPageNodes[p]);
+					}
+					break;
+				default:
+					break;
+			}
 		}
 
 		/// <summary>

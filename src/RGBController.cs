@@ -414,8 +414,8 @@ namespace obroRex
         #region Construction and engine updates
 
         /// <summary>
-        /// Stores where the argument lives and wires the widget's events; the name, style and
-        /// colour come from the engine in UpdateControl.
+        /// Stores where the argument lives, takes its name and style from the catalogue node,
+        /// wires the widget's events and shows the engine's colour.
         /// </summary>
         public unsafe RgbController(Viz.Engine *engine, Viz.AnyVariable *variable, int argumentNode, int argumentIndex,
             int operationID, [MarshalAs(UnmanagedType.U1)]bool reset, [MarshalAs(UnmanagedType.U1)]bool isProperty)
@@ -425,6 +425,13 @@ namespace obroRex
             argumentNode_ = argumentNode;
             argumentIndex_ = argumentIndex;
             isProperty_ = isProperty;
+
+            Viz.Node argument = Viz.Catalogue.Get(argumentNode);
+            argumentName_ = argument.Name;
+            base.Label = argument.Name;
+            argumentType_ = argument.Type;
+            argumentAttr_ = argument.Attributes;
+            SetState(argument.IsInput, argument.Attributes);
 
             trackBar1.Scroll += new EventHandler(trackBar1_Scroll);
             trackBar2.Scroll += new EventHandler(trackBar2_Scroll);
@@ -441,22 +448,35 @@ namespace obroRex
             trackBar1.MouseUp += new MouseEventHandler(trackBar_MouseUp);
             trackBar2.MouseUp += new MouseEventHandler(trackBar_MouseUp);
             trackBar3.MouseUp += new MouseEventHandler(trackBar_MouseUp);
+
+            UpdateControl(false, false);
         }
 
         /// <summary>
-        /// Engine to widget: shows the argument's name, style and colour.
+        /// Engine to widget: shows the argument's colour. Value holds inhibitEvents while it
+        /// writes the editors, so showing the engine's colour does not report it back.
         /// </summary>
-        public virtual void UpdateControl([MarshalAs(UnmanagedType.U1)]bool isChildCall, [MarshalAs(UnmanagedType.U1)]bool isMouseLeftButtonDown)
+        public virtual unsafe void UpdateControl([MarshalAs(UnmanagedType.U1)]bool isChildCall, [MarshalAs(UnmanagedType.U1)]bool isMouseLeftButtonDown)
         {
-            throw new NotImplementedException();
+            Viz.RgbPixel pixel = (Viz.RgbPixel)Viz.AnyVariable.Get(currentVariable_, argumentNode_);
+            Value = Color.FromArgb(pixel.r_, pixel.g_, pixel.b_);
         }
 
         /// <summary>
-        /// Widget to engine: writes the colour into the argument.
+        /// Widget to engine: writes the colour into the argument. An output is the engine's to
+        /// write, and an unchanged colour is not written again (a write marks the variable
+        /// changed).
         /// </summary>
-        public virtual void UpdateProperty()
+        public virtual unsafe void UpdateProperty()
         {
-            throw new NotImplementedException();
+            Viz.RgbPixel pixel = (Viz.RgbPixel)Viz.AnyVariable.Get(currentVariable_, argumentNode_);
+            if (Viz.Catalogue.Get(argumentNode_).IsInput && (pixel.r_ != Value.R || pixel.g_ != Value.G || pixel.b_ != Value.B))
+            {
+                pixel.r_ = Value.R;
+                pixel.g_ = Value.G;
+                pixel.b_ = Value.B;
+                Viz.AnyVariable.Set(currentVariable_, argumentNode_, pixel);
+            }
         }
         #endregion
     }

@@ -170,22 +170,122 @@ namespace obroRex
 
             textBox1.TextChanged += new EventHandler(textBox1_TextChanged);
             listBox1.SelectedValueChanged += new EventHandler(listBox1_SelectedValueChanged);
+            textBox1.KeyDown += new KeyEventHandler(textBox1_KeyDown);
+            textBox1.Leave += new EventHandler(textBox1_Leave);
+            button1.Click += new EventHandler(button1_Click);
         }
 
         /// <summary>
-        /// Engine to widget: shows the argument's name, style, choices and text.
+        /// The text held by the engine for the argument (or the property).
         /// </summary>
-        public virtual void UpdateControl([MarshalAs(UnmanagedType.U1)] bool isChildCall, [MarshalAs(UnmanagedType.U1)] bool isMouseLeftButtonDown)
+        private unsafe string EngineValue
         {
-            throw new NotImplementedException();
+            get
+            {
+                string value = currentVariable_ == null ? null : AnyVariable.Get(currentVariable_, argumentNode_) as string;
+                return value == null ? "" : value;
+            }
         }
 
         /// <summary>
-        /// Widget to engine: writes the text into the argument.
+        /// Reports the edit as the list box does, when the typed text differs from the engine's.
         /// </summary>
-        public virtual void UpdateProperty()
+        private unsafe void ReportTypedText()
         {
-            throw new NotImplementedException();
+            if (string.CompareOrdinal(Value, EngineValue) != 0 && controllerEventDelegate_ != null)
+                controllerEventDelegate_(currentOperation_, currentVariable_, false, false, false, IsExternalWidget);
+        }
+
+        /// <summary>
+        /// Typed text is sent on Enter.
+        /// </summary>
+        private void textBox1_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                e.SuppressKeyPress = true;
+                ReportTypedText();
+            }
+        }
+
+        /// <summary>
+        /// Typed text is sent when the text box loses the focus.
+        /// </summary>
+        private void textBox1_Leave(object sender, EventArgs e)
+        {
+            ReportTypedText();
+        }
+
+        /// <summary>
+        /// "..." picks an image file: its path becomes the text and is sent at once. The filter
+        /// chosen last is offered again.
+        /// </summary>
+        private unsafe void button1_Click(object sender, EventArgs e)
+        {
+            using (OpenFileDialog openFileDialog = new OpenFileDialog())
+            {
+                openFileDialog.Filter = "Image Files (*.bmp;*.gif;*.jpg;*.jpeg;*.png;*.tif;*.tiff)|*.bmp;*.gif;*.jpg;*.jpeg;*.png;*.tif;*.tiff|"
+                                      + "Bitmap Files (*.bmp)|*.bmp|JPEG Files (*.jpg;*.jpeg)|*.jpg;*.jpeg|PNG Files (*.png)|*.png|"
+                                      + "TIFF Files (*.tif;*.tiff)|*.tif;*.tiff|All Files (*.*)|*.*";
+                if (fileFilterIndex > 0)
+                    openFileDialog.FilterIndex = fileFilterIndex;
+                if (Value.Length > 0)
+                {
+                    try
+                    {
+                        string directory = System.IO.Path.GetDirectoryName(Value);
+                        if (System.IO.Directory.Exists(directory))
+                            openFileDialog.InitialDirectory = directory;
+                    }
+                    catch (ArgumentException)
+                    {
+                        // Text that is no path: the dialog opens where it would anyway.
+                    }
+                }
+
+                if (openFileDialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    fileFilterIndex = openFileDialog.FilterIndex;
+                    Value = openFileDialog.FileName;
+                    if (controllerEventDelegate_ != null)
+                        controllerEventDelegate_(currentOperation_, currentVariable_, false, false, false, IsExternalWidget);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Engine to widget: shows the argument's name, style, choices and text. The list box's
+        /// handler is taken off meanwhile, so that showing the engine's choice reports no edit.
+        /// </summary>
+        public virtual unsafe void UpdateControl([MarshalAs(UnmanagedType.U1)] bool isChildCall, [MarshalAs(UnmanagedType.U1)] bool isMouseLeftButtonDown)
+        {
+            Viz.Node argument = Catalogue.Get(argumentNode_);
+            ControllerName = argument.Name;
+            argumentType_ = argument.Type;
+            argumentAttr_ = argument.Attributes;
+
+            listBox1.SelectedValueChanged -= new EventHandler(listBox1_SelectedValueChanged);
+            if (argument.Items != null && listBox1.Items.Count != argument.Items.Length)
+            {
+                listBox1.Items.Clear();
+                listBox1.Items.AddRange(argument.Items);
+            }
+            string value = EngineValue;
+            Value = value;
+            listBox1.SelectedIndex = listBox1.Items.IndexOf(value);
+            listBox1.SelectedValueChanged += new EventHandler(listBox1_SelectedValueChanged);
+
+            SetState(argument.IsInput, argumentAttr_);
+        }
+
+        /// <summary>
+        /// Widget to engine: writes the text into the argument. An output is the engine's to
+        /// write, and an unchanged text is not written again (a write marks the variable changed).
+        /// </summary>
+        public virtual unsafe void UpdateProperty()
+        {
+            if (currentVariable_ != null && Catalogue.Get(argumentNode_).IsInput && string.CompareOrdinal(Value, EngineValue) != 0)
+                AnyVariable.Set(currentVariable_, argumentNode_, Value);
         }
     }
 }

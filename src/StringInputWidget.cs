@@ -6,12 +6,14 @@ namespace obroRex
 {
     /// <summary>
     /// String entry: a label, a text box for free text and a list box for choosing one of a set
-    /// of strings. The list box is shown only for input when it holds items.
+    /// of strings. The list box is shown only for input when it holds items; free text input also
+    /// has a "..." button beside the text box to pick a file.
     /// </summary>
     public class StringInputWidget : UserControl
     {
         protected System.Windows.Forms.TextBox textBox1;
         protected System.Windows.Forms.ListBox listBox1;
+        protected System.Windows.Forms.Button button1;
         private System.Windows.Forms.Label label1;
         private string m_Value;
 
@@ -26,6 +28,7 @@ namespace obroRex
             this.label1 = new System.Windows.Forms.Label();
             this.textBox1 = new System.Windows.Forms.TextBox();
             this.listBox1 = new System.Windows.Forms.ListBox();
+            this.button1 = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // label1
@@ -55,12 +58,23 @@ namespace obroRex
             this.listBox1.TabIndex = 1;
             this.listBox1.Visible = false;
             // 
+            // button1
+            // 
+            this.button1.Location = new System.Drawing.Point(326, 4);
+            this.button1.Margin = new System.Windows.Forms.Padding(0);
+            this.button1.Name = "button1";
+            this.button1.Size = new System.Drawing.Size(26, 22);
+            this.button1.TabIndex = 3;
+            this.button1.Text = "...";
+            this.button1.Visible = false;
+            // 
             // StringInputWidget
             // 
             this.CausesValidation = false;
             this.Controls.Add(this.label1);
             this.Controls.Add(this.textBox1);
             this.Controls.Add(this.listBox1);
+            this.Controls.Add(this.button1);
             this.Margin = new System.Windows.Forms.Padding(0);
             this.Name = "StringInputWidget";
             this.Size = new System.Drawing.Size(360, 30);
@@ -70,7 +84,7 @@ namespace obroRex
 
         /// <summary>
         /// Input shows an editable text box, and the list box below it when there are items to
-        /// choose from; output shows the text box read-only.
+        /// choose from, or else the "..." button beside it; output shows the text box read-only.
         /// </summary>
         public void SetState(bool isInput, attributeValue style)
         {
@@ -80,11 +94,13 @@ namespace obroRex
                 if (listBox1.Items.Count > 0)
                 {
                     listBox1.Visible = true;
+                    SetButtonVisible(false);
                     this.Size = new Size(360, 90);
                 }
                 else
                 {
                     listBox1.Visible = false;
+                    SetButtonVisible(true);
                     this.Size = new Size(360, 30);
                 }
             }
@@ -92,8 +108,18 @@ namespace obroRex
             {
                 textBox1.Enabled = false;
                 listBox1.Visible = false;
+                SetButtonVisible(false);
                 this.Size = new Size(360, 30);
             }
+        }
+
+        /// <summary>
+        /// The text box leaves room for the button when it is shown.
+        /// </summary>
+        private void SetButtonVisible(bool isVisible)
+        {
+            button1.Visible = isVisible;
+            textBox1.Width = isVisible ? 162 : 190;
         }
 
         /// <summary>

@@ -35,7 +35,13 @@ namespace obroRex
         private attributeValue argumentAttr_;
         private controllerState argumentState_;
         private bool isExternalWidget_;
+        private Panel panel1;
+        private Label label1;
         private ComboBox comboBox1;
+        /// <summary>The variables listed, in the order of the drop-down's items.</summary>
+        private Collection<IntPtr> variables_ = new Collection<IntPtr>();
+        /// <summary>Set while the list is filled, so that no choice is reported then.</summary>
+        private bool executionMutex_;
 
         /// <summary>
         /// Stores where the argument lives and builds the drop-down list; the variables it offers
@@ -51,28 +57,94 @@ namespace obroRex
             operationID_ = operationID;
             reset_ = reset;
 
+            Viz.Node argument = Catalogue.Get(argumentNode);
+            argumentName_ = argument.Name;
+            argumentType_ = argument.Type;
+            argumentAttr_ = argument.Attributes;
+
+            // Laid out like the value widgets: the argument's name, then the list.
+            label1 = new Label();
+            label1.AutoSize = true;
+            label1.Location = new System.Drawing.Point(11, 8);
+            label1.Margin = new Padding(0);
+            label1.Name = "label1";
+            label1.Text = argumentName_;
+
             comboBox1 = new ComboBox();
             comboBox1.DropDownStyle = ComboBoxStyle.DropDownList;
+            comboBox1.Location = new System.Drawing.Point(160, 5);
             comboBox1.Margin = new Padding(0);
             comboBox1.Name = "VariableSelector";
             comboBox1.Size = new System.Drawing.Size(140, 21);
+            comboBox1.SelectedIndexChanged += new EventHandler(comboBox1_SelectedIndexChanged);
+
+            panel1 = new Panel();
+            panel1.Margin = new Padding(0);
+            panel1.Name = "VariableSelectorPanel";
+            panel1.Size = new System.Drawing.Size(360, 30);
+            panel1.Controls.Add(label1);
+            panel1.Controls.Add(comboBox1);
+        }
+
+        /// <summary>
+        /// The operation's index in the engine now: operations inserted or deleted before it move
+        /// it from the index it was made at.
+        /// </summary>
+        private unsafe int OperationIndex
+        {
+            get { return currentOperation_ != null ? Engine.IndexOf(engine_, currentOperation_) : operationID_; }
+        }
+
+        /// <summary>
+        /// A choice of the user (not a fill of the list) hands the chosen variable over, unless it
+        /// is the one already bound.
+        /// </summary>
+        private unsafe void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (executionMutex_ || comboBox1.SelectedIndex < 0)
+                return;
+
+            AnyVariable* variable = (AnyVariable*)variables_[comboBox1.SelectedIndex];
+            if (variable != currentVariable_ && selectorEventDelegate_ != null)
+                selectorEventDelegate_(variable, argumentIndex_, OperationIndex);
         }
 
         /// <summary>
         /// Engine to list: fills the drop-down with the variables of earlier operations that fit
         /// the argument.
         /// </summary>
-        public virtual void UpdateControl([MarshalAs(UnmanagedType.U1)] bool isChildCall, [MarshalAs(UnmanagedType.U1)] bool isMouseLeftButtonDown)
+        public virtual unsafe void UpdateControl([MarshalAs(UnmanagedType.U1)] bool isChildCall, [MarshalAs(UnmanagedType.U1)] bool isMouseLeftButtonDown)
         {
-            throw new NotImplementedException();
+            int operationIndex = OperationIndex;
+            if (operationIndex < 0 || operationIndex >= *(int*)engine_)
+                return;
+
+            // The bound variable is read from the engine, so a rebinding or a rename shows here.
+            currentVariable_ = Engine.GetArgument(engine_, operationIndex, argumentIndex_);
+            if (currentVariable_ != null)
+                variableIdentifier_ = AnyVariable.GetName(currentVariable_);
+
+            executionMutex_ = true;
+            comboBox1.BeginUpdate();
+            comboBox1.Items.Clear();
+            variables_.Clear();
+            foreach (AnyVariable* variable in Engine.ListVariables(engine_, operationIndex, argumentType_))
+            {
+                variables_.Add((IntPtr)variable);
+                comboBox1.Items.Add(AnyVariable.GetName(variable));
+            }
+            comboBox1.SelectedIndex = variables_.IndexOf((IntPtr)currentVariable_);
+            comboBox1.EndUpdate();
+            executionMutex_ = false;
         }
 
         /// <summary>
-        /// List to engine: binds the argument to the chosen variable.
+        /// List to engine: nothing is left to write. A choice is bound at once by
+        /// selectorEventDelegate_ (OperationHandler.ReplaceController), which also swaps the
+        /// argument's controller and runs; the engine already holds what the list shows.
         /// </summary>
         public virtual void UpdateProperty()
         {
-            throw new NotImplementedException();
         }
 
         // A selector has no children, no mother and no window of its own.
@@ -98,7 +170,8 @@ namespace obroRex
         public virtual string ControllerName
         {
             get { return argumentName_; }
-            set { argumentName_ = value; }
+            // Setting the name also sets the shown label.
+            set { argumentName_ = value; label1.Text = value; }
         }
 
         public virtual int ControllerNode { get { return argumentNode_; } }
@@ -144,9 +217,9 @@ namespace obroRex
         }
 
         /// <summary>
-        /// The drop-down list is the control placed in the command panel.
+        /// The argument's name and the drop-down list are the control placed in the command panel.
         /// </summary>
-        public virtual Control Control { get { return comboBox1; } }
+        public virtual Control Control { get { return panel1; } }
 
         public virtual bool IsStructure { [return: MarshalAs(UnmanagedType.U1)] get { return false; } }
 

@@ -275,8 +275,8 @@ namespace obroRex
         #region Construction and engine updates
 
         /// <summary>
-        /// Stores where the argument lives and wires the widget's events; the name, style and
-        /// point come from the engine in UpdateControl.
+        /// Stores where the argument lives, takes its name and style from the catalogue node,
+        /// wires the widget's events and shows the engine's point.
         /// </summary>
         public unsafe XYController(Viz.Engine* engine, Viz.AnyVariable *variable, int argumentNode, int argumentIndex,
             int operationID, [MarshalAs(UnmanagedType.U1)]bool reset, [MarshalAs(UnmanagedType.U1)]bool isProperty)
@@ -287,26 +287,59 @@ namespace obroRex
             argumentIndex_ = argumentIndex;
             isProperty_ = isProperty;
 
+            Viz.Node argument = Viz.Catalogue.Get(argumentNode);
+            argumentName_ = argument.Name;
+            base.Label = argument.Name;
+            argumentType_ = argument.Type;
+            argumentAttr_ = argument.Attributes;
+            SetState(argument.IsInput, argument.Attributes);
+
             textBox1.TextChanged += new EventHandler(textBox_TextChanged);
             textBox2.TextChanged += new EventHandler(textBox_TextChanged);
             numericUpDown1.ValueChanged += new EventHandler(numericUpDown_ValueChanged);
             numericUpDown2.ValueChanged += new EventHandler(numericUpDown_ValueChanged);
+
+            UpdateControl(false, false);
         }
 
         /// <summary>
-        /// Engine to widget: shows the argument's name, style and point.
+        /// Engine to widget: shows the argument's point (an output in the two labels). A point
+        /// the widget itself has just reported (updateFromWidget_) is already shown, and may be
+        /// text still being typed, so it is left alone. Each text box whose text changes raises
+        /// one change event, which executionMutex_ swallows: X is written first, then Y.
         /// </summary>
-        public virtual void UpdateControl([MarshalAs(UnmanagedType.U1)]bool isChildCall, [MarshalAs(UnmanagedType.U1)]bool isMouseLeftButtonDown)
+        public virtual unsafe void UpdateControl([MarshalAs(UnmanagedType.U1)]bool isChildCall, [MarshalAs(UnmanagedType.U1)]bool isMouseLeftButtonDown)
         {
-            throw new NotImplementedException();
+            Viz.Point2D point = (Viz.Point2D)Viz.AnyVariable.Get(currentVariable_, argumentNode_);
+            Viz.Point2D shown = Value;
+
+            if (!Viz.Catalogue.Get(argumentNode_).IsInput)
+            {
+                label2.Text = point.x_.ToString("0.###");
+                label3.Text = point.y_.ToString("0.###");
+            }
+
+            if (!updateFromWidget_ && (point.x_ != shown.x_ || point.y_ != shown.y_))
+            {
+                shown.x_ = point.x_;
+                executionMutex_ = point.x_.ToString("0.###").CompareTo(textBox1.Text) != 0;
+                Value = shown;
+                executionMutex_ = point.y_.ToString("0.###").CompareTo(textBox2.Text) != 0;
+                Value = point;
+            }
+            updateFromWidget_ = false;
         }
 
         /// <summary>
-        /// Widget to engine: writes the point into the argument.
+        /// Widget to engine: writes the point into the argument. An output is the engine's to
+        /// write, and an unchanged point is not written again (a write marks the variable
+        /// changed).
         /// </summary>
-        public virtual void UpdateProperty()
+        public virtual unsafe void UpdateProperty()
         {
-            throw new NotImplementedException();
+            Viz.Point2D point = (Viz.Point2D)Viz.AnyVariable.Get(currentVariable_, argumentNode_);
+            if (Viz.Catalogue.Get(argumentNode_).IsInput && (point.x_ != Value.x_ || point.y_ != Value.y_))
+                Viz.AnyVariable.Set(currentVariable_, argumentNode_, Value);
         }
 
         /// <summary>

@@ -100,10 +100,13 @@ namespace obroRex
 
 		/// <summary>
 		/// Takes both spin boxes as the new value; Value then writes the text boxes, whose change
-		/// events report the edit.
+		/// events report the edit. While Value writes the boxes, a spin box's change is its own
+		/// and is left alone (the other spin box may not hold the new value yet).
 		/// </summary>
 		protected void numericUpDown_ValueChanged()
 		{
+			if (m_IsSettingValue)
+				return;
 			Viz.Point2D point;
 			point.x_ = (double)numericUpDown1.Value;
 			point.y_ = (double)numericUpDown2.Value;

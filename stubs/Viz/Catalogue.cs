@@ -44,6 +44,7 @@ namespace Viz
             int read = Operation(image, "Read from File", "Reads an image file (any format) as an 8-bit grey image.", ReadFromFile);
             Argument(read, "File Name", parameterType.String, true, "", "Path of the image file.");
             Argument(read, "Image", parameterType.Image, false, null, "The image read.");
+            AddMorphology();
         }
 
         public static Node Get(int node)

@@ -153,6 +153,13 @@ namespace Viz
             return variables;
         }
 
+        /// <summary>True when the argument holds a variable of its own operation: a setting or an output.</summary>
+        public static bool IsOwnArgument(Engine* engine, int index, int argumentIndex)
+        {
+            OperationState state = Operations(engine)[index];
+            return state.Owned.Contains(state.Arguments[argumentIndex]);
+        }
+
         /// <summary>EngineFindVariable: the variable of that name, or null.</summary>
         public static AnyVariable* FindVariable(Engine* engine, string name)
         {
@@ -293,6 +300,18 @@ namespace Viz
         public static void Set(AnyVariable* variable, int node, object value)
         {
             Variable.Of(variable).Set(node, value);
+        }
+
+        /// <summary>Back to the catalogue's defaults.</summary>
+        public static void Reset(AnyVariable* variable)
+        {
+            Variable.Of(variable).Reset();
+        }
+
+        /// <summary>The tool's native structure (EdgePoint*, Blobs*, …), or null for a plain value.</summary>
+        public static void* GetTool(AnyVariable* variable)
+        {
+            return variable->tool_;
         }
 
         public static Image* GetImage(AnyVariable* variable)

@@ -49,13 +49,17 @@ namespace Viz
     /// <summary>The engine: the number of operations at offset 0, then its id.</summary>
     [StructLayout(LayoutKind.Sequential)] public partial struct Engine { public int count_; public int id_; }
     [StructLayout(LayoutKind.Sequential)] public partial struct Operation { public int id_; }
-    /// <summary>A variable: its id, its type, its image when it is one, and a region at byte 28.</summary>
+    /// <summary>
+    /// A variable: its id, its type, its image when it is one, its tool's native structure when it
+    /// is a tool (whose first int is the variable's id), and a region at byte 28.
+    /// </summary>
     [StructLayout(LayoutKind.Explicit, Size = 64)]
     public unsafe partial struct AnyVariable
     {
         [FieldOffset(0)] public int id_;
         [FieldOffset(4)] public parameterType type_;
         [FieldOffset(8)] public Image* image_;
+        [FieldOffset(16)] public void* tool_;
         [FieldOffset(28)] public Region region_;
     }
     [StructLayout(LayoutKind.Sequential)] public partial struct Image { public int id_; public int width_; public int height_; }
@@ -69,7 +73,7 @@ namespace Viz
     [StructLayout(LayoutKind.Sequential)] public struct EdgePlot { public int visible_; public int id_; }
     [StructLayout(LayoutKind.Sequential)] public partial struct Region { public int id_; }
     [StructLayout(LayoutKind.Sequential)] public struct Kernel { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct Morpho { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct Morpho { public int id_; }
     [StructLayout(LayoutKind.Sequential)] public struct Histogram { public int id_; }
     [StructLayout(LayoutKind.Sequential)] public struct Profile { public int id_; }
     [StructLayout(LayoutKind.Sequential)] public struct Blobs { public int id_; }

@@ -32,22 +32,42 @@ namespace Viz
             Name = name;
             Type = argument.Type;
             Node = argument.Id;
-            Value = argument.Default;
-            foreach (int page in Catalogue.GetPages(Type))
-                foreach (int property in Catalogue.GetChildren(page))
-                    Properties[property] = Catalogue.Get(property).Default;
+            Reset();
             Native = (AnyVariable*)Marshal.AllocHGlobal(sizeof(AnyVariable));
             *Native = new AnyVariable();
             Native->id_ = Id;
             Native->type_ = Type;
             if (Type == parameterType.Image)
                 Native->image_ = Viz.Image.New();
+            if (Catalogue.GetPages(Type).Length > 0)
+            {
+                Native->tool_ = (void*)Marshal.AllocHGlobal(64);
+                for (int i = 0; i < 16; i++)
+                    ((int*)Native->tool_)[i] = 0;
+                *(int*)Native->tool_ = Id;
+            }
             all_[Id] = this;
+        }
+
+        /// <summary>Back to the defaults of the catalogue.</summary>
+        public void Reset()
+        {
+            Value = Catalogue.Get(Node).Default;
+            foreach (int page in Catalogue.GetPages(Type))
+                foreach (int property in Catalogue.GetChildren(page))
+                    Properties[property] = Catalogue.Get(property).Default;
+            Version++;
         }
 
         public static Variable Of(AnyVariable* variable)
         {
             return variable == null ? null : all_[variable->id_];
+        }
+
+        /// <summary>The variable of a tool's native structure, whose first int is the variable's id.</summary>
+        public static Variable OfTool(void* tool)
+        {
+            return all_[*(int*)tool];
         }
 
         public ImageData Image
@@ -80,6 +100,8 @@ namespace Viz
         internal void Free()
         {
             all_.Remove(Id);
+            if (Native->tool_ != null)
+                Marshal.FreeHGlobal((IntPtr)Native->tool_);
             Marshal.FreeHGlobal((IntPtr)Native);
         }
     }
