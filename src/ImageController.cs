@@ -112,7 +112,6 @@ namespace obroRex
             if (argumentState_ < controllerState.PinedWindow)
             {
                 Hide();
-                MdiParent = null;
                 return true;
             }
             return false;
@@ -125,11 +124,10 @@ namespace obroRex
         {
             pictureBox1.Image = imageList1.Images[argumentState_ < controllerState.PinedWindow ? 0 : 1];
             pictureBox1.Show();
-            if (!Visible)
-            {
+            if (MdiParent == null)
                 MdiParent = parentForm_;
+            if (!Visible)
                 Show();
-            }
             if (bringToFront)
                 BringToFront();
         }
