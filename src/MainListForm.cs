@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 
 namespace obroRex
@@ -31,16 +32,41 @@ namespace obroRex
             operationList.Show();
         }
 
+        /// <summary>The language of the scripts the list copies and exports.</summary>
+        private const Viz.Languages scriptLanguage_ = Viz.Languages.CSharp;
+
         /// <summary>Puts the script of one operation, or of all with Int32.MinValue, on the clipboard.</summary>
         public unsafe void CopyToClipboard(Viz.Engine* engine, int operationIndex)
         {
-            throw new NotImplementedException();
+            using (StringWriter writer = new StringWriter())
+            {
+                Viz.Engine.GenerateCode(engine, writer, scriptLanguage_, operationIndex);
+                // Kept on the clipboard after the program ends.
+                Clipboard.SetDataObject(writer.ToString(), true);
+            }
         }
 
         /// <summary>Asks for a file and writes the script of all operations into it.</summary>
         public unsafe void ExportToFile(Viz.Engine* engine)
         {
-            throw new NotImplementedException();
+            using (SaveFileDialog saveFileDialog = new SaveFileDialog())
+            {
+                saveFileDialog.Title = "Export Script to File";
+                saveFileDialog.Filter = "C# files (*.cs)|*.cs|All files (*.*)|*.*";
+                saveFileDialog.DefaultExt = "cs";
+                if (saveFileDialog.ShowDialog(this) != DialogResult.OK)
+                    return;
+
+                try
+                {
+                    using (StreamWriter writer = new StreamWriter(saveFileDialog.FileName))
+                        Viz.Engine.GenerateCode(engine, writer, scriptLanguage_, Int32.MinValue);
+                }
+                catch (Exception exception) when (exception is IOException || exception is UnauthorizedAccessException)
+                {
+                    MessageBox.Show(exception.Message, "miriRex+", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+            }
         }
 
         /// <summary>Puts the list under the other MDI windows.</summary>

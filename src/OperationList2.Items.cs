@@ -211,9 +211,71 @@ namespace obroRex
             argumentNode.SelectedImageIndex = imageIndex;
         }
 
-        private void treeView1_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
+        /// <summary>
+        /// End of a Rename (renameItem): the label typed is the variable's new identifier. A valid
+        /// identifier that no variable has yet renames the variable in the engine, in every node
+        /// and tag showing it, and in every controller of it; the pinned controller of a value, or
+        /// else the selectors that list it, follow through updateControllerIdentifier_. Any other
+        /// label is refused and the node keeps its old one.
+        /// </summary>
+        private unsafe void treeView1_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
         {
-            throw new NotImplementedException();
+            this.treeView1.LabelEdit = false;
+
+            // The typed label never becomes the node's text as it is: an accepted name is written
+            // below as "identifier (argument)" with the SaveType renameItem kept.
+            e.CancelEdit = true;
+
+            // No label: the edit was left unchanged.
+            string newName = e.Label;
+            if (newName == null)
+                return;
+
+            if (!this.IsValidIdentifier(newName) || Viz.Engine.FindVariable(this.engine_, newName) != null)
+                return;
+
+            int operationIndex = e.Node.Parent.Index;
+            int argumentIndex = e.Node.Index;
+            Viz.AnyVariable* variable = Viz.Engine.GetArgument(this.engine_, operationIndex, argumentIndex);
+            // An argument bound to no variable ("-") has no name to change.
+            if (variable == null)
+                return;
+
+            string oldName = Viz.AnyVariable.GetName(variable);
+            Viz.AnyVariable.SetName(variable, newName);
+
+            // The edited node, then the variable's other nodes, which may show it under another
+            // argument's name (an output read as an input): each keeps its own part after the
+            // identifier.
+            this.RenameChildNodes(oldName + this.SaveType, newName + this.SaveType);
+            for (int j = 0; j < this.treeView1.Nodes.Count; ++j)
+            {
+                TreeNode parent = this.treeView1.Nodes[j];
+                for (int i = 0; i < parent.Nodes.Count; ++i)
+                {
+                    variableItemInfo item = (variableItemInfo)parent.Nodes[i].Tag;
+                    if (item.VariableIdentifier.CompareTo(oldName) != 0)
+                        continue;
+
+                    string argumentPart = parent.Nodes[i].Text.Substring(parent.Nodes[i].Text.IndexOf(' '));
+                    this.RenameChildNodes(oldName + argumentPart, newName + argumentPart);
+                    item.VariableIdentifier = newName;
+                }
+            }
+
+            // A value (a setting its operation owns) is listed by no selector, but its controller
+            // may be pinned: the handler finds that one by its old identifier, so it is called
+            // before the controllers are renamed. An output is listed by the selectors of the
+            // operations after it.
+            bool isValue = Viz.Catalogue.Get(Viz.Catalogue.GetChildren(Viz.Operation.GetNode(Viz.Engine.GetOperation(this.engine_, operationIndex)))[argumentIndex]).IsInput
+                && Viz.Engine.IsOwnArgument(this.engine_, operationIndex, argumentIndex);
+            this.updateControllerIdentifier_(isValue, oldName, newName);
+
+            for (int i = 0; i < controllers_.Count; ++i)
+            {
+                if (controllers_[i].VariableIdentifier.CompareTo(oldName) == 0)
+                    controllers_[i].VariableIdentifier = newName;
+            }
         }
 
         /// <summary>
