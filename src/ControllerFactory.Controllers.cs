@@ -19,6 +19,8 @@ namespace obroRex
         {
             foreach (int node in Catalogue.GetPages(parameterType.Morpho))
                 MorphoPropertyPageController.AddNode(node);
+            foreach (int node in Catalogue.GetPages(parameterType.EdgePoint))
+                EdgePointPropertyPageController.AddNode(node);
         }
 
         public static unsafe IController CreateController(Form parentForm, Engine* engine, AnyVariable* variable, int argumentNode, int argumentIndex, int operationID, bool reset, bool isProperty)
@@ -43,6 +45,22 @@ namespace obroRex
                     return new ImageController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset);
                 case parameterType.Morpho:
                     return new MorphoPropertyPageController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset);
+                case parameterType.EdgePoint:
+                {
+                    // The grid goes on the sheet's page, the plot is a window of its own, and the
+                    // gauge is drawn on the input image; the three report through the sheet.
+                    EdgePointPropertyPageController sheet = new EdgePointPropertyPageController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset);
+                    EdgePointPlotController plot = new EdgePointPlotController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset);
+                    plot.WindowFormMode = true;
+                    IController[] externals = { new EdgePointFeaturesController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset), plot, new EdgePointController(engine, variable, argumentNode, argumentIndex, operationID, reset) };
+                    foreach (IController external in externals)
+                    {
+                        sheet.InsertExternalController(external);
+                        SetEventDelegate(external, sheet, "DispatchEvent");
+                    }
+                    sheet.BuildPropertySheet();
+                    return sheet;
+                }
                 default:
                     throw new NotImplementedException(Catalogue.Get(argumentNode).Type + " has no controller");
             }

@@ -40,12 +40,34 @@ namespace obroRex
         }
 
         /// <summary>
-        /// Places the tool on the mother controller's image after the mother changes (image size
-        /// and origin in imageWidth_, imageHeight_, orgX_, orgY_).
+        /// Places the tool on the mother controller's image after the mother changes: it draws
+        /// there from now on, and when the image is not the size the tool was placed on (image
+        /// size and origin in imageWidth_, imageHeight_, orgX_, orgY_), the gauge is laid across
+        /// its middle, half its width long; the gauge of an operation that is not new (reset_
+        /// false) keeps its place on the image it first gets. An empty image leaves the placing
+        /// to the engine's first measure.
         /// </summary>
-        public void ResetEdgePointPosition()
+        unsafe public void ResetEdgePointPosition()
         {
-            throw new System.NotImplementedException();
+            motherController_.AddChild( this );
+
+            Viz.Image* image = Viz.AnyVariable.GetImage( motherController_.CurrentVariable );
+            if( image->width_ == 0 || ( image->width_ == imageWidth_ && image->height_ == imageHeight_ ) )
+                return;
+
+            ImageForm imageForm = (ImageForm)motherController_.Control;
+            bool isPlaced = imageWidth_ < 0 && !reset_;
+            imageWidth_ = image->width_;
+            imageHeight_ = image->height_;
+            orgX_ = imageForm.pictureBox2.Left;
+            orgY_ = imageForm.pictureBox2.Top;
+            if( isPlaced )
+                return;
+
+            Viz.Point2D center;
+            center.x_ = imageWidth_ / 2.0;
+            center.y_ = imageHeight_ / 2.0;
+            Viz.EdgePoint.Set( (Viz.EdgePoint*)Viz.AnyVariable.GetTool( currentVariable_ ), &center, imageWidth_ / 2.0, 0 );
         }
     }
 }

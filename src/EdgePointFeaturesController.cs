@@ -30,11 +30,36 @@ namespace obroRex
         }
 
         /// <summary>
-        /// Fills the grid with one row per edge point found (position, contrast, polarity).
+        /// Fills the grid with one row per edge point found (position, contrast, polarity), with
+        /// numberOfDecimal_ decimals, and sizes it to its columns.
         /// </summary>
-        public override void UpdateControl( bool isChildCall, bool isMouseLeftButtonDown )
+        unsafe public override void UpdateControl( bool isChildCall, bool isMouseLeftButtonDown )
         {
-            throw new System.NotImplementedException();
+            if( ColumnCount == 0 )
+            {
+                Columns.Add( "Edge", "Edge" );
+                Columns.Add( "X", "X" );
+                Columns.Add( "Y", "Y" );
+                Columns.Add( "Contrast", "Contrast" );
+                Columns.Add( "Polarity", "Polarity" );
+            }
+
+            Viz.EdgePoint* edgePoint = (Viz.EdgePoint*)Viz.AnyVariable.GetTool( currentVariable_ );
+            int count = Viz.EdgePoint.Count( edgePoint, Viz.Polarities.Any );
+            string format = "F" + numberOfDecimal_;
+            Rows.Clear();
+            for( int i = 0; i < count; i++ )
+            {
+                Viz.Edge edge;
+                Viz.EdgePoint.GetEdge( edgePoint, &edge, i, Viz.Polarities.Any );
+                Rows.Add( i + 1, edge.x_.ToString( format ), edge.y_.ToString( format ), edge.contrast_.ToString( format ), ( (Viz.Polarities)edge.polarity_ ).ToString() );
+            }
+
+            AutoResizeColumns( DataGridViewAutoSizeColumnsMode.AllCells );
+            int width = 0;
+            for( int c = 0; c < ColumnCount; c++ )
+                width += Columns[c].Width;
+            AutomaticResizeForm( width );
         }
     }
 }

@@ -35,11 +35,16 @@ namespace obroRex
 
         public bool isExternalWidget_;
         public unsafe Viz.Operation* currentOperation_;
+        /// <summary>
+        /// True for a tool of a new operation, to be placed on its image; false for the controller
+        /// of a tool that already lies where the user left it.
+        /// </summary>
+        protected bool reset_;
         #endregion
 
         /// <summary>
-        /// Stores where the argument lives; the name, type and position come from the engine once
-        /// a mother controller is set.
+        /// Stores where the argument lives and takes its name and type from the catalogue node; the
+        /// tool is placed on the image once a mother controller is set.
         /// </summary>
         public unsafe GenericChildController(Viz.Engine* engine, Viz.AnyVariable* variable, int argumentNode, int argumentIndex, int operationID, [MarshalAs(UnmanagedType.U1)]bool reset)
         {
@@ -47,42 +52,93 @@ namespace obroRex
             currentVariable_ = variable;
             argumentNode_ = argumentNode;
             argumentIndex_ = argumentIndex;
+            reset_ = reset;
+
+            Viz.Node argument = Viz.Catalogue.Get(argumentNode);
+            argumentName_ = argument.Name;
+            argumentType_ = argument.Type;
+            argumentAttr_ = argument.Attributes;
         }
 
         #region Methods
 
         /// <summary>
-        /// Engine to display: shows the tool's current values on the mother's image.
+        /// Engine to display: the mother redraws its image, and the tool on it with its current
+        /// values.
         /// </summary>
         public virtual void UpdateControl([MarshalAs(UnmanagedType.U1)]bool isChildCall, [MarshalAs(UnmanagedType.U1)]bool isMouseLeftButtonDown)
         {
-            throw new NotImplementedException();
+            if (motherController_ != null)
+                motherController_.UpdateControl(true, isMouseLeftButtonDown);
         }
 
         /// <summary>
-        /// Display to engine: writes the tool's position into its variable.
+        /// Display to engine: the tool's position is written into its variable by the engine
+        /// itself as the tool is dragged (Drag), so nothing is left to write here.
         /// </summary>
         public virtual void UpdateProperty()
         {
-            throw new NotImplementedException();
         }
 
         /// <summary>
-        /// Draws the tool on the mother controller's image.
+        /// Draws the tool, with its handles and what it found, on the mother controller's image
+        /// (the canvas of the image window), through the engine's drawing of its type.
         /// </summary>
-        public virtual void UpdateChildControl()
+        public virtual unsafe void UpdateChildControl()
         {
-            throw new NotImplementedException();
+            System.Drawing.Bitmap canvas = (System.Drawing.Bitmap)((ImageForm)motherController_.Control).pictureBox2.Image;
+            switch (Viz.AnyVariable.GetType(currentVariable_))
+            {
+                case parameterType.EdgePoint:
+                    Viz.EdgePoint.Draw((Viz.EdgePoint*)Viz.AnyVariable.GetTool(currentVariable_), true, true, canvas);
+                    break;
+                default:
+                    throw new NotImplementedException(Viz.AnyVariable.GetType(currentVariable_) + " is not drawn");
+            }
         }
 
         /// <summary>
-        /// Hiding is refused from eLocked on (Editable); otherwise the child leaves its mother,
-        /// which is asked to hide and redraw without it.
+        /// The handle of the tool under (x, y) on the mother's image, None when the press misses
+        /// the tool; the engine keeps it for the drags that follow.
+        /// </summary>
+        public virtual unsafe Viz.DraggingHandles HitTest(int x, int y)
+        {
+            switch (Viz.AnyVariable.GetType(currentVariable_))
+            {
+                case parameterType.EdgePoint:
+                    return Viz.EdgePoint.HitTest((Viz.EdgePoint*)Viz.AnyVariable.GetTool(currentVariable_), x, y);
+                default:
+                    throw new NotImplementedException(Viz.AnyVariable.GetType(currentVariable_) + " is not dragged");
+            }
+        }
+
+        /// <summary>
+        /// Moves the handle the last hit test found to (x, y) and reports the change: the engine
+        /// already holds the new position, so the run only updates the controls.
+        /// </summary>
+        public virtual unsafe void Drag(int x, int y, [MarshalAs(UnmanagedType.U1)]bool isMouseLeftButtonDown)
+        {
+            switch (Viz.AnyVariable.GetType(currentVariable_))
+            {
+                case parameterType.EdgePoint:
+                    Viz.EdgePoint.Drag((Viz.EdgePoint*)Viz.AnyVariable.GetTool(currentVariable_), x, y);
+                    break;
+                default:
+                    throw new NotImplementedException(Viz.AnyVariable.GetType(currentVariable_) + " is not dragged");
+            }
+            if (controllerEventDelegate_ != null)
+                controllerEventDelegate_(currentOperation_, currentVariable_, true, false, isMouseLeftButtonDown, IsExternalWidget);
+        }
+
+        /// <summary>
+        /// Hiding is refused from eLocked on (Editable), but for openned: the state the tool gets
+        /// from the open, unpinned window it belongs to (its property sheet), which hides with it.
+        /// Otherwise the child leaves its mother, which is asked to hide and redraw without it.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
         public virtual bool HideCtrl([MarshalAs(UnmanagedType.U1)]bool isChildCall)
         {
-            if (argumentState_ < controllerState.eLocked)
+            if (argumentState_ < controllerState.eLocked || argumentState_ == controllerState.openned)
             {
                 if (motherController_ != null)
                 {

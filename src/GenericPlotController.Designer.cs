@@ -58,7 +58,9 @@ namespace obroRex
         {
 			if (argumentState_ < controllerState.unPinedPreviouslyPined)
 			{
-				Hide(); MdiParent = null;
+				// Stays a child of the MDI parent: on Mono, a hidden child taken from its parent
+				// comes back as a visible top-level window.
+				Hide();
 				return true;
 			}
 			return false;

@@ -46,7 +46,14 @@ namespace obroRex
         #endregion
 
         /// <summary>
-        /// Stores where the argument lives; the image itself is shown by UpdateControl.
+        /// The child being dragged on the image, from the press that grabbed one of its handles to
+        /// the release.
+        /// </summary>
+        protected IController draggedChild_;
+
+        /// <summary>
+        /// Stores where the argument lives and wires the pin icon and the mouse on the canvas; the
+        /// image itself is shown by UpdateControl.
         /// </summary>
         public unsafe ImageController(Form parentForm, Viz.Engine* engine, Viz.AnyVariable* variable, int argumentNode, int argumentIndex, int operationID, [MarshalAs(UnmanagedType.U1)]bool reset)
         {
@@ -58,6 +65,82 @@ namespace obroRex
             argumentIndex_ = argumentIndex;
             Name = "ImageController";
             Location = new System.Drawing.Point(640 + 24 * argumentIndex, 24 * argumentIndex);
+
+            pictureBox1.Click += new EventHandler(pictureBox1_Click);
+            pictureBox2.MouseDown += new MouseEventHandler(pictureBox2_MouseDown);
+            pictureBox2.MouseMove += new MouseEventHandler(pictureBox2_MouseMove);
+            pictureBox2.MouseUp += new MouseEventHandler(pictureBox2_MouseUp);
+        }
+
+        /// <summary>
+        /// The pin icon: pins the open window (it then stays when its operation is left, in the
+        /// parameters panel) or unpins the pinned one, and shows the icon of the new state.
+        /// </summary>
+        public void pictureBox1_Click(object sender, EventArgs e)
+        {
+            if (argumentState_ < controllerState.PinedWindow)
+                ControllerState = controllerState.PinedWindow;
+            else
+                ControllerState = controllerState.openned;
+            ParametersPanel.PinAction(this, this);
+            pictureBox1.Image = imageList1.Images[argumentState_ < controllerState.PinedWindow ? 0 : 1];
+        }
+
+        /// <summary>
+        /// A left press grabs the handle under it of the topmost child drawn there (the last one
+        /// drawn), if any.
+        /// </summary>
+        private void pictureBox2_MouseDown(object sender, MouseEventArgs e)
+        {
+            if (e.Button != MouseButtons.Left)
+                return;
+            for (int c = children_.Count - 1; c >= 0; c--)
+            {
+                if (HitTest(children_[c], e.X, e.Y) != Viz.DraggingHandles.None)
+                {
+                    draggedChild_ = children_[c];
+                    return;
+                }
+            }
+        }
+
+        /// <summary>The grabbed handle follows the mouse while the button is down.</summary>
+        private void pictureBox2_MouseMove(object sender, MouseEventArgs e)
+        {
+            if (draggedChild_ != null && e.Button == MouseButtons.Left)
+                Drag(draggedChild_, e.X, e.Y, true);
+        }
+
+        /// <summary>The release puts the handle down where it is and ends the drag.</summary>
+        private void pictureBox2_MouseUp(object sender, MouseEventArgs e)
+        {
+            if (draggedChild_ == null)
+                return;
+            IController child = draggedChild_;
+            draggedChild_ = null;
+            Drag(child, e.X, e.Y, false);
+        }
+
+        /// <summary>The children dragged on the image: the tools and the points.</summary>
+        private static Viz.DraggingHandles HitTest(IController child, int x, int y)
+        {
+            GenericChildController tool = child as GenericChildController;
+            if (tool != null)
+                return tool.HitTest(x, y);
+            XYController point = child as XYController;
+            if (point != null)
+                return point.HitTest(x, y);
+            return Viz.DraggingHandles.None;
+        }
+
+        private static void Drag(IController child, int x, int y, bool isMouseLeftButtonDown)
+        {
+            GenericChildController tool = child as GenericChildController;
+            if (tool != null)
+                tool.Drag(x, y, isMouseLeftButtonDown);
+            XYController point = child as XYController;
+            if (point != null)
+                point.Drag(x, y, isMouseLeftButtonDown);
         }
 
         #region Methods

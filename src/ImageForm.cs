@@ -85,8 +85,9 @@ namespace obroRex
         /// </summary>
         public void SetSize(int width, int height)
         {
-            pictureBox2.Size = new Size(width, height);
+            // The window first, so that the canvas's cell of the table is as large as the canvas.
             ClientSize = new Size(width, height + toolBarHeight_);
+            pictureBox2.Size = new Size(width, height);
         }
     }
 }

@@ -258,8 +258,9 @@ namespace obroRex
 
 		/// <summary>
 		/// Children are asked first; the first child that refuses stops the walk and this window
-		/// stays. A window whose state is below PinedWindow is hidden and detached from the MDI
-		/// parent; pinned windows are never hidden here.
+		/// stays. A window whose state is below PinedWindow is hidden, and stays a child of the MDI
+		/// parent (on Mono, a hidden child taken from its parent comes back as a visible top-level
+		/// window); pinned windows are never hidden here.
 		/// </summary>
 		public virtual bool HideCtrl(bool isChildCall)
 		{
@@ -274,7 +275,6 @@ namespace obroRex
 				if ( argumentState_ < controllerState.PinedWindow )
 				{
 	                    Hide();
-						MdiParent = null;
 						return true;
 				}
 				return false;
@@ -308,7 +308,7 @@ namespace obroRex
 				StartPosition = FormStartPosition.Manual;
 			}
 
-			// The MDI parent is attached just before showing because HideCtrl clears it.
+			// The MDI parent is attached just before showing, for a window that never had it.
 			if (!Visible ) 
 			{
 				MdiParent = parentForm_;
@@ -868,8 +868,9 @@ namespace obroRex
 		}
 
 		/// <summary>
-		/// The pin icon: pins the open sheet (it then stays when its operation is left) or unpins
-		/// the pinned one, and shows the icon of the new state.
+		/// The pin icon: pins the open sheet (it then stays when its operation is left, in the
+		/// parameters panel, its properties still editable) or unpins the pinned one, and shows
+		/// the icon of the new state.
 		/// </summary>
 		public void pictureBox1_Click(object sender, System.EventArgs e)
 		{
@@ -877,6 +878,7 @@ namespace obroRex
 				ControllerState = controllerState.PinedWindow;
 			else
 				ControllerState = controllerState.openned;
+			ParametersPanel.PinAction(this, this);
 
 			if ( argumentState_ <= controllerState.openned)
 				pictureBox1.Image = imageList1.Images[0];

@@ -343,19 +343,48 @@ namespace obroRex
         }
 
         /// <summary>
-        /// Draws the point on the mother controller's image.
+        /// Draws the argument's point on the mother controller's image (the canvas of the image
+        /// window); an input, which can be dragged, with its handle.
         /// </summary>
-        public virtual void UpdateChildControl()
+        public virtual unsafe void UpdateChildControl()
         {
-            throw new NotImplementedException();
+            System.Drawing.Bitmap canvas = (System.Drawing.Bitmap)((ImageForm)motherController_.Control).pictureBox2.Image;
+            Viz.Point2D point = (Viz.Point2D)Viz.AnyVariable.Get(currentVariable_, argumentNode_);
+            Viz.Point2D.Draw(&point, Viz.Catalogue.Get(argumentNode_).IsInput, canvas);
         }
 
         /// <summary>
-        /// Places the point on the mother controller's image after the mother changes.
+        /// Places the point on the mother controller's image after the mother changes: it is drawn
+        /// and dragged there from now on.
         /// </summary>
         public void ResetLocation()
         {
-            throw new NotImplementedException();
+            motherController_.AddChild(this);
+        }
+
+        /// <summary>
+        /// Point when (x, y) on the mother's image grabs the argument's point; an output is the
+        /// engine's to place and is never grabbed.
+        /// </summary>
+        public unsafe Viz.DraggingHandles HitTest(int x, int y)
+        {
+            Viz.Point2D point = (Viz.Point2D)Viz.AnyVariable.Get(currentVariable_, argumentNode_);
+            if (!Viz.Catalogue.Get(argumentNode_).IsInput)
+                return Viz.DraggingHandles.None;
+            return Viz.Point2D.HitTest(&point, x, y);
+        }
+
+        /// <summary>
+        /// The grabbed point goes to (x, y) in the argument and the change is reported: the engine
+        /// already holds the new point, so the run only updates the controls.
+        /// </summary>
+        public unsafe void Drag(int x, int y, bool isMouseLeftButtonDown)
+        {
+            Viz.Point2D point = (Viz.Point2D)Viz.AnyVariable.Get(currentVariable_, argumentNode_);
+            Viz.Point2D.Drag(&point, x, y);
+            Viz.AnyVariable.Set(currentVariable_, argumentNode_, point);
+            if (controllerEventDelegate_ != null)
+                controllerEventDelegate_(currentOperation_, currentVariable_, true, false, isMouseLeftButtonDown, this.IsExternalWidget);
         }
         #endregion
     }

@@ -45,6 +45,7 @@ namespace Viz
             Argument(read, "File Name", parameterType.String, true, "", "Path of the image file.");
             Argument(read, "Image", parameterType.Image, false, null, "The image read.");
             AddMorphology();
+            AddEdgePoint();
         }
 
         public static Node Get(int node)

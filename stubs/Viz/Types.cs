@@ -63,21 +63,21 @@ namespace Viz
         [FieldOffset(28)] public Region region_;
     }
     [StructLayout(LayoutKind.Sequential)] public partial struct Image { public int id_; public int width_; public int height_; }
-    [StructLayout(LayoutKind.Sequential)] public struct Point2D { public double x_; public double y_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct Point2D { public double x_; public double y_; }
     [StructLayout(LayoutKind.Sequential)] public struct Pose { public double x_; public double y_; public double angle_; public double score_; }
     [StructLayout(LayoutKind.Sequential)] public struct Edge { public double x_; public double y_; public double contrast_; public int polarity_; }
     [StructLayout(LayoutKind.Sequential)] public struct Gradient { public short dx_; public short dy_; }
     [StructLayout(LayoutKind.Sequential)] public struct RgbPixel { public byte r_; public byte g_; public byte b_; }
     [StructLayout(LayoutKind.Sequential)] public struct RgbaPixel { public byte r_; public byte g_; public byte b_; public byte a_; }
     [StructLayout(LayoutKind.Sequential)] public struct Limits { public double min_; public double max_; }
-    [StructLayout(LayoutKind.Sequential)] public struct EdgePlot { public int visible_; public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct EdgePlot { public int visible_; public int id_; }
     [StructLayout(LayoutKind.Sequential)] public partial struct Region { public int id_; }
     [StructLayout(LayoutKind.Sequential)] public struct Kernel { public int id_; }
     [StructLayout(LayoutKind.Sequential)] public partial struct Morpho { public int id_; }
     [StructLayout(LayoutKind.Sequential)] public struct Histogram { public int id_; }
     [StructLayout(LayoutKind.Sequential)] public struct Profile { public int id_; }
     [StructLayout(LayoutKind.Sequential)] public struct Blobs { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct EdgePoint { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct EdgePoint { public int id_; }
     [StructLayout(LayoutKind.Sequential)] public struct EdgeLine { public int id_; }
     [StructLayout(LayoutKind.Sequential)] public struct EdgeArc { public int id_; }
     [StructLayout(LayoutKind.Sequential)] public struct EdgeEllipse { public int id_; }
