@@ -195,6 +195,7 @@ namespace obroRex
             operationForm_.Show();
             foreach (IController controller in currentCommandPanel_.localControllers_)
                 controller.ShowCtrl(false);
+            SetFormOrder(engine_, parentForm_);
             UpdateContextualHelpForm();
 
             ApplyOperation();

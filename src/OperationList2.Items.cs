@@ -82,6 +82,8 @@ namespace obroRex
             else
                 operationNode.Collapse(true);
             this.isColapseOrExpand = isColapseOrExpand;
+            // Mono leaves the rows of a collapsed node painted until the whole tree is redrawn.
+            this.treeView1.Refresh();
         }
 
         /// <summary>
