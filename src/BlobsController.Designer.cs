@@ -7,7 +7,7 @@ namespace obroRex
 	/// Description of BlobsController.
 	/// </summary>
 	
-	class BlobsController : GenericChildController
+	partial class BlobsController : GenericChildController
 	{
 		unsafe public BlobsController (
 			Engine *engine,

@@ -12,5 +12,43 @@ namespace obroRex
             : base(engine, variable, argumentNode, argumentIndex, operationID, reset)
         {
         }
+
+        /// <summary>
+        /// Registers with the mother when it changes, so the window is drawn on its image and
+        /// dragged there from now on.
+        /// </summary>
+        public override void SetMotherController(IController motherController)
+        {
+            if (motherController_ != motherController)
+            {
+                motherController_ = motherController;
+                motherController_.AddChild(this);
+            }
+        }
+
+        /// <summary>
+        /// Draws the window with its handles and the codes read on the mother's image.
+        /// </summary>
+        public override void UpdateChildControl()
+        {
+            System.Drawing.Bitmap canvas = (System.Drawing.Bitmap)((ImageForm)motherController_.Control).pictureBox2.Image;
+            Viz.Code2DReader.Draw((Viz.Code2DReader*)Viz.AnyVariable.GetTool(currentVariable_), true, true, true, true, canvas);
+        }
+
+        public override Viz.DraggingHandles HitTest(int x, int y)
+        {
+            return Viz.Code2DReader.HitTest((Viz.Code2DReader*)Viz.AnyVariable.GetTool(currentVariable_), x, y);
+        }
+
+        /// <summary>
+        /// Moves the grabbed handle of the window to (x, y); the reader holds the new window, so
+        /// the run only updates the controls.
+        /// </summary>
+        public override void Drag(int x, int y, [MarshalAs(UnmanagedType.U1)]bool isMouseLeftButtonDown)
+        {
+            Viz.Code2DReader.Drag((Viz.Code2DReader*)Viz.AnyVariable.GetTool(currentVariable_), x, y);
+            if (controllerEventDelegate_ != null)
+                controllerEventDelegate_(currentOperation_, currentVariable_, true, false, isMouseLeftButtonDown, IsExternalWidget);
+        }
     }
 }

@@ -58,21 +58,63 @@ namespace obroRex
         }
 
         /// <summary>
-        /// Builds the engine's edge plot for the tool (edgePlot_), the two toolbar checkboxes and
-        /// the mouse wiring of the canvas; the plot cannot exist without the engine.
+        /// Builds the engine's edge plot for the tool (edgePlot_), the two toolbar checkboxes
+        /// (the grey levels, stepValue_, and their derivative, slopeValue_, both shown at first)
+        /// and the mouse wiring of the canvas, which drags the plot's threshold lines.
         /// </summary>
         unsafe public EdgeArcPlotController( Form parentForm, Viz.Engine* engine, Viz.AnyVariable* variable, int argumentNode, int argumentIndex, int operationID, bool reset )
             : base( parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset )
         {
-            throw new NotImplementedException();
+            try
+            {
+                edgePlot_ = GaugeViews.ConstructPlot();
+                stepValue_ = 1;
+                slopeValue_ = 2;
+                checkBox2 = GaugeViews.AddCheckBox( this, "checkBox2", "Profile", checkBox_CheckedChanged );
+                checkBox1 = GaugeViews.AddCheckBox( this, "checkBox1", "Slope", checkBox_CheckedChanged );
+
+                pictureBox2.MouseDown += new MouseEventHandler( ImageForm_MouseDown );
+                pictureBox2.MouseUp += ( sender, e ) => isButtonLeftDown_ = false;
+                GaugeViews.DragThreshold( this, edgePlot_ );
+
+                Location = new System.Drawing.Point( 640, 190 );
+                SetSize( 350, 180 );
+            }
+            catch
+            {
+                base.Dispose( true );
+                throw;
+            }
         }
 
         /// <summary>
-        /// Draws the grey-value profile along the gauge, its derivative and the threshold.
+        /// Draws the grey-value profile along the gauge's middle scan line, its derivative and
+        /// the threshold, with the edges found, as the checkboxes ask.
         /// </summary>
         public override void UpdateControl( bool isChildCall, bool isMouseLeftButtonDown )
         {
-            throw new NotImplementedException();
+            GaugeViews.DrawPlot( this, edgePlot_ );
+        }
+
+        /// <summary>
+        /// A checkbox shows or hides its curve: the plot's visible_ holds both (1 the grey levels,
+        /// 2 their derivative).
+        /// </summary>
+        private void checkBox_CheckedChanged( object sender, EventArgs e )
+        {
+            stepValue_ = checkBox2.Checked ? 1 : 0;
+            slopeValue_ = checkBox1.Checked ? 2 : 0;
+            edgePlot_->visible_ = stepValue_ | slopeValue_;
+            UpdateControl( false, false );
+        }
+
+        /// <summary>The plot is a window of its own, pinned as a whole.</summary>
+        public override Control Control
+        {
+            get
+            {
+                return this;
+            }
         }
     }
 }

@@ -63,6 +63,9 @@ namespace obroRex
 
         public void BuildPropertySheet( )
         {
+            // The constructor built the page already: it is built anew, so its properties are not
+            // shown twice.
+            ResetPage();
             SetPageTitle( propertyPageNodes_[0], "" );
 
             AddProperties( propertyPageNodes_[0] );

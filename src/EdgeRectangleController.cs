@@ -49,12 +49,60 @@ namespace obroRex
         private int orgY_;
 
         /// <summary>
-        /// Places the rectangle on the mother controller's image after the mother changes (image
-        /// size and origin in imageWidth_, imageHeight_, orgX_, orgY_).
+        /// The property sheet whose "Show Sample Points" box tells whether the sample points are
+        /// drawn; set by whoever makes the sheet.
+        /// </summary>
+        public EdgeRectanglePropertyPageController propertySheet_;
+
+        /// <summary>
+        /// Places the rectangle on the mother controller's image after the mother changes: it is
+        /// drawn there from now on, and when the image is not the size it was placed on (image
+        /// size and origin in imageWidth_, imageHeight_, orgX_, orgY_), it is laid round the
+        /// image's middle, half its width and height. An empty image leaves the placing to the
+        /// engine's first measure.
         /// </summary>
         public void ResetEdgeRectanglePosition()
         {
-            throw new System.NotImplementedException();
+            if (!GaugeViews.IsNewImage(motherController_, this, ref imageWidth_, ref imageHeight_, ref orgX_, ref orgY_))
+                return;
+
+            Viz.Point2D center;
+            center.x_ = imageWidth_ / 2.0;
+            center.y_ = imageHeight_ / 2.0;
+            Viz.Point2D size;
+            size.x_ = imageWidth_ / 2.0;
+            size.y_ = imageHeight_ / 2.0;
+            Viz.EdgeRectangle.Set(Tool, &center, &size, 0, System.Math.Min(size.x_, size.y_) / 4);
+        }
+
+        private Viz.EdgeRectangle* Tool
+        {
+            get { return (Viz.EdgeRectangle*)Viz.AnyVariable.GetTool(currentVariable_); }
+        }
+
+        /// <summary>
+        /// Draws the gauge with its handles and the edges found, and its sample points while the
+        /// sheet's "Show Sample Points" box is checked.
+        /// </summary>
+        public override void UpdateChildControl()
+        {
+            Viz.EdgeRectangle.Draw(Tool, true, propertySheet_.VisibleSamples, GaugeViews.Canvas(motherController_));
+        }
+
+        public override Viz.DraggingHandles HitTest(int x, int y)
+        {
+            return Viz.EdgeRectangle.HitTest(Tool, x, y);
+        }
+
+        /// <summary>
+        /// Moves the grabbed handle, the centre kept on the image, and reports the change: the
+        /// engine already holds the new place, so the run only updates the controls.
+        /// </summary>
+        public override void Drag(int x, int y, [MarshalAs(UnmanagedType.U1)]bool isMouseLeftButtonDown)
+        {
+            Viz.EdgeRectangle.Drag(Tool, x, y, imageWidth_, imageHeight_);
+            if (controllerEventDelegate_ != null)
+                controllerEventDelegate_(currentOperation_, currentVariable_, true, false, isMouseLeftButtonDown, IsExternalWidget);
         }
     }
 }

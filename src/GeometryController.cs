@@ -14,6 +14,29 @@ namespace obroRex
 		{
 		}
 
+		/// <summary>The measures are written on the mother's image from now on.</summary>
+		public override void SetMotherController(IController motherController)
+		{
+			if (motherController_ != motherController)
+			{
+				motherController_ = motherController;
+				motherController_.AddChild(this);
+			}
+		}
 
+		/// <summary>
+		/// Writes the length of each side of the geometry's quad and the angle at each corner, the
+		/// first side (the Distance output) in red.
+		/// </summary>
+		public override unsafe void UpdateChildControl()
+		{
+			Viz.Geometry.Draw((Viz.Geometry*)Viz.AnyVariable.GetTool(currentVariable_), true, true, 2, true, (System.Drawing.Bitmap)((ImageForm)motherController_.Control).pictureBox2.Image);
+		}
+
+		/// <summary>The measures are not dragged: the quad's points are (QuadController).</summary>
+		public override Viz.DraggingHandles HitTest(int x, int y)
+		{
+			return Viz.DraggingHandles.None;
+		}
 	}
 }

@@ -46,19 +46,30 @@ namespace obroRex
         }
 
         /// <summary>
-        /// Draws the histogram of the current image on the canvas.
+        /// Draws the histogram of the current image on the canvas: a bar per grey level, 0 to 255,
+        /// on the scale the histogram's Scale says.
         /// </summary>
         public override void UpdateControl([MarshalAs(UnmanagedType.U1)]bool isChildCall, [MarshalAs(UnmanagedType.U1)]bool isMouseLeftButtonDown)
         {
-            throw new NotImplementedException();
+            Bitmap canvas = pictureBox2.Image as Bitmap;
+            if (canvas == null || canvas.Width != pictureBox2.Width || canvas.Height != pictureBox2.Height)
+                canvas = new Bitmap(pictureBox2.Width, pictureBox2.Height);
+            bool logarithmic = (string)Viz.AnyVariable.Get(currentVariable_, Viz.Catalogue.PropertyNode(parameterType.Histogram, "Scale")) == "Logarithmic";
+            Viz.Histogram.Draw((Viz.Histogram*)Viz.AnyVariable.GetTool(currentVariable_), 0, 0, canvas.Width, canvas.Height, logarithmic, 0, 255, null, 0, canvas);
+            pictureBox2.Image = canvas;
+            pictureBox2.Invalidate();
         }
 
         /// <summary>
-        /// Copies the histogram frequencies to the clipboard.
+        /// Copies the histogram frequencies to the clipboard: a line per grey level, the level and
+        /// its count apart by a tab.
         /// </summary>
         void HistogramPlot_CopyMenuClick(object sender, EventArgs e)
         {
-            throw new NotImplementedException();
+            System.Text.StringBuilder text = new System.Text.StringBuilder();
+            for (int bin = 0; bin < 256; bin++)
+                text.AppendLine(new string(Viz.Histogram.Label((Viz.Histogram*)Viz.AnyVariable.GetTool(currentVariable_), bin)));
+            Clipboard.SetDataObject(text.ToString(), true);
         }
     }
 }

@@ -327,28 +327,56 @@ namespace obroRex
     }
 
     /// <summary>
-    /// Engine to widget: shows the argument's name, range, style and value.
+    /// Engine to widget: shows the argument's name, range and style (taken from the catalogue node
+    /// the first time) and its value when it differs from the widget's.
     /// </summary>
-    public virtual void UpdateControl(bool isChildCall, bool isMouseLeftButtonDown)
+    public virtual unsafe void UpdateControl(bool isChildCall, bool isMouseLeftButtonDown)
     {
-      throw new System.NotImplementedException();
+      if (argumentName_ == null)
+      {
+        Node argument = Catalogue.Get(argumentNode_);
+        argumentName_ = argument.Name;
+        Label = argument.Name;
+        argumentType_ = argument.Type;
+        argumentAttr_ = argument.Attributes;
+        SetState(argument.IsInput, argument.Attributes);
+        // Minimum first: the track bar's range is taken from it when Maximum is set.
+        Minimum = (int)argument.Min;
+        Maximum = (int)argument.Max;
+      }
+      int value = System.Convert.ToInt32(AnyVariable.Get(currentVariable_, argumentNode_));
+      if (value != Value)
+      {
+        Value = value;
+      }
     }
 
     /// <summary>
-    /// Widget to engine: writes the value into the argument.
+    /// Widget to engine: writes the value into the argument when it changed (a write marks the
+    /// variable changed).
     /// </summary>
-    public virtual void UpdateProperty()
+    public virtual unsafe void UpdateProperty()
     {
-      throw new System.NotImplementedException();
+      if (System.Convert.ToInt32(AnyVariable.Get(currentVariable_, argumentNode_)) != Value)
+      {
+        AnyVariable.Set(currentVariable_, argumentNode_, Value);
+      }
     }
 
     /// <summary>
-    /// Sets the mother window controller and places the position on the manipulator's path.
+    /// Sets the mother window controller and places the position on the manipulator's path: the
+    /// path it runs along is drawn on the same image.
     /// </summary>
     /// <param name="motherController">Sets the window of the controllers mother controller.</param>
     public virtual void SetMotherController(IController motherController)
     {
-      throw new System.NotImplementedException();
+      // Without a manipulator there is no path to place the position on, and the call has no
+      // effect.
+      if (motherController_ != motherController && manipulatorController_ != null)
+      {
+        motherController_ = motherController;
+        manipulatorController_.SetMotherController(motherController);
+      }
     }
 
     /// <summary>
@@ -357,7 +385,10 @@ namespace obroRex
     /// <param name="pathController">The manipulator controller to use.</param>
     public void SetManipulatorController(IController pathController)
     {
-      throw new System.NotImplementedException();
+      if (manipulatorController_ != pathController)
+      {
+        manipulatorController_ = pathController;
+      }
     }
   };
 }

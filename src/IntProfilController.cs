@@ -360,8 +360,8 @@ namespace obroRex
     }
 
     /// <summary>
-    /// Stores where the argument lives and wires the widget's events; the name, range, style and
-    /// value come from the engine in UpdateControl.
+    /// Stores where the argument lives, takes its name, style and range from the catalogue node,
+    /// wires the widget's events and shows the engine's value.
     /// </summary>
     unsafe public IntProfilController(Engine *engine, AnyVariable *variable, int argumentNode, int argumentIndex,
       int operationID, bool reset)
@@ -371,41 +371,72 @@ namespace obroRex
       argumentNode_ = argumentNode;
       argumentIndex_ = argumentIndex;
 
+      Node argument = Catalogue.Get(argumentNode);
+      argumentName_ = argument.Name;
+      Label = argument.Name;
+      argumentType_ = argument.Type;
+      argumentAttr_ = argument.Attributes;
+      SetState(argument.IsInput, argument.Attributes);
+      Minimum = (int)argument.Min;
+      Maximum = (int)argument.Max;
+
       trackBar1.Scroll += new System.EventHandler(trackBar_Scroll);
       textBox1.TextChanged += new System.EventHandler(textBox_TextChanged);
       numericUpDown1.ValueChanged += new System.EventHandler(numericUpDown_ValueChanged);
+
+      UpdateControl(false, false);
     }
 
     /// <summary>
-    /// Engine to widget: shows the argument's name, range, style and value.
+    /// Engine to widget: shows the position when it differs from the widget's; the text box
+    /// change that follows is swallowed through executionMutex_, so it is not reported back.
     /// </summary>
-    public virtual void UpdateControl(bool isChildCall, bool isMouseLeftButtonDown)
+    public virtual unsafe void UpdateControl(bool isChildCall, bool isMouseLeftButtonDown)
     {
-      throw new System.NotImplementedException();
+      profileValue_ = System.Convert.ToInt32(AnyVariable.Get(currentVariable_, argumentNode_));
+      if (profileValue_ != Value)
+      {
+        if (profileValue_.ToString().CompareTo(textBox1.Text) != 0)
+        {
+          executionMutex_ = true;
+        }
+        Value = profileValue_;
+      }
     }
 
     /// <summary>
-    /// Widget to engine: writes the value into the argument.
+    /// Widget to engine: writes the position into the argument when it changed.
     /// </summary>
-    public virtual void UpdateProperty()
+    public virtual unsafe void UpdateProperty()
     {
-      throw new System.NotImplementedException();
+      if (System.Convert.ToInt32(AnyVariable.Get(currentVariable_, argumentNode_)) != Value)
+      {
+        AnyVariable.Set(currentVariable_, argumentNode_, Value);
+      }
     }
 
     /// <summary>
-    /// Draws the profile position on the mother controller's image.
+    /// Marks the position on the manipulator's segment, on the mother controller's image: a
+    /// cross on the sample (the last one for a position past the segment's end).
     /// </summary>
-    public virtual void UpdateChildControl()
+    public virtual unsafe void UpdateChildControl()
     {
-      throw new System.NotImplementedException();
+      Profile* profile = ((ProfileController)manipulatorController_).Profile;
+      int last = Profile.Line(profile).Profile.Length - 1;
+      int position = System.Convert.ToInt32(AnyVariable.Get(currentVariable_, argumentNode_));
+      System.Drawing.PointF at = Profile.At(profile, System.Math.Max(0, System.Math.Min(position, last)));
+      Point2D point;
+      point.x_ = at.X;
+      point.y_ = at.Y;
+      Point2D.Draw(&point, false, (System.Drawing.Bitmap)((ImageForm)motherController_.Control).pictureBox2.Image);
     }
 
     /// <summary>
-    /// Places the position on the manipulator's profile line after the mother changes.
+    /// After the mother changes, the position is marked on its image from now on.
     /// </summary>
     public void ResetProfilePosition()
     {
-      throw new System.NotImplementedException();
+      motherController_.AddChild(this);
     }
   };
 }

@@ -178,8 +178,8 @@ namespace obroRex
         }
 
         /// <summary>
-        /// Stores where the argument lives and wires the widget's events; the name, range, style
-        /// and value come from the engine in UpdateControl.
+        /// Stores where the argument lives, takes its name, style and range from the catalogue
+        /// node, wires the widget's events and shows the engine's value.
         /// </summary>
         public unsafe IntThicknessProfilController(Engine* engine, AnyVariable* variable, int argumentNode, int argumentIndex,
                                                    int operationID, [MarshalAs(UnmanagedType.U1)] bool reset)
@@ -189,33 +189,54 @@ namespace obroRex
             argumentNode_ = argumentNode;
             argumentIndex_ = argumentIndex;
 
+            Node argument = Catalogue.Get(argumentNode);
+            argumentName_ = argument.Name;
+            Label = argument.Name;
+            argumentType_ = argument.Type;
+            argumentAttr_ = argument.Attributes;
+            SetState(argument.IsInput, argument.Attributes);
+            Minimum = (int)argument.Min;
+            Maximum = (int)argument.Max;
+
             trackBar1.Scroll += new EventHandler(trackBar_Scroll);
             textBox1.TextChanged += new EventHandler(textBox_TextChanged);
             numericUpDown1.ValueChanged += new EventHandler(numericUpDown_ValueChanged);
+
+            UpdateControl(false, false);
         }
 
         /// <summary>
-        /// Engine to widget: shows the argument's name, range, style and value.
+        /// Engine to widget: shows the thickness when it differs from the widget's; the text box
+        /// change that follows is swallowed through executionMutex_, so it is not reported back.
         /// </summary>
-        public virtual void UpdateControl([MarshalAs(UnmanagedType.U1)] bool isChildCall, [MarshalAs(UnmanagedType.U1)] bool isMouseLeftButtonDown)
+        public virtual unsafe void UpdateControl([MarshalAs(UnmanagedType.U1)] bool isChildCall, [MarshalAs(UnmanagedType.U1)] bool isMouseLeftButtonDown)
         {
-            throw new NotImplementedException();
+            profileThickness_ = Convert.ToInt32(AnyVariable.Get(currentVariable_, argumentNode_));
+            if (profileThickness_ != Value)
+            {
+                if (profileThickness_.ToString().CompareTo(textBox1.Text) != 0)
+                    executionMutex_ = true;
+                Value = profileThickness_;
+            }
         }
 
         /// <summary>
-        /// Widget to engine: writes the value into the argument.
+        /// Widget to engine: writes the thickness into the argument when it changed.
         /// </summary>
-        public virtual void UpdateProperty()
+        public virtual unsafe void UpdateProperty()
         {
-            throw new NotImplementedException();
+            if (Convert.ToInt32(AnyVariable.Get(currentVariable_, argumentNode_)) != Value)
+                AnyVariable.Set(currentVariable_, argumentNode_, Value);
         }
 
         /// <summary>
-        /// Takes the profile thickness from the new manipulator's profile band.
+        /// The new manipulator's band takes the argument's thickness, so its segment is drawn as
+        /// thick as the next run measures it.
         /// </summary>
-        public void ResetProfileThickness()
+        public unsafe void ResetProfileThickness()
         {
-            throw new NotImplementedException();
+            profileThickness_ = Convert.ToInt32(AnyVariable.Get(currentVariable_, argumentNode_));
+            Profile.Band(((ProfileController)manipulatorController_).Profile).Thickness = profileThickness_;
         }
     }
 }

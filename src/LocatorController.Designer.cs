@@ -7,7 +7,7 @@ namespace obroRex
 	/// Description of LocatorController.
 	/// </summary>
 	
-	class LocatorController : GenericChildController
+	partial class LocatorController : GenericChildController
 	{
 		unsafe public LocatorController(Engine *engine,
                                  AnyVariable *variable,

@@ -76,6 +76,7 @@ namespace obroRex
                 menuStrip1.Items.Add(CreateOperationMenu(menu));
             menuStrip1.Items.Add(helpMenu_);
 
+            menuStrip1.LayoutStyle = ToolStripLayoutStyle.Flow;
             IsMdiContainer = true;
             MainMenuStrip = menuStrip1;
             Controls.Add(statusStrip1);

@@ -19,5 +19,25 @@ namespace obroRex {
 	  Module1.bic(region);
 	}
       }
+
+      /// <summary>
+      /// The region is drawn on the mother's image from now on: into the canvas the mother shows
+      /// at each drawing.
+      /// </summary>
+      public override unsafe void SetMotherController(IController motherController) {
+	if(motherController_ != motherController) {
+	  motherController_ = motherController;
+	  motherController_.AddChild(this);
+	  ImageForm window = (ImageForm)motherController.Control;
+	  Viz.Region.SetCanvas(&currentVariable_->region_, () => (System.Drawing.Bitmap)window.pictureBox2.Image);
+	}
+      }
+
+      /// <summary>
+      /// The region is laid by the mask's properties, not dragged.
+      /// </summary>
+      public override Viz.DraggingHandles HitTest(int x, int y) {
+	return Viz.DraggingHandles.None;
+      }
     }
 }

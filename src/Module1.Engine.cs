@@ -7,13 +7,21 @@ using Viz;
 internal partial class Module1
 {
 	/// <summary>The selected blob index handed to the engine after each run.</summary>
-	internal static int bhe;
+	internal static int bhe
+	{
+		get { return Blobs.Selected; }
+		set { Blobs.Selected = value; }
+	}
 
 	/// <summary>The engine's licence version.</summary>
 	internal unsafe static int* bhm = License.Version();
 
 	/// <summary>The current drawing colour.</summary>
-	internal static PredefinedColors aiu;
+	internal static PredefinedColors aiu
+	{
+		get { return Region.Color; }
+		set { Region.Color = value; }
+	}
 
 	/// <summary>Draws a region, as RegionDraw does.</summary>
 	internal unsafe static void bic(Region* region)

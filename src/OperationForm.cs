@@ -47,7 +47,8 @@ namespace obroRex
             imageList1.Images.Add("open", PinImage(false));
             imageList1.Images.Add("pinned", PinImage(true));
 
-            checkBox1.Text = "Help";
+            // "?" leaves the toolbar from x = 30 on to the sheets' own boxes.
+            checkBox1.Text = "?";
             checkBox1.AutoSize = true;
             checkBox1.Location = new Point(3, 3);
             checkBox1.Checked = MainForm.IsHelp;
@@ -57,7 +58,8 @@ namespace obroRex
             pictureBox1.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             pictureBox1.Visible = false;
 
-            panel2.Dock = DockStyle.Fill;
+            panel2.Dock = DockStyle.Left;
+            panel2.Width = 30;
             panel2.Controls.Add(checkBox1);
             panel1.Dock = DockStyle.Top;
             panel1.Height = 24;

@@ -40,5 +40,15 @@ namespace obroRex
             }
         }
 
+        /// <summary>
+        /// Puts the controls of the external controllers (the current site's place and which site
+        /// it is) on the page, under its properties, and builds the page again.
+        /// </summary>
+        public void BuildPropertySheet()
+        {
+            this.AddControlFromExternalController("", "");
+            this.BuildPage();
+        }
+
     }
 }

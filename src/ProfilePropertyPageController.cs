@@ -115,11 +115,16 @@ namespace obroRex
         }
 
         /// <summary>
-        /// Copies the plotted profile values to the clipboard.
+        /// Copies the plotted profile values to the clipboard: a line per sample, its index, its
+        /// place on the image and its grey level apart by tabs.
         /// </summary>
         void ProfilPlot_CopyMenuClick(object sender, EventArgs e)
         {
-            throw new NotImplementedException();
+            Viz.Profile* profile = (Viz.Profile*)Viz.AnyVariable.GetTool(currentVariable_);
+            System.Text.StringBuilder text = new System.Text.StringBuilder();
+            for (int sample = 0; sample < Viz.Profile.Line(profile).Profile.Length; sample++)
+                text.AppendLine(new string(Viz.Profile.Label(profile, sample)));
+            Clipboard.SetDataObject(text.ToString(), true);
         }
     }
 }

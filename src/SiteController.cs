@@ -43,11 +43,29 @@ namespace obroRex
         #endregion
 
         /// <summary>
-        /// Places the site on the mother controller's image after the mother changes.
+        /// Places the site on the mother controller's image after the mother changes: it is drawn
+        /// and dragged there from now on, and when the image is not the size the site was placed
+        /// on (image size and origin in imageWidth_, imageHeight_, orgX_, orgY_), the site goes to
+        /// its middle. An empty image leaves the placing to the engine's first measure.
         /// </summary>
-        public void ResetSitePosition()
+        public unsafe void ResetSitePosition()
         {
-            throw new System.NotImplementedException();
+            if (!GaugeViews.IsNewImage(motherController_, this, ref imageWidth_, ref imageHeight_, ref orgX_, ref orgY_))
+                return;
+
+            Viz.Point2D center;
+            center.x_ = imageWidth_ / 2.0;
+            center.y_ = imageHeight_ / 2.0;
+            Viz.AnyVariable.Set(currentVariable_, argumentNode_, center);
+        }
+
+        /// <summary>
+        /// Draws the path's sites on the mother controller's image, the current one (this
+        /// controller's point, dragged on the image) with its handle.
+        /// </summary>
+        public override unsafe void UpdateChildControl()
+        {
+            Viz.Site.Draw((Viz.Site*)Viz.AnyVariable.GetTool(currentVariable_), true, GaugeViews.Canvas(motherController_));
         }
     }
 }

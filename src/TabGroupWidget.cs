@@ -122,7 +122,11 @@ namespace obroRex
         {
             if (index < 0 || index >= tabControl1.TabPages.Count)
                 return false;
+            // Mono raises no SelectedIndexChanged before the tabs have a handle.
+            bool isUnseen = !tabControl1.IsHandleCreated && tabControl1.SelectedIndex != index;
             tabControl1.SelectedIndex = index;
+            if (isUnseen && pageChanged_ != null)
+                pageChanged_((int)tabControl1.SelectedTab.Tag);
             return true;
         }
 

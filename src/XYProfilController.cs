@@ -232,8 +232,8 @@ namespace obroRex
 #region && construction and engine updates
 
         /// <summary>
-        /// Stores where the argument lives and wires the widget's events; the name, style and
-        /// point come from the engine in UpdateControl.
+        /// Stores where the argument lives, takes its name and style from the catalogue node,
+        /// wires the widget's events and shows the engine's point.
         /// </summary>
         public unsafe XYProfilController(Engine* engine, AnyVariable* variable, int argumentNode, int argumentIndex, int operationID, bool reset)
         {
@@ -242,42 +242,83 @@ namespace obroRex
             argumentNode_ = argumentNode;
             argumentIndex_ = argumentIndex;
 
+            Node argument = Catalogue.Get(argumentNode);
+            argumentName_ = argument.Name;
+            Label = argument.Name;
+            argumentType_ = argument.Type;
+            argumentAttr_ = argument.Attributes;
+            SetState(argument.IsInput, argument.Attributes);
+
             textBox1.TextChanged += new EventHandler(textBox_TextChanged);
             textBox2.TextChanged += new EventHandler(textBox_TextChanged);
             numericUpDown1.ValueChanged += new EventHandler(numericUpDown_ValueChanged);
             numericUpDown2.ValueChanged += new EventHandler(numericUpDown_ValueChanged);
+
+            UpdateControl(false, false);
         }
 
         /// <summary>
-        /// Engine to widget: shows the argument's name, style and point.
+        /// Engine to widget: shows the anchor (anchorX_, anchorY_), unless the widget has just
+        /// reported it (updateFromWidget_: it may be text still being typed). Each text box whose
+        /// text changes raises one change event, which executionMutex_ swallows.
         /// </summary>
-        public virtual void UpdateControl(bool isChildCall, bool isMouseLeftButtonDown)
+        public virtual unsafe void UpdateControl(bool isChildCall, bool isMouseLeftButtonDown)
         {
-            throw new NotImplementedException();
+            Point2D point = (Point2D)AnyVariable.Get(currentVariable_, argumentNode_);
+            anchorX_ = point.x_;
+            anchorY_ = point.y_;
+            Point2D shown = Value;
+            if (!updateFromWidget_ && (point.x_ != shown.x_ || point.y_ != shown.y_))
+            {
+                shown.x_ = point.x_;
+                executionMutex_ = point.x_.ToString("0.###").CompareTo(textBox1.Text) != 0;
+                Value = shown;
+                executionMutex_ = point.y_.ToString("0.###").CompareTo(textBox2.Text) != 0;
+                Value = point;
+            }
+            updateFromWidget_ = false;
         }
 
         /// <summary>
-        /// Widget to engine: writes the point into the argument.
+        /// Widget to engine: writes the anchor into the argument when it changed; the run moves the
+        /// segment's start there.
         /// </summary>
-        public virtual void UpdateProperty()
+        public virtual unsafe void UpdateProperty()
         {
-            throw new NotImplementedException();
+            if (anchorX_ != Value.x_ || anchorY_ != Value.y_)
+                AnyVariable.Set(currentVariable_, argumentNode_, Value);
         }
 
         /// <summary>
-        /// Draws the point on the mother controller's image.
+        /// Marks the anchor on the mother controller's image (the segment's start handle, which
+        /// drags it, lies on it).
         /// </summary>
-        public virtual void UpdateChildControl()
+        public virtual unsafe void UpdateChildControl()
         {
-            throw new NotImplementedException();
+            Point2D point = (Point2D)AnyVariable.Get(currentVariable_, argumentNode_);
+            Point2D.Draw(&point, false, (System.Drawing.Bitmap)((ImageForm)motherController_.Control).pictureBox2.Image);
         }
 
         /// <summary>
-        /// Places the point on the profile of the manipulator after the mother changes.
+        /// After the mother changes, the anchor is marked on its image; when the manipulator's
+        /// segment was never laid, or the anchor lies off the image, the segment is laid across the
+        /// image's middle, half its width long, and the anchor put on its start.
         /// </summary>
-        public void ResetLocation()
+        public unsafe void ResetLocation()
         {
-            throw new NotImplementedException();
+            motherController_.AddChild(this);
+
+            Image* image = AnyVariable.GetImage(motherController_.CurrentVariable);
+            Profile* profile = ((ProfileController)manipulatorController_).Profile;
+            if (image->width_ == 0 || (Profile.Line(profile).Length != 0 && anchorX_ < image->width_ && anchorY_ < image->height_))
+                return;
+            Point2D start, end;
+            start.x_ = image->width_ / 4;
+            start.y_ = end.y_ = image->height_ / 2;
+            end.x_ = start.x_ + image->width_ / 2;
+            Profile.Set(profile, &start, &end);
+            AnyVariable.Set(currentVariable_, argumentNode_, start);
+            UpdateControl(false, false);
         }
 
 #endregion

@@ -82,6 +82,7 @@ namespace obroRex.Tests
             Assert.True(node.IsEditing);
             tree_.Controls.OfType<TextBox>().Single(t => t.Visible).Text = label;
             node.EndEdit(false);
+            Application.DoEvents();
             Assert.False(tree_.LabelEdit);
         }
 

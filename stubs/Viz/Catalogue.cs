@@ -46,6 +46,9 @@ namespace Viz
             Argument(read, "Image", parameterType.Image, false, null, "The image read.");
             AddMorphology();
             AddEdgePoint();
+            AddGauging();
+            AddAnalysis();
+            AddMatchingAndReading();
         }
 
         public static Node Get(int node)
@@ -69,6 +72,21 @@ namespace Viz
         {
             List<int> pages;
             return pages_.TryGetValue(type, out pages) ? pages.ToArray() : new int[0];
+        }
+
+        /// <summary>The class of that name in the menu of that name, each found by name or made the first time.</summary>
+        private static int MenuClass(string menuName, string menuLegend, string className, string classLegend)
+        {
+            int menu = -1;
+            foreach (int m in menus_)
+                if (nodes_[m].Name == menuName)
+                    menu = m;
+            if (menu < 0)
+                menu = Menu(menuName, menuLegend);
+            foreach (int c in nodes_[menu].Children)
+                if (nodes_[c].Name == className)
+                    return c;
+            return Class(menu, className, classLegend);
         }
 
         private static Node Add(NodeKinds kind, int parent, string name, string legend)

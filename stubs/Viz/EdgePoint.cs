@@ -24,16 +24,8 @@ namespace Viz
         /// </summary>
         private static int GaugesClass()
         {
-            int menu = -1;
-            foreach (int m in menus_)
-                if (nodes_[m].Name == "Edge Gauging")
-                    menu = m;
-            if (menu < 0)
-                menu = Menu("Edge Gauging", "Gauges laid on the image that find the edges under them.");
-            foreach (int c in nodes_[menu].Children)
-                if (nodes_[c].Name == "Gauges")
-                    return c;
-            return Class(menu, "Gauges", "Gauges dragged on the image by their handles; each finds the edges along its shape.");
+            return MenuClass("Edge Gauging", "Gauges laid on the image that find the edges under them.",
+                "Gauges", "Gauges dragged on the image by their handles; each finds the edges along its shape.");
         }
 
         /// <summary>

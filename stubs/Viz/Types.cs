@@ -11,7 +11,7 @@ public enum parameterType
     Image, String, Int, Float, Bool, Enum, XY, RGB,
     Morpho, Mask, Histogram, Profile, Blobs, EdgePoint, EdgeLine, EdgeArc, EdgeEllipse, EdgeRectangle,
     EdgeMap, SnakeGauge, Path, Comparator, Locator, ShapeMatcher, Code1DReader, Code2DReader,
-    CharReader, Geometry, Region, Quad
+    CharReader, Geometry, Region, Quad, IntProfil, IntThicknessProfil, XYProfil
 }
 
 /// <summary>Display bits of the value widgets and styles of the enum widgets.</summary>
@@ -69,29 +69,29 @@ namespace Viz
     [StructLayout(LayoutKind.Sequential)] public struct Gradient { public short dx_; public short dy_; }
     [StructLayout(LayoutKind.Sequential)] public struct RgbPixel { public byte r_; public byte g_; public byte b_; }
     [StructLayout(LayoutKind.Sequential)] public struct RgbaPixel { public byte r_; public byte g_; public byte b_; public byte a_; }
-    [StructLayout(LayoutKind.Sequential)] public struct Limits { public double min_; public double max_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct Limits { public int left_; public int top_; public int right_; public int bottom_; }
     [StructLayout(LayoutKind.Sequential)] public partial struct EdgePlot { public int visible_; public int id_; }
     [StructLayout(LayoutKind.Sequential)] public partial struct Region { public int id_; }
     [StructLayout(LayoutKind.Sequential)] public struct Kernel { public int id_; }
     [StructLayout(LayoutKind.Sequential)] public partial struct Morpho { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct Histogram { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct Profile { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct Blobs { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct Histogram { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct Profile { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct Blobs { public int id_; }
     [StructLayout(LayoutKind.Sequential)] public partial struct EdgePoint { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct EdgeLine { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct EdgeArc { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct EdgeEllipse { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct EdgeRectangle { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct EdgeMap { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct SnakeGauge { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct Path { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct Site { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct Comparator { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct Locator { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct ShapeMatcher { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct Code1DReader { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct Code2DReader { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct CharReader { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct Geometry { public int id_; }
-    [StructLayout(LayoutKind.Sequential)] public struct Quad { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct EdgeLine { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct EdgeArc { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct EdgeEllipse { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct EdgeRectangle { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct EdgeMap { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct SnakeGauge { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct Path { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct Site { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct Comparator { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct Locator { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct ShapeMatcher { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct Code1DReader { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct Code2DReader { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct CharReader { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct Geometry { public int id_; }
+    [StructLayout(LayoutKind.Sequential)] public partial struct Quad { public int id_; }
 }
