@@ -89,11 +89,7 @@ namespace obroRex
                     EdgePointPlotController plot = new EdgePointPlotController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset);
                     plot.WindowFormMode = true;
                     IController[] externals = { new EdgePointFeaturesController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset), plot, new EdgePointController(engine, variable, argumentNode, argumentIndex, operationID, reset) };
-                    foreach (IController external in externals)
-                    {
-                        sheet.InsertExternalController(external);
-                        SetEventDelegate(external, sheet, "DispatchEvent");
-                    }
+                    AddExternals(sheet, externals);
                     sheet.BuildPropertySheet();
                     return sheet;
                 }
@@ -106,11 +102,7 @@ namespace obroRex
                     LocatorController regions = new LocatorController(engine, variable, argumentNode, argumentIndex, operationID, reset);
                     regions.propertySheet_ = sheet;
                     IController[] externals = { new LocatorFeaturesController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset), regions };
-                    foreach (IController external in externals)
-                    {
-                        sheet.InsertExternalController(external);
-                        SetEventDelegate(external, sheet, "DispatchEvent");
-                    }
+                    AddExternals(sheet, externals);
                     sheet.BuildPropertySheet();
                     return sheet;
                 }
@@ -122,8 +114,7 @@ namespace obroRex
                     ShapeMatcherController plot = new ShapeMatcherController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset);
                     plot.Location = new System.Drawing.Point(640, 360);
                     plot.WindowFormMode = true;
-                    sheet.InsertExternalController(plot);
-                    SetEventDelegate(plot, sheet, "DispatchEvent");
+                    AddExternals(sheet, plot);
                     return sheet;
                 }
                 case parameterType.Code1DReader:
@@ -143,8 +134,7 @@ namespace obroRex
                         sheet = new Code2DReaderPropertyPageController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset);
                         window = new Code2DReaderController(engine, variable, argumentNode, argumentIndex, operationID, reset);
                     }
-                    sheet.InsertExternalController(window);
-                    SetEventDelegate(window, sheet, "DispatchEvent");
+                    AddExternals(sheet, window);
                     return sheet;
                 }
                 case parameterType.CharReader:
@@ -153,11 +143,7 @@ namespace obroRex
                     // on the input image; both report through the sheet.
                     ReaderPropertyPageController sheet = new ReaderPropertyPageController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset);
                     IController[] externals = { new ReaderPlotController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset), new CharReaderController(engine, variable, argumentNode, argumentIndex, operationID, reset) };
-                    foreach (IController external in externals)
-                    {
-                        sheet.InsertExternalController(external);
-                        SetEventDelegate(external, sheet, "DispatchEvent");
-                    }
+                    AddExternals(sheet, externals);
                     sheet.BuildPropertySheet();
                     return sheet;
                 }
@@ -166,8 +152,7 @@ namespace obroRex
                     // The plot goes on the sheet's page and reports through the sheet.
                     HistogramPropertyPageController sheet = new HistogramPropertyPageController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset);
                     HistogramPlotController plot = new HistogramPlotController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset);
-                    sheet.InsertExternalController(plot);
-                    SetEventDelegate(plot, sheet, "DispatchEvent");
+                    AddExternals(sheet, plot);
                     sheet.BuildPropertySheet();
                     return sheet;
                 }
@@ -190,11 +175,7 @@ namespace obroRex
                         blobs.sheet_ = sheet;
                         externals = new IController[] { new BlobsFeaturesController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset), blobs };
                     }
-                    foreach (IController external in externals)
-                    {
-                        sheet.InsertExternalController(external);
-                        SetEventDelegate(external, sheet, "DispatchEvent");
-                    }
+                    AddExternals(sheet, externals);
                     if (sheet is ProfilePropertyPageController)
                         ((ProfilePropertyPageController)sheet).BuildPropertySheet();
                     else
@@ -237,11 +218,7 @@ namespace obroRex
                         sheet = new GeometryPropertyPageController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset);
                         externals = new IController[] { new QuadController(engine, variable, argumentNode, argumentIndex, operationID, reset), new GeometryController(engine, variable, argumentNode, argumentIndex, operationID, reset) };
                     }
-                    foreach (IController external in externals)
-                    {
-                        sheet.InsertExternalController(external);
-                        SetEventDelegate(external, sheet, "DispatchEvent");
-                    }
+                    AddExternals(sheet, externals);
                     return sheet;
                 }
                 case parameterType.EdgeLine:
@@ -251,7 +228,7 @@ namespace obroRex
                     EdgeLinePropertyPageController sheet = new EdgeLinePropertyPageController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset);
                     EdgeLineController gauge = new EdgeLineController(engine, variable, argumentNode, argumentIndex, operationID, reset);
                     gauge.propertySheet_ = sheet;
-                    GaugeViews.AddExternals(sheet, new EdgeLinePlotController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset), gauge);
+                    AddExternals(sheet, GaugeViews.InWindow(new EdgeLinePlotController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset)), gauge);
                     sheet.BuildPropertySheet();
                     return sheet;
                 }
@@ -262,7 +239,7 @@ namespace obroRex
                     EdgeArcPropertyPageController sheet = new EdgeArcPropertyPageController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset);
                     EdgeArcController gauge = new EdgeArcController(engine, variable, argumentNode, argumentIndex, operationID, reset);
                     gauge.propertySheet_ = sheet;
-                    GaugeViews.AddExternals(sheet, new EdgeArcPlotController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset), gauge);
+                    AddExternals(sheet, GaugeViews.InWindow(new EdgeArcPlotController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset)), gauge);
                     sheet.BuildPropertySheet();
                     return sheet;
                 }
@@ -273,7 +250,7 @@ namespace obroRex
                     EdgeEllipsePropertyPageController sheet = new EdgeEllipsePropertyPageController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset);
                     EdgeEllipseController gauge = new EdgeEllipseController(engine, variable, argumentNode, argumentIndex, operationID, reset);
                     gauge.propertySheet_ = sheet;
-                    GaugeViews.AddExternals(sheet, new EdgeEllipsePlotController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset), gauge);
+                    AddExternals(sheet, GaugeViews.InWindow(new EdgeEllipsePlotController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset)), gauge);
                     sheet.BuildPropertySheet();
                     return sheet;
                 }
@@ -284,7 +261,7 @@ namespace obroRex
                     EdgeRectanglePropertyPageController sheet = new EdgeRectanglePropertyPageController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset);
                     EdgeRectangleController gauge = new EdgeRectangleController(engine, variable, argumentNode, argumentIndex, operationID, reset);
                     gauge.propertySheet_ = sheet;
-                    GaugeViews.AddExternals(sheet, new EdgeRectanglePlotController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset), gauge);
+                    AddExternals(sheet, GaugeViews.InWindow(new EdgeRectanglePlotController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset)), gauge);
                     sheet.BuildPropertySheet();
                     return sheet;
                 }
@@ -295,8 +272,7 @@ namespace obroRex
                     EdgeMapPropertyPageController sheet = new EdgeMapPropertyPageController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset);
                     EdgeMapController edgeMap = new EdgeMapController(engine, variable, argumentNode, argumentIndex, operationID, reset);
                     edgeMap.propertySheet_ = sheet;
-                    sheet.InsertExternalController(edgeMap);
-                    SetEventDelegate(edgeMap, sheet, "DispatchEvent");
+                    AddExternals(sheet, edgeMap);
                     sheet.BuildPropertySheet();
                     return sheet;
                 }
@@ -317,8 +293,7 @@ namespace obroRex
                         sheet = new ComparatorPropertyPageController(parentForm, engine, variable, argumentNode, argumentIndex, operationID, reset);
                         tool = new ComparatorController(engine, variable, argumentNode, argumentIndex, operationID, reset);
                     }
-                    sheet.InsertExternalController(tool);
-                    SetEventDelegate(tool, sheet, "DispatchEvent");
+                    AddExternals(sheet, tool);
                     return sheet;
                 }
                 case parameterType.Path:
@@ -332,16 +307,22 @@ namespace obroRex
                     IntPathController currentSite = new IntPathController(engine, variable, sites[1], 1, operationID, reset);
                     currentSite.Manipulator = path;
                     IController[] externals = { path, new SiteController(engine, variable, sites[0], 0, operationID, reset, true), currentSite };
-                    foreach (IController external in externals)
-                    {
-                        sheet.InsertExternalController(external);
-                        SetEventDelegate(external, sheet, "DispatchEvent");
-                    }
+                    AddExternals(sheet, externals);
                     sheet.BuildPropertySheet();
                     return sheet;
                 }
                 default:
                     throw new NotImplementedException(Catalogue.Get(argumentNode).Type + " has no controller");
+            }
+        }
+
+        /// <summary>The sheet takes the controllers as external ones, which report through it.</summary>
+        private static void AddExternals(PropertySheetController sheet, params IController[] externals)
+        {
+            foreach (IController external in externals)
+            {
+                sheet.InsertExternalController(external);
+                SetEventDelegate(external, sheet, "DispatchEvent");
             }
         }
 

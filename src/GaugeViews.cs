@@ -36,15 +36,11 @@ namespace obroRex
             return (System.Drawing.Bitmap)((ImageForm)mother.Control).pictureBox2.Image;
         }
 
-        /// <summary>Sheet, plot window and gauge: the sheet takes the others, which report through it.</summary>
-        public static void AddExternals(PropertySheetController sheet, GenericPlotController plot, IController gauge)
+        /// <summary>The plot as a window of its own.</summary>
+        public static GenericPlotController InWindow(GenericPlotController plot)
         {
             plot.WindowFormMode = true;
-            foreach (IController external in new[] { plot, gauge })
-            {
-                sheet.InsertExternalController(external);
-                ControllerFactory.SetEventDelegate(external, sheet, "DispatchEvent");
-            }
+            return plot;
         }
 
         /// <summary>The engine's edge plot, showing both curves (1 the grey levels, 2 their derivative).</summary>
