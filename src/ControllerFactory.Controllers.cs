@@ -333,8 +333,6 @@ namespace obroRex
         public static void SetEventDelegate(object controller, object receiver, string methodName)
         {
             FieldInfo field = controller.GetType().GetField("controllerEventDelegate_", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (field == null)
-                return;
             MethodInfo method = receiver.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                 ?? receiver.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             field.SetValue(controller, Delegate.CreateDelegate(field.FieldType, receiver, method));

@@ -375,12 +375,6 @@ namespace Viz
             image->height_ = data == null ? 0 : data.Height;
         }
 
-        /// <summary>ImagePixel8: the address-free read of one grey level.</summary>
-        public static byte Pixel8(Image* image, int x, int y)
-        {
-            return ImageData.Of(image)[x, y];
-        }
-
         /// <summary>ImageDraw: draws the image at 1:1 into the caller's bitmap.</summary>
         public static void Draw(Image* image, System.Drawing.Bitmap target)
         {
