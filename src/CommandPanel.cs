@@ -105,11 +105,20 @@ namespace obroRex
                 controller.UpdateControl(false, isMouseLeftButtonDown);
         }
 
-        /// <summary>Hides the windows of the controllers; pinned ones stay.</summary>
+        /// <summary>
+        /// Hides the windows of the controllers; pinned ones stay. The operation is left, so its
+        /// controllers are no longer selected (a lock stays).
+        /// </summary>
         public void HideControllers()
         {
             foreach (IController controller in localControllers_)
+            {
+                if (controller.ControllerState == controllerState.Selected)
+                    controller.ControllerState = controllerState.NotSelected;
+                else if (controller.ControllerState == controllerState.LockedAndSelected)
+                    controller.ControllerState = controllerState.Locked;
                 controller.HideCtrl(false);
+            }
         }
 
         public void HideControllersPanel()

@@ -71,9 +71,13 @@ namespace obroRex
 
             ClientSize = new Size(minImageWidth_, 100 + toolBarHeight_);
             FormBorderStyle = FormBorderStyle.SizableToolWindow;
+            ControlBox = false;
             StartPosition = FormStartPosition.Manual;
             Controls.Add(tableLayoutPanel1);
             Name = "ImageForm";
+            // With no close box, a window without a title has no caption: the sizes set before
+            // the real title would lose the caption's height once it comes.
+            Text = Name;
             tableLayoutPanel1.ResumeLayout(false);
             ResumeLayout(false);
             PerformLayout();

@@ -43,6 +43,11 @@ namespace obroRex
     /// </summary>
     protected string operationName_;
     protected bool thickness;
+    /// <summary>
+    /// This hides IntWidget.executionMutex_, so the constructor's assignment to the base field does
+    /// not affect this flag.
+    /// </summary>
+    bool executionMutex_;
 
     // Controller event handler.
     public ControllerEventDelegate controllerEventDelegate_;
@@ -332,15 +337,14 @@ namespace obroRex
     /// </summary>
     unsafe void textBox_TextChanged(object sender, System.EventArgs e)
     {
-      // executionMutex_ here resolves to IntWidget's public field, which the constructor sets to
-      // true. The first text change after construction is therefore swallowed and clears the flag.
+      // Reads this class's own executionMutex_, which starts out false. When it is true, one
+      // change is swallowed without notification and the flag is cleared.
       if (!executionMutex_)
       {
         textBox_TextChanged();
         if (controllerEventDelegate_ != null)
         {
-          // Only changes after that first one reach the delegate. The mouse button flag is always
-          // reported as false.
+          // The mouse button flag is always reported as false.
           controllerEventDelegate_(currentOperation_, currentVariable_, false, false, false, this.IsExternalWidget);
         }
       }

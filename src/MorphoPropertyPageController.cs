@@ -76,6 +76,16 @@ namespace obroRex
 			
 		}
 
+		/// <summary>
+		/// The page of the variable's shape is shown first (a reset may have changed the shape),
+		/// then the page's controls are updated.
+		/// </summary>
+		public override void UpdateControl(bool isChildCall, bool isMouseLeftButtonDown)
+		{
+			SelectShapeFromCurrentProperties();
+			base.UpdateControl(isChildCall, isMouseLeftButtonDown);
+		}
+
 		unsafe public void DispatchEvent(Viz.Operation* operation, Viz.AnyVariable* modifiedVariable, bool updateControlsOnly, bool updateMotherController, bool isMouseLeftButtonDown, bool isExternalParameter)
 		{  
 			if ( controllerEventDelegate_ != null )

@@ -77,6 +77,7 @@ namespace obroRex
             AutoSize = true;
             AutoSizeMode = AutoSizeMode.GrowAndShrink;
             FormBorderStyle = FormBorderStyle.SizableToolWindow;
+            ControlBox = false;
             MinimumSize = new Size(200, 60);
             StartPosition = FormStartPosition.Manual;
             Location = isHelpForm_ ? new Point(0, 430) : new Point(230, 0);

@@ -194,7 +194,11 @@ namespace obroRex
             operationForm_.MdiParent = parentForm_;
             operationForm_.Show();
             foreach (IController controller in currentCommandPanel_.localControllers_)
+            {
+                if (controller.ControllerState < controllerState.Selected)
+                    controller.ControllerState = controllerState.Selected;
                 controller.ShowCtrl(false);
+            }
             SetFormOrder(engine_, parentForm_);
             UpdateContextualHelpForm();
 
@@ -299,7 +303,10 @@ namespace obroRex
             Viz.Operation* operation = Viz.Engine.GetOperation(engine_, operationID);
             RemoveControllers(commandPanels_[(IntPtr)operation]);
             if (operationID == currentOperationID_ && !keepOperationForm)
+            {
                 HideOperationAndControllerForms();
+                currentCommandPanel_ = null;
+            }
             commandPanels_.Remove((IntPtr)operation);
             commandPanelLocations_.RemoveAt(operationID);
             Viz.Engine.RemoveOperation(engine_, operationID);

@@ -298,7 +298,11 @@ namespace obroRex
 
         public void RemoveOperation(int OperationID)
         {
+            // Mono raises BeforeCollapse for an expanded node that goes, which is no click on a
+            // plus or minus sign, so the mark is put back as it was.
+            bool isColapseOrExpand = this.isColapseOrExpand;
             this.treeView1.Nodes.RemoveAt(OperationID);
+            this.isColapseOrExpand = isColapseOrExpand;
         }
         private void addContextualMenu(TreeNode selectedNode)
         {

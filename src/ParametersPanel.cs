@@ -33,6 +33,7 @@ namespace obroRex
             AutoScroll = true;
             Name = "ParametersPanel";
             Text = "Parameters";
+            ControlBox = false;
             ResumeLayout(false);
             PerformLayout();
         }

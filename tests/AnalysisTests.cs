@@ -138,6 +138,14 @@ namespace obroRex.Tests
         }
 
         [Fact]
+        public void TheFirstPositionTypedMovesTheProfilesMarker()
+        {
+            AddOnImage(200, 40, (x, y) => x, "Image Analysis", "Profile", "Profile");
+            Argument("Position").Control.Controls.Find("textBox1", true)[0].Text = "7";
+            Assert.Equal(7, Viz.Profile.Band((Viz.Profile*)AnyVariable.GetTool(Argument("Profile").CurrentVariable)).Position);
+        }
+
+        [Fact]
         public void BlobsListTheDiscsAndTheChosenOneIsMarkedFromTheGridOrTheImage()
         {
             int[][] discs = { new[] { 20, 15, 5 }, new[] { 60, 30, 8 }, new[] { 100, 40, 12 } };

@@ -84,6 +84,27 @@ namespace obroRex.Tests
         }
 
         [Fact]
+        public void TheFirstClickAfterTheExpandedOperationIsRemovedLocksTheVariable()
+        {
+            OperationList2 list = NewList(2, out Engine* engine, out TreeView tree);
+            int saved = OperationHandler.currentOperationID_;
+            try
+            {
+                OperationHandler.currentOperationID_ = 1;
+                list.SelectOperation(-1, 1, false);
+                list.RemoveOperation(1);
+                TreeNode fileName = tree.Nodes[0].Nodes[0];
+                typeof(OperationList2).GetMethod("treeView1_NodeMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(list, new object[] { tree, new TreeNodeMouseClickEventArgs(fileName, MouseButtons.Left, 1, 0, 0) });
+                Assert.Equal(1, fileName.ImageIndex);
+            }
+            finally
+            {
+                OperationHandler.currentOperationID_ = saved;
+            }
+        }
+
+        [Fact]
         public void SelectorListsEarlierOutputsAndHandsTheChoiceOver()
         {
             NewList(3, out Engine* engine, out TreeView tree);

@@ -73,6 +73,14 @@ namespace obroRex.Tests
             return handler_.currentCommandPanel_.localControllers_.First(c => !(c is VariableSelector) && c.ControllerNode == Catalogue.GetChildren(Catalogue.Get(c.ControllerNode).Parent)[index]).CurrentVariable;
         }
 
+        /// <summary>Adds the operation of that menu, class and name, as choosing it from the menus does.</summary>
+        private void Add(string menu, string className, string operation)
+        {
+            Func<int, string, int> child = (parent, name) => Catalogue.GetChildren(parent).Single(n => Catalogue.Get(n).Name == name);
+            int menuNode = Catalogue.GetMenus().Single(n => Catalogue.Get(n).Name == menu);
+            handler_.NewOperation(menuNode, child(menuNode, className), child(child(menuNode, className), operation));
+        }
+
         private int OperationCount()
         {
             int count = 0;
@@ -137,6 +145,66 @@ namespace obroRex.Tests
             Assert.Equal(1, OperationCount());
             Assert.Single(tree_.Nodes);
             Assert.Equal("image1 (Image)", tree_.Nodes[0].Nodes[1].Text);
+        }
+
+        [Fact]
+        public void DeleteToEndUnderAGaugeLeavesTheOperationBeforeCurrentWithItsForm()
+        {
+            for (int k = 0; k < 5; k++)
+            {
+                string path = WriteImage(60, 40, (x, y) => x < 30 ? 0 : 200);
+                Read(path);
+                Read(path);
+                Add("Image Processing", "Morphology", "Morphology");
+                Add("Edge Gauging", "Gauges", "Edge Line");
+                handler_.DeleteToEnd(2);
+                Assert.Equal(1, handler_.CurrentOperationID);
+                Assert.True(handler_.operationForm_.Visible);
+                handler_.DeleteToEnd(0);
+            }
+        }
+
+        [Fact]
+        public void ResetFromAnotherShapeBringsTheSquarePageBackAndItsSizeWorks()
+        {
+            Read(WriteImage(20, 20, (x, y) => x >= 7 && x < 13 && y >= 7 && y < 13 ? 255 : 0));
+            Add("Image Processing", "Morphology", "Morphology");
+            Control sheet = (Control)handler_.currentCommandPanel_.localControllers_.OfType<MorphoPropertyPageController>().Single();
+            Func<Control, System.Collections.Generic.IEnumerable<Control>> all = null;
+            all = control => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(all(c)));
+            all(sheet).OfType<RadioButton>().Single(r => r.Text == "Disc").Checked = true;
+
+            handler_.ResetButton_Click(null, EventArgs.Empty);
+            Assert.True(all(sheet).OfType<RadioButton>().Single(r => r.Text == "Square").Checked);
+            all(sheet).OfType<IntController>().Single(c => c.ControllerName == "Size").Controls.Find("textBox1", true)[0].Text = "3";
+            Assert.Equal(64, Variable.Of(Argument(2)).Image.Pixels.Count(p => p == 255));
+        }
+
+        [Fact]
+        public void NoWindowOfTheProgramHasACloseBox()
+        {
+            Read(WriteImage(8, 8, (x, y) => 0));
+            Add("Image Processing", "Morphology", "Morphology");
+            Assert.All(form_.MdiChildren, f => Assert.False(f.ControlBox, f.Name));
+        }
+
+        [Fact]
+        public void HoveringAVariableKeepsTheCurrentOperationsWindowAndHidesAnotherOnesAfter()
+        {
+            Read(WriteImage(8, 8, (x, y) => 0));
+            Add("Image Processing", "Morphology", "Morphology");
+            Form result = (Form)handler_.currentCommandPanel_.localControllers_.Last(c => c is ImageController);
+            Action hover = () =>
+            {
+                handler_.operationList_.ShowVariable(controllerState.Hover, ((variableItemInfo)tree_.Nodes[1].Nodes[2].Tag).ControllerIndex);
+                handler_.operationList_.HideHover();
+            };
+            hover();
+            Assert.True(result.Visible);
+
+            handler_.SelectOperationFromList(0, false);
+            hover();
+            Assert.False(result.Visible);
         }
 
         [Fact]
