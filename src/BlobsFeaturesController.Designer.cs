@@ -51,7 +51,7 @@ namespace obroRex
 		
 		unsafe public void BlobsFeatures_SelectionChanged(System.Object sender, System.EventArgs e)
 		{
-			if (this.Parent != null && Focused == true)
+			if (this.Parent != null && Focused == true && CurrentRow != null)
 			{
 				blobRow_ = CurrentRow.Index;
 				controllerEventDelegate_( CurrentOperation, CurrentVariable, true, false, false, false);
@@ -77,7 +77,10 @@ namespace obroRex
 		{
             MultiSelect = true;
 	     	SelectAll();
-			Clipboard.SetDataObject ((GetClipboardContent()));
+			// An empty grid has no content to copy, and the clipboard refuses null.
+			DataObject content = GetClipboardContent();
+			if (content != null)
+				Clipboard.SetDataObject (content);
             MultiSelect = false; 
 		}
 	}

@@ -240,13 +240,13 @@ namespace obroRex
 					}
 					catch (ArgumentException)
 					{
-						// An out-of-range position is ignored unless dynamic range is on, in which
-						// case the slider maximum is doubled past it.
-						if (m_DynamicRange)
+						// An out-of-range position is ignored unless dynamic range is on and it lies
+						// above the maximum, in which case the slider maximum is doubled past it.
+						if (m_DynamicRange && new_pos > trackBar1.Maximum)
 						{
 							// resize to get new position...
-							int newMax = new_pos * 2;
-							trackBar1.Maximum = newMax >= System.Int32.MaxValue ? System.Int32.MaxValue : newMax;
+							long newMax = (long) new_pos * 2;
+							trackBar1.Maximum = newMax >= System.Int32.MaxValue ? System.Int32.MaxValue : (int) newMax;
 							trackBar1.Value = new_pos;
 						}
 					}

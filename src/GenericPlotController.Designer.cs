@@ -402,6 +402,13 @@ namespace obroRex
 			set
 			{
 				windowFormMode_ = value;
+				// Taken off first, so that setting the mode again adds each handler once and
+				// switching it off leaves none.
+				pictureBox2.Paint -= new PaintEventHandler(ImageForm_Paint);
+				ResizeEnd -= new EventHandler(ImageForm_ResizeEnd);
+				Paint -= new PaintEventHandler(ImageForm_Paint);
+				Activated -= new EventHandler(ImageForm_Activated);
+				Deactivate -= new EventHandler(ImageForm_Deactivate);
 				if (value == true)
 				{
 					pictureBox2.Paint += new PaintEventHandler(ImageForm_Paint);

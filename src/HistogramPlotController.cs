@@ -40,8 +40,8 @@ namespace obroRex
             if (e.Button == MouseButtons.Right)
             {
                 Point point = e.Location;
-                // The menu is shown at the click point, relative to this controller.
-                contextMenu.Show(this, point);
+                // The menu is shown at the click point, relative to the canvas clicked.
+                contextMenu.Show(pictureBox2, point);
             }
         }
 

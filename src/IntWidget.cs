@@ -304,14 +304,14 @@ public bool executionMutex_;
             }
             catch (ArgumentException)
             {
-              // Without a dynamic range, an out-of-range value leaves the track bar at its old
-              // position.
-              if (m_DynamicRange)
+              // Without a dynamic range, or below the minimum, an out-of-range value leaves the
+              // track bar at its old position.
+              if (m_DynamicRange && rposition > trackBar1.Maximum)
               {
                 // The maximum is doubled past the needed position so that later growth needs fewer
-                // resizes. For example, position 300 gives a maximum of 600.
-                int range2 = rposition * 2;
-                int range = (range2 >= int.MaxValue ? int.MaxValue : range2);
+                // resizes, up to int.MaxValue. For example, position 300 gives a maximum of 600.
+                long range2 = (long)rposition * 2;
+                int range = (range2 >= int.MaxValue ? int.MaxValue : (int)range2);
                 trackBar1.Maximum = range;
                 trackBar1.Value = rposition;
               }
@@ -364,8 +364,11 @@ public bool executionMutex_;
       try
       {
         // Text that is not a number falls back to the sentinel words. Anything else falls back to
-        // m_Minimum. Overflowing text raises OverflowException, which this handler does not catch.
+        // m_Minimum. A number beyond the int range is taken as the bound on its side.
         m_Value = Convert.ToInt32(textBox1.Text);
+      }catch(OverflowException)
+      {
+        m_Value = textBox1.Text.TrimStart().StartsWith("-") ? m_Minimum : m_Maximum;
       }catch(FormatException)
       {
         // The comparison is case-sensitive, so only the exact spellings "Auto" and "MaxInt" map

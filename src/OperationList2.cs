@@ -249,6 +249,8 @@ namespace obroRex
                 e.Graphics.DrawImage(imgSign, signPoint);
 
                 imgg.Dispose();
+                // Each read of imageList1.Images makes a new copy of the image.
+                imgSign.Dispose();
             }
 
             Point bullPoint = nodeBounds.Location;
@@ -256,12 +258,13 @@ namespace obroRex
             Point imageP = new System.Drawing.Point(pointt2.X - 20, bullPoint.Y);
 
             Image img;
-            img = this.imageList1.Images[0];
 
             if (e.Node.ImageIndex == 2)
                 img = this.imageList1.Images[2];
             else if (e.Node.ImageIndex == 1)
                 img = this.imageList1.Images[1];
+            else
+                img = this.imageList1.Images[0];
 
             System.Drawing.Graphics imgg1 = System.Drawing.Graphics.FromImage(img);
 
@@ -271,6 +274,7 @@ namespace obroRex
             e.Graphics.DrawImage(img, imageP);
 
             imgg1.Dispose();
+            img.Dispose();
 
             Rectangle r = nodeBounds;
             if ((e.State & TreeNodeStates.Selected) != 0)
@@ -343,6 +347,8 @@ namespace obroRex
                     contextMenu.MenuItems.Add(menuItem);
                 }
 
+                if (selectedNode.ContextMenu != null)
+                    selectedNode.ContextMenu.Dispose();
                 selectedNode.ContextMenu = contextMenu;
             }
         }
@@ -553,7 +559,7 @@ namespace obroRex
                     if (node == null)
                     {
                         Point saveLocation = e.Location;
-                        this.contextMenuStrip1.Show(this, saveLocation);
+                        this.contextMenuStrip1.Show(this.treeView1, saveLocation);
                     }
                 }
             }

@@ -110,7 +110,7 @@ namespace obroRex
             if (e.Button == MouseButtons.Right)
             {
                 Point point = e.Location;
-                contextMenu.Show(this, point);
+                contextMenu.Show(pictureBox_, point);
             }
         }
 

@@ -47,6 +47,10 @@ namespace obroRex
 
 			for(propertiesIndex = 0 ; propertiesIndex < propertyControllers_.Count ; propertiesIndex ++ )
 			{
+				// Only the named controller's control is added; an empty name (the path sheet's)
+				// adds every external control.
+				if ( controllerName.Length != 0 && propertyControllers_[propertiesIndex].ControllerName != controllerName )
+					continue;
 				// With a single page every external control goes on it; otherwise they are added
 				// only when the selected page name equals targetPageName, so controls for other
 				// pages are skipped until their page is shown.
@@ -218,12 +222,12 @@ namespace obroRex
 
 		/// <summary>
 		/// The delegate always receives CurrentOperation and currentVariable_, not the arguments
-		/// passed in, and updateControlsOnly is passed for both update flags.
+		/// passed in.
 		/// </summary>
 		unsafe public void DispatchEvent(Viz.Operation* operation, Viz.AnyVariable* modifiedVariable, bool updateControlsOnly, bool updateMotherController, bool isMouseLeftButtonDown, bool isExternalParameter)
 		{  
 			if ( controllerEventDelegate_ != null )
-				controllerEventDelegate_(CurrentOperation, currentVariable_, updateControlsOnly, updateControlsOnly, isMouseLeftButtonDown, isExternalParameter);
+				controllerEventDelegate_(CurrentOperation, currentVariable_, updateControlsOnly, updateMotherController, isMouseLeftButtonDown, isExternalParameter);
 		}
 		public virtual Collection<int> GetPropertyPageNodes()
 		{
@@ -790,6 +794,8 @@ namespace obroRex
 					int index = 0;
 					if ( subRadioButtonMenu_ == null )
 						index = ~index;
+					else
+						index = subRadioButtonMenu_.GetSelectedIdx();
 						return index;
 				case menuType.SubMenuTabs:
 					return subTabMenu_.GetSelectedPageIndex();

@@ -275,10 +275,9 @@ namespace obroRex
             }
             else if ((style & attributeValue.ATTR_STYLE_SCANNER) != 0)
             {
-                // Reports success even when the value is not in the list; the combo box then
-                // leaves its selection unchanged.
+                // A value not in the list leaves the selection unchanged and reports failure.
                 comboBox1.SelectedItem = value;
-                return true;
+                return comboBox1.Items.Contains(value);
             }
             else
             {
@@ -323,9 +322,6 @@ namespace obroRex
                         numericUpDown.Enabled = true;
                     }
                     listView1.Focus();
-                    // AddCustomItem inserts the viewer "Nth" row at index 0 while its tag goes to
-                    // the end of tags_, so this last index points at the row shifted down by one,
-                    // not at "Nth".
                     listView1.Items[tags_.Count - 1].Selected = true;
                     listView1.Items[tags_.Count - 1].EnsureVisible();
                 }
@@ -455,9 +451,8 @@ namespace obroRex
             if ((style & attributeValue.ATTR_STYLE_VIEWER) != 0)
             {
                 tags_.Add("Custom");
-                // Unlike the combo box, the viewer row goes to the top while its tag is appended,
-                // so item and tag indices differ by one from here on.
-                listView1.Items.Insert(0, "Nth");
+                // The row is appended like its tag, so item and tag indices stay the same.
+                listView1.Items.Add("Nth");
                 panel = new System.Windows.Forms.Panel();
                 numericUpDown = new System.Windows.Forms.NumericUpDown();
                 numericUpDown.AutoSize = true;

@@ -191,6 +191,12 @@ namespace obroRex.Tests
             Type(sheet, "Polarity", "Dark");
             Assert.Equal(1, grid.RowCount);
             Assert.Equal((12 * 6 - 2).ToString(), grid.Rows[0].Cells[1].Value);
+
+            // An empty grid copies nothing, and leaves multi-select off.
+            Type(sheet, "Threshold", "0");
+            Assert.Equal(0, grid.RowCount);
+            Copy(grid, "BlobsFeatures_CopyMenuClick");
+            Assert.False(grid.MultiSelect);
         }
 
         [Fact]

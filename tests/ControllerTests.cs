@@ -191,6 +191,9 @@ namespace obroRex.Tests
             integer.UpdateControl(false, false);
             Assert.Equal("42", text.Text);
             Assert.Equal(3, runner.Reports);
+            // A number beyond the int range is taken as the maximum.
+            text.Text = "99999999999";
+            Assert.Equal(100, AnyVariable.Get(intVariable, intNode));
 
             int floatNode;
             AnyVariable* floatVariable = NewArgument(parameterType.Float, 0.5, out floatNode);
@@ -210,6 +213,25 @@ namespace obroRex.Tests
             KeyPressEventArgs letter = new KeyPressEventArgs('a');
             typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(text, new object[] { letter });
             Assert.True(letter.Handled);
+
+            // With a dynamic range, the sliders grow to a value far above their maximum.
+            int wideIntNode, wideFloatNode;
+            AnyVariable* wideInt = NewArgument(parameterType.Int, 7, out wideIntNode, attributeValue.ToBeAdaptedRange);
+            AnyVariable* wideFloat = NewArgument(parameterType.Float, 0.5, out wideFloatNode, attributeValue.DYNAMIC_RANGE);
+            IController wideInteger = ControllerFactory.CreateController(null, null, wideInt, wideIntNode, 0, 0, false, false);
+            IController wideNumber = ControllerFactory.CreateController(null, null, wideFloat, wideFloatNode, 0, 0, false, false);
+            using (Form form = new Form())
+            {
+                form.Controls.Add(wideInteger.Control);
+                form.Controls.Add(wideNumber.Control);
+                form.Show();
+                AnyVariable.Set(wideInt, wideIntNode, 1500000000);
+                wideInteger.UpdateControl(false, false);
+                Assert.Equal(1500000000, Find<TrackBar>(wideInteger.Control, "trackBar1").Value);
+                AnyVariable.Set(wideFloat, wideFloatNode, 1.5e8);
+                wideNumber.UpdateControl(false, false);
+                Assert.Equal((int)(1.5e8 / 0.1), Find<TrackBar>(wideNumber.Control, "trackBar1").Value);
+            }
         }
 
         [Fact]
@@ -259,6 +281,18 @@ namespace obroRex.Tests
             Assert.Equal("Custom", ((RadioButtonGroupWidget)custom.Control).GetItemTag());
             Assert.Equal(4, Find<NumericUpDown>(custom.Control, "").Value);
             Assert.Equal(2, customRunner.Reports);
+
+            // A list view's custom row comes last, as its tag does.
+            int viewerNode;
+            AnyVariable* viewer = NewArgument(parameterType.Enum, "Open", out viewerNode, attributeValue.ATTR_STYLE_VIEWER | attributeValue.ATTR_STYLE_MIXED, items);
+            using (Form form = new Form())
+            {
+                RadioButtonGroupWidget list = (RadioButtonGroupWidget)ControllerFactory.CreateController(null, null, viewer, viewerNode, 0, 0, false, false).Control;
+                form.Controls.Add(list);
+                form.Show();
+                list.SelectItemFromTag("Open");
+                Assert.Equal("Open", list.GetSelectedItemName());
+            }
         }
 
         [Fact]
@@ -325,6 +359,7 @@ namespace obroRex.Tests
                 Assert.Equal(Catalogue.GetChildren(pages[0]), All(radio).OfType<IController>().Select(c => c.ControllerNode));
                 Find<RadioButton>(radio, Catalogue.Get(pages[1]).Name).Checked = true;
                 Assert.Equal(Catalogue.GetChildren(pages[1]), All(radio).OfType<IController>().Select(c => c.ControllerNode));
+                Assert.Equal(1, ((PropertySheetController)radio).GetSelectedPageIndex(PropertySheetController.menuType.SubMenu));
 
                 TabbedSheet tabs = new TabbedSheet(parent, morpho, argumentNode);
                 tabs.Show();
