@@ -9,6 +9,9 @@ namespace obroRex
     /// </summary>
     public partial class OperationList2
     {
+        /// <summary>The node menu shown last, taken off its node.</summary>
+        private ContextMenu shownContextMenu_;
+
         /// <summary>
         /// Target of OperationHandler.operationListAddDelegate_. With isCreated a new node is
         /// inserted at numOperation; otherwise node numOperation is rebuilt (after a substitution
@@ -342,6 +345,10 @@ namespace obroRex
                 {
                     e.Node.ContextMenu = null;
                     contextMenu.Show(this.treeView1, e.Location);
+                    // The menu shown before is released now, long after its chosen item ran.
+                    if (this.shownContextMenu_ != null)
+                        this.shownContextMenu_.Dispose();
+                    this.shownContextMenu_ = contextMenu;
                 }
             }
         }
