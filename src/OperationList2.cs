@@ -347,8 +347,6 @@ namespace obroRex
                     contextMenu.MenuItems.Add(menuItem);
                 }
 
-                if (selectedNode.ContextMenu != null)
-                    selectedNode.ContextMenu.Dispose();
                 selectedNode.ContextMenu = contextMenu;
             }
         }
