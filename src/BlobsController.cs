@@ -19,7 +19,7 @@ namespace obroRex
 
 		/// <summary>
 		/// Draws every blob ("View all") or only the selected one, filled ("View filled") or
-		/// outlined; the selected blob (Module1.bhe) in red with its bounds.
+		/// outlined; the selected blob (Module1.SelectedBlobIndex) in red with its bounds.
 		/// </summary>
 		public override unsafe void UpdateChildControl()
 		{
@@ -28,8 +28,8 @@ namespace obroRex
 			bool all = sheet_.viewAll_ == null || sheet_.viewAll_.Checked;
 			System.Drawing.Bitmap canvas = (System.Drawing.Bitmap)((ImageForm)motherController_.Control).pictureBox2.Image;
 			for (int i = 0; i < Viz.Blobs.GetCount(blobs); i++)
-				if (all || i == Module1.bhe)
-					Viz.Blobs.DrawItem(blobs, i, filled, i == Module1.bhe, canvas);
+				if (all || i == Module1.SelectedBlobIndex)
+					Viz.Blobs.DrawItem(blobs, i, filled, i == Module1.SelectedBlobIndex, canvas);
 		}
 
 		/// <summary>

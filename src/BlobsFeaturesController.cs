@@ -6,7 +6,7 @@ namespace obroRex
 {
 	partial class BlobsFeaturesController
 	{
-		/// <summary>The selected blob the grid last saw the engine hold (Module1.bhe).</summary>
+		/// <summary>The selected blob the grid last saw the engine hold (Module1.SelectedBlobIndex).</summary>
 		private int handedIndex_ = -1;
 
 		/// <summary>The text of the rows shown, to rebuild them only when the blobs change.</summary>
@@ -14,7 +14,7 @@ namespace obroRex
 
 		/// <summary>
 		/// Fills the grid with one row per blob (area, centre, bounds) and selects the chosen blob:
-		/// a blob chosen on the image since the last update (Module1.bhe changed) becomes the
+		/// a blob chosen on the image since the last update (Module1.SelectedBlobIndex changed) becomes the
 		/// grid's row; a row chosen in the grid (blobRow_) becomes the engine's.
 		/// </summary>
 		public override unsafe void UpdateControl([MarshalAs(UnmanagedType.U1)]bool isChildCall, [MarshalAs(UnmanagedType.U1)]bool isMouseLeftButtonDown)
@@ -51,11 +51,11 @@ namespace obroRex
 				AutomaticResizeForm(0);
 			}
 
-			if (Module1.bhe != handedIndex_)
-				blobRow_ = Module1.bhe;
+			if (Module1.SelectedBlobIndex != handedIndex_)
+				blobRow_ = Module1.SelectedBlobIndex;
 			else if (blobRow_ != int.MinValue)
-				Module1.bhe = blobRow_;
-			handedIndex_ = Module1.bhe;
+				Module1.SelectedBlobIndex = blobRow_;
+			handedIndex_ = Module1.SelectedBlobIndex;
 			if (blobRow_ < 0 || blobRow_ >= RowCount)
 				ClearSelection();
 			else if (!Rows[blobRow_].Selected)

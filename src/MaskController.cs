@@ -8,15 +8,15 @@ namespace obroRex {
 
       /// <summary>
       /// Does nothing unless a parent controller is set; the fixed colour is assigned before the
-      /// region is passed to bic.
+      /// region is passed to DrawRegion.
       /// </summary>
       public override unsafe void UpdateChildControl() {
 	if(motherController_ != null) {
 	  // The region sits 28 bytes into the current variable's memory, so this offset must match
 	  // that unmanaged layout.
 	  Viz.Region* region = (Viz.Region*)((byte*)currentVariable_ + 28);
-	  Module1.aiu = (Viz.PredefinedColors)15;
-	  Module1.bic(region);
+	  Module1.DrawingColor = Viz.PredefinedColors.Teal;
+	  Module1.DrawRegion(region);
 	}
       }
 

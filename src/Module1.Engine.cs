@@ -7,7 +7,7 @@ using Viz;
 internal partial class Module1
 {
 	/// <summary>The selected blob index handed to the engine after each run.</summary>
-	internal static int bhe
+	internal static int SelectedBlobIndex
 	{
 		get { return Blobs.Selected; }
 		set { Blobs.Selected = value; }
@@ -17,14 +17,14 @@ internal partial class Module1
 	internal unsafe static int* bhm = License.Version();
 
 	/// <summary>The current drawing colour.</summary>
-	internal static PredefinedColors aiu
+	internal static PredefinedColors DrawingColor
 	{
 		get { return Region.Color; }
 		set { Region.Color = value; }
 	}
 
 	/// <summary>Draws a region, as RegionDraw does.</summary>
-	internal unsafe static void bic(Region* region)
+	internal unsafe static void DrawRegion(Region* region)
 	{
 		Region.Draw(region);
 	}

@@ -458,7 +458,7 @@ namespace obroRex
                     // once and then reset.
                     if (ImageController.blobIndex_ != int.MinValue)
                     {
-                        Module1.bhe = ImageController.blobIndex_;
+                        Module1.SelectedBlobIndex = ImageController.blobIndex_;
                         ImageController.blobIndex_ = int.MinValue;
                     }
 

@@ -164,13 +164,13 @@ namespace obroRex.Tests
             // A row chosen in the grid: the second disc is outlined in red, the others in green.
             grid.blobRow_ = 1;
             grid.controllerEventDelegate_(grid.CurrentOperation, grid.CurrentVariable, true, false, false, false);
-            Assert.Equal(1, Module1.bhe);
+            Assert.Equal(1, Module1.SelectedBlobIndex);
             Assert.Equal(Color.Red.ToArgb(), Canvas.GetPixel(68, 30).ToArgb());
             Assert.Equal(Color.Lime.ToArgb(), Canvas.GetPixel(25, 15).ToArgb());
 
             // A blob clicked on the image becomes the grid's row.
             Click(((ImageController)Argument("Image")).pictureBox2, 100, 40);
-            Assert.Equal(2, Module1.bhe);
+            Assert.Equal(2, Module1.SelectedBlobIndex);
             Assert.True(grid.Rows[2].Selected);
             Assert.Equal(Color.Red.ToArgb(), Canvas.GetPixel(112, 40).ToArgb());
         }

@@ -9,7 +9,7 @@ namespace Viz
 {
     public partial struct Region
     {
-        /// <summary>The current drawing colour (Module1.aiu).</summary>
+        /// <summary>The current drawing colour (Module1.DrawingColor).</summary>
         public static PredefinedColors Color = PredefinedColors.Teal;
 
         private static readonly Dictionary<int, Func<Bitmap>> canvases_ = new Dictionary<int, Func<Bitmap>>();
