@@ -154,8 +154,6 @@ namespace obroRex
 
 		unsafe public void SetState(bool isInput, attributeValue style)
 		{
-			const System.Int32 MAX_OLDVERSION = System.Int32.MaxValue;
-
 			// TEXT_ONLY_INPUT outranks SPIN_BUTTON; with neither flag the text box and slider are
 			// shown together. Read-only mode shows only a disabled text box.
 			if (isInput)
@@ -199,8 +197,7 @@ namespace obroRex
 			if ((style & attributeValue.DYNAMIC_RANGE) != 0)
 			{
 				m_DynamicRange = true;
-				decimal deci_maximum = (decimal) MAX_OLDVERSION;
-				numericUpDown1.Maximum = deci_maximum;
+				numericUpDown1.Maximum = System.Int32.MaxValue;
 			}
 		}
 
@@ -214,7 +211,7 @@ namespace obroRex
 				m_Value = value;
 				// Shown with at most three decimals, so 1.23456 appears as "1.235" while m_Value
 				// keeps the full value.
-				string new_value = ((double) value).ToString("0.###");
+				string new_value = value.ToString("0.###");
 				if (new_value.CompareTo(textBox1.Text) != 0)
 				{
 					// only update the textbox if it changed.
@@ -286,8 +283,7 @@ namespace obroRex
 			set
 			{
 				m_Increment = value;
-				decimal deci_Increment = Convert.ToDecimal(value);
-				numericUpDown1.Increment = deci_Increment;
+				numericUpDown1.Increment = Convert.ToDecimal(value);
 
 				trackBar1.Minimum = 0;
 				// Slider positions count steps across the range, e.g. range -999999 to 999999 with
@@ -331,8 +327,7 @@ namespace obroRex
 
 		protected void numericUpDown_ValueChanged()
 		{
-			decimal val = numericUpDown1.Value;
-			Value = (double) val;
+			Value = (double)numericUpDown1.Value;
 		}
 
 		[Category("Behavior"), Description("The minimum value associated with the floating-point box")]
@@ -342,8 +337,7 @@ namespace obroRex
 			set
 			{
 				m_Minimum = value;
-				decimal deci_Minimum = Convert.ToDecimal(value);
-				numericUpDown1.Minimum = deci_Minimum;
+				numericUpDown1.Minimum = Convert.ToDecimal(value);
 				trackBar1.Minimum = 0;
 			}
 		}
@@ -357,8 +351,7 @@ namespace obroRex
 				m_Maximum = value;
 				if (!m_DynamicRange)
 				{
-					decimal deci_Maximum = Convert.ToDecimal(value);
-					numericUpDown1.Maximum = deci_Maximum;
+					numericUpDown1.Maximum = Convert.ToDecimal(value);
 				}
 				// The slider range is recomputed with the current Step, so a Step of zero here
 				// would divide by zero.

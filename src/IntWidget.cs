@@ -59,7 +59,7 @@ public bool executionMutex_;
         // Minimum must be set before Maximum, because the Maximum setter takes the track bar range
         // from the current Minimum.
         Minimum = -214748364;
-        // With these bounds the range is 428,999,727, which still fits in an int. With the full
+        // With these bounds the range is 429,496,727, which still fits in an int. With the full
         // int range, the subtraction would overflow.
         Maximum = 214748363;
 
@@ -74,7 +74,7 @@ public bool executionMutex_;
     /// <summary>
     /// Clean up any resources being used.
     /// </summary>
-    private void daq()
+    private void DisposeComponents()
     {
       if (components != null)
       {
@@ -194,8 +194,8 @@ public bool executionMutex_;
       {
         // Enable textboxes in all cases and a button if desired for automatic/reset values.
         textBox1.Enabled = true;
-        // The style is read as an integer here, and bit 16 switches the Auto button on.
-        button1.Visible = (((Int32)style >> 16) & 1) != 0;
+        // The AutoButton bit shows the Auto button.
+        button1.Visible = (style & attributeValue.AutoButton) != 0;
 
         // DontShowHorizontalSlider takes precedence over DontShowTextEditBox when both are set.
         // Only the text box is then shown.
@@ -310,9 +310,8 @@ public bool executionMutex_;
               {
                 // The maximum is doubled past the needed position so that later growth needs fewer
                 // resizes, up to int.MaxValue. For example, position 300 gives a maximum of 600.
-                long range2 = (long)rposition * 2;
-                int range = (range2 >= int.MaxValue ? int.MaxValue : (int)range2);
-                trackBar1.Maximum = range;
+                long newMax = (long)rposition * 2;
+                trackBar1.Maximum = newMax >= int.MaxValue ? int.MaxValue : (int)newMax;
                 trackBar1.Value = rposition;
               }
             }
@@ -411,10 +410,9 @@ public bool executionMutex_;
     /// </summary>
     protected void numericUpDown_ValueChanged()
     {
-      decimal value = numericUpDown1.Value;
       // This goes through the Value setter, so the text box and the track bar follow the up-down
       // box.
-      Value = Convert.ToInt32(value);
+      Value = Convert.ToInt32(numericUpDown1.Value);
     }
 
     /// <summary>
@@ -457,8 +455,7 @@ public bool executionMutex_;
 
         // The track bar maximum is the number of whole steps. For example, a range of 100 with an
         // increment of 3 gives 33.
-        int range = m_Maximum - Minimum;
-        trackBar1.Maximum = range / m_Increment;
+        trackBar1.Maximum = (m_Maximum - Minimum) / m_Increment;
       }
     }
 
@@ -477,8 +474,7 @@ public bool executionMutex_;
         // The same step count as in Maximum is recomputed here. A value of zero would throw
         // DivideByZeroException.
         trackBar1.Minimum = 0;
-        int range = m_Maximum - Minimum;
-        trackBar1.Maximum = range / m_Increment;
+        trackBar1.Maximum = (m_Maximum - Minimum) / m_Increment;
       }
     }
 
@@ -494,7 +490,7 @@ public bool executionMutex_;
       {
         try
         {
-          daq();
+          DisposeComponents();
         }
         finally
         {

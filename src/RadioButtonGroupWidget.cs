@@ -51,23 +51,16 @@ namespace obroRex
         }
 
 
-        /// <summary>
-        /// A user control that contains a group of RadioButton
-        /// and/or a CustomScannerSelection
-        /// </summary>
-
         #region Private Functions
 
         private void  radioButton_CheckedChanged(System.Object sender, System.EventArgs e)
         {
             // A radio-button switch raises CheckedChanged on both the old and the new button;
             // passing on only the checked one reports each change once.
-            bool B = true;
-
             RadioButton button = (RadioButton)sender;
             if (checkedChanged_ != null)
             {
-                if (button.Checked == B)
+                if (button.Checked)
                 {
                     checkedChanged_(sender, e);
                 }
@@ -97,8 +90,7 @@ namespace obroRex
                     tags_ = new Collection<object>();
 
                     Controls.Add(listView1);
-                    Size size = new Size(340, 64);
-                    Size = size;
+                    Size = new Size(340, 64);
 
                     label1.Visible = false;
                     groupBox1.Visible = false;
@@ -113,8 +105,7 @@ namespace obroRex
                     tags_ = new Collection<object>();
 
                     Controls.Add(comboBox1);
-                    Size size = new Size(320, 22);
-                    Size = size;
+                    Size = new Size(320, 22);
 
                     label1.Visible = false;
                     listView1.Visible = false;
@@ -127,8 +118,7 @@ namespace obroRex
                 else
                 {
                     Controls.Add(groupBox1);
-                    Size size = new Size(150, 37);
-                    Size = size;
+                    Size = new Size(150, 37);
 
                     comboBox1.Visible = false;
                     listView1.Visible = false;
@@ -141,8 +131,7 @@ namespace obroRex
             }
             else
             {
-                Size size = new Size(205, 20);
-                Size = size;
+                Size = new Size(205, 20);
 
                 comboBox1.Visible = false;
                 listView1.Visible = false;
@@ -458,10 +447,8 @@ namespace obroRex
                 numericUpDown.AutoSize = true;
                 // Places the numeric box just right of the list view, which sits at x 160 with
                 // width 140.
-                Point point = new Point(305, 0);
-                numericUpDown.Location = point;
-                Size size = new Size(20, 60);
-                numericUpDown.Size = size;
+                numericUpDown.Location = new Point(305, 0);
+                numericUpDown.Size = new Size(20, 60);
                 numericUpDown.Enabled = false;
 
                 Controls.Add(numericUpDown);
@@ -473,10 +460,8 @@ namespace obroRex
                 panel = new System.Windows.Forms.Panel();
                 numericUpDown = new System.Windows.Forms.NumericUpDown();
                 numericUpDown.AutoSize = true;
-                Point point = new Point(285, 0);
-                numericUpDown.Location = point;
-                Size size = new Size(20, 60);
-                numericUpDown.Size = size;
+                numericUpDown.Location = new Point(285, 0);
+                numericUpDown.Size = new Size(20, 60);
                 numericUpDown.Enabled = false;
 
                 Controls.Add(numericUpDown);
@@ -488,8 +473,7 @@ namespace obroRex
                 radioButton.Tag = "Custom";
                 radioButton.Checked = false;
                 radioButton.AutoSize = true;
-                Padding padding = new Padding(0, 0, 0, 0);
-                radioButton.Margin = padding;
+                radioButton.Margin = new Padding(0, 0, 0, 0);
                 radioButtons_.Add(radioButton);
 
                 panel = new System.Windows.Forms.Panel();
@@ -497,12 +481,9 @@ namespace obroRex
                 panel.AutoSize = true;
                 radioButton.AutoSize = true;
                 numericUpDown.AutoSize = true;
-                Size size = new Size(20, 120);
-                panel.Size = size;
-                Point point = new Point(40, 0);
-                numericUpDown.Location = point;
-                size = new Size(20, 60);
-                numericUpDown.Size = size;
+                panel.Size = new Size(20, 120);
+                numericUpDown.Location = new Point(40, 0);
+                numericUpDown.Size = new Size(20, 60);
                 numericUpDown.Enabled = false;
 
                 panel.Controls.Add(numericUpDown);

@@ -20,7 +20,7 @@ namespace obroRex
             {
                 if (disposing)
                 {
-                    this.des();
+                    this.DisposeComponents();
                 }
             }
             finally
@@ -30,7 +30,7 @@ namespace obroRex
 		}
 		#region Component Designer generated code
 
-        private void des()
+        private void DisposeComponents()
         {
             if (components != null)
             {
@@ -267,10 +267,8 @@ namespace obroRex
             set
             {
                 m_Increment = value;
-                decimal decTemp = Convert.ToDecimal(value);
-                this.numericUpDown1.Increment = decTemp;
-                decTemp = Convert.ToDecimal(m_Increment);
-                this.numericUpDown2.Increment = decTemp;
+                this.numericUpDown1.Increment = Convert.ToDecimal(value);
+                this.numericUpDown2.Increment = Convert.ToDecimal(m_Increment);
 
             } 
 		}
@@ -286,8 +284,7 @@ namespace obroRex
             set
             {
                 m_MinimumX = value;
-                decimal decTemp = Convert.ToDecimal(value);
-                this.numericUpDown1.Minimum = decTemp;
+                this.numericUpDown1.Minimum = Convert.ToDecimal(value);
             }
         }
 
@@ -302,8 +299,7 @@ namespace obroRex
             set
             {
                 m_MaximumX = value;
-                decimal decTemp = Convert.ToDecimal(value);
-                this.numericUpDown1.Maximum = decTemp;
+                this.numericUpDown1.Maximum = Convert.ToDecimal(value);
             }
         }
 
@@ -318,8 +314,7 @@ namespace obroRex
             set
             {
                 m_MinimumY = value;
-                decimal decTemp = Convert.ToDecimal(value);
-                this.numericUpDown2.Minimum = decTemp;
+                this.numericUpDown2.Minimum = Convert.ToDecimal(value);
             }
         }
 
@@ -334,8 +329,7 @@ namespace obroRex
             set
             {
                 m_MaximumY = value;
-                decimal decTemp = Convert.ToDecimal(value);
-                this.numericUpDown2.Maximum = decTemp;
+                this.numericUpDown2.Maximum = Convert.ToDecimal(value);
             }
         }
         #endregion
