@@ -267,22 +267,19 @@ namespace obroRex
 
         public Control CreateResetButton()
         {
-            Button ApplyButton = new Button();
-            Padding p = new Padding(12, 3, 0, 6);
-            ApplyButton.Margin = p;   
-            ApplyButton.Name = "Reset";
-            ApplyButton.Text = "Reset";
-            ApplyButton.Click += new System.EventHandler(ResetButton_Click);
-            return ApplyButton;
+            Button resetButton = new Button();
+            resetButton.Margin = new Padding(12, 3, 0, 6);
+            resetButton.Name = "Reset";
+            resetButton.Text = "Reset";
+            resetButton.Click += new System.EventHandler(ResetButton_Click);
+            return resetButton;
         }
 
 
         [return: MarshalAs(UnmanagedType.U1)]
         public unsafe bool IsLastOperation(int operationID)
         {
-            bool isEmpty;
-             isEmpty = (operationID == *(int*)engine_ - 1);
-            return isEmpty;
+            return operationID == *(int*)engine_ - 1;
         }
 
 
@@ -376,13 +373,13 @@ namespace obroRex
                 // The exact runtime type is compared, so subclasses of these controllers are not
                 // matched.
                 if (currentCommandPanel_.localControllers_[i].GetType().Equals(typeof(IntProfilController)))
-                    parametersPanel_.UpdateMotherControllers(currentOperation_, ((IController)currentCommandPanel_.localControllers_[i]), typeof(IntProfilController));
+                    parametersPanel_.UpdateMotherControllers(currentOperation_, currentCommandPanel_.localControllers_[i], typeof(IntProfilController));
                 else
                     if (currentCommandPanel_.localControllers_[i].GetType().Equals(typeof(IntThicknessProfilController)))
-                        parametersPanel_.UpdateMotherControllers(currentOperation_, ((IController)currentCommandPanel_.localControllers_[i]), typeof(IntThicknessProfilController));
+                        parametersPanel_.UpdateMotherControllers(currentOperation_, currentCommandPanel_.localControllers_[i], typeof(IntThicknessProfilController));
                     else
                         if (currentCommandPanel_.localControllers_[i].GetType().Equals(typeof(IntPathController)))
-                            parametersPanel_.UpdateMotherControllers(currentOperation_, ((IController)currentCommandPanel_.localControllers_[i]), typeof(IntPathController));		
+                            parametersPanel_.UpdateMotherControllers(currentOperation_, currentCommandPanel_.localControllers_[i], typeof(IntPathController));		
 			}
         }
 
@@ -444,8 +441,7 @@ namespace obroRex
 
                     if (operation != null)
                     {
-                        int id = RetrieveOperationID(operation);
-                        Viz.Operation.Run(engine_, id);
+                        Viz.Operation.Run(engine_, RetrieveOperationID(operation));
                         operationList_.UpdateTimings();
                     }
                     else
@@ -549,8 +545,7 @@ namespace obroRex
 
                 // The location is read after Show, so ShowContextualHelp can put the form back
                 // there later.
-                Point p = operationContextualHelpForm_.Location;
-                contextualHelpPanelLocation = p;
+                contextualHelpPanelLocation = operationContextualHelpForm_.Location;
             }
         }
 
@@ -643,8 +638,7 @@ namespace obroRex
                         {
                             if ((commandPanelLocations_[i].operation == currentOperation_))
                             {
-                                Point location = operationForm_.Location;
-                                commandPanelLocations_[i].location = location;
+                                commandPanelLocations_[i].location = operationForm_.Location;
                             }
                         }
 
@@ -735,9 +729,9 @@ namespace obroRex
         /// MainListForm goes to the bottom. previousZOrderForm_ is not reset first, so when no
         /// OperationForm is found the earlier value is kept.
         /// </summary>
-        public static unsafe void SetFormOrder(Viz.Engine *engine_, Form containerForm)
+        public static unsafe void SetFormOrder(Viz.Engine *engine, Form containerForm)
         {
-            if (engine_ != null && containerForm != null)
+            if (engine != null && containerForm != null)
             {
                 for (int i = 0; i < containerForm.MdiChildren.Length; i++)
                 {
@@ -761,8 +755,8 @@ namespace obroRex
                         break;
                     }
                 }
-                SetParametersOrder(engine_, containerForm, true);
-                SetParametersOrder(engine_, containerForm, false);
+                SetParametersOrder(engine, containerForm, true);
+                SetParametersOrder(engine, containerForm, false);
 
                 for (int i = 0; i < containerForm.MdiChildren.Length; i++)
                 {

@@ -228,7 +228,7 @@ namespace obroRex
             this.treeView1.LabelEdit = false;
 
             // The typed label never becomes the node's text as it is: an accepted name is written
-            // below as "identifier (argument)" with the SaveType renameItem kept.
+            // below as "identifier (argument)" with the savedArgumentPart_ renameItem kept.
             e.CancelEdit = true;
 
             // No label: the edit was left unchanged.
@@ -252,7 +252,7 @@ namespace obroRex
             // The edited node, then the variable's other nodes, which may show it under another
             // argument's name (an output read as an input): each keeps its own part after the
             // identifier.
-            this.RenameChildNodes(oldName + this.SaveType, newName + this.SaveType);
+            this.RenameChildNodes(oldName + this.savedArgumentPart_, newName + this.savedArgumentPart_);
             for (int j = 0; j < this.treeView1.Nodes.Count; ++j)
             {
                 TreeNode parent = this.treeView1.Nodes[j];

@@ -9,7 +9,7 @@ namespace obroRex
     public partial class OperationList2 : Form
     {
         /// <summary>
-        /// The engine pointer is only stored and later passed to CopyToClipboard and ExportToFile,
+        /// The engine pointer is stored and read by the list's nodes, timings and scripts,
         /// so the caller must keep it valid for as long as this form lives.
         /// </summary>
         public unsafe OperationList2(Viz.Engine* engine, MainListForm parentForm,OperationHandler operationHandler,Collection<IController> controllers)
@@ -51,7 +51,7 @@ namespace obroRex
             MainListForm parentForm_;
             System.Windows.Forms.TreeNode selectedNode_;
             unsafe Viz.Engine* engine_;
-            string SaveType;
+            string savedArgumentPart_;
 
         #endregion
 
@@ -148,7 +148,6 @@ namespace obroRex
                 // The flag is set only around the select and update calls. Keep both calls between
                 // the two assignments.
                 this.operationHandler_.operationSelectMode_ = true;
-                TreeNode node = this.treeView1.Nodes[currentOperationID];
                 this.treeView1.SelectedNode = this.treeView1.Nodes[currentOperationID];
                 operationItemInfo operationItemInfo = (operationItemInfo)(this.treeView1.Nodes[currentOperationID]).Tag;
 
@@ -216,9 +215,7 @@ namespace obroRex
 
                 if (e.Node.Level == 1)
                 {
-                    System.Drawing.Point Point = nodeBounds.Location;
-                    System.Drawing.Point point2 = nodeBounds.Location;
-                    signPoint = new System.Drawing.Point(point2.X - 36, Point.Y);
+                    signPoint = new System.Drawing.Point(nodeBounds.X - 36, nodeBounds.Y);
 
                     // The plus or minus sign appears only when the node has more than one child.
                     // Otherwise the dotted image is drawn.
@@ -235,27 +232,23 @@ namespace obroRex
                 }
                 else
                 {
-                    System.Drawing.Point Point = nodeBounds.Location;
-                    System.Drawing.Point point2 = nodeBounds.Location;
-                    signPoint = new System.Drawing.Point(point2.X - 52, Point.Y);
+                    signPoint = new System.Drawing.Point(nodeBounds.X - 52, nodeBounds.Y);
 
                     imgSign = this.imageList1.Images[0];
                 } 
 
-                System.Drawing.Graphics imgg = System.Drawing.Graphics.FromImage(imgSign);
-                IntPtr h = imgg.GetHdc();
-                imgg.ReleaseHdc();
+                System.Drawing.Graphics signGraphics = System.Drawing.Graphics.FromImage(imgSign);
+                signGraphics.GetHdc();
+                signGraphics.ReleaseHdc();
 
                 e.Graphics.DrawImage(imgSign, signPoint);
 
-                imgg.Dispose();
+                signGraphics.Dispose();
                 // Each read of imageList1.Images makes a new copy of the image.
                 imgSign.Dispose();
             }
 
-            Point bullPoint = nodeBounds.Location;
-            Point pointt2 = nodeBounds.Location;
-            Point imageP = new System.Drawing.Point(pointt2.X - 20, bullPoint.Y);
+            Point imagePoint = new System.Drawing.Point(nodeBounds.X - 20, nodeBounds.Y);
 
             Image img;
 
@@ -266,17 +259,16 @@ namespace obroRex
             else
                 img = this.imageList1.Images[0];
 
-            System.Drawing.Graphics imgg1 = System.Drawing.Graphics.FromImage(img);
+            System.Drawing.Graphics imageGraphics = System.Drawing.Graphics.FromImage(img);
 
-            IntPtr h1 = imgg1.GetHdc();
-            imgg1.ReleaseHdc();
+            imageGraphics.GetHdc();
+            imageGraphics.ReleaseHdc();
 
-            e.Graphics.DrawImage(img, imageP);
+            e.Graphics.DrawImage(img, imagePoint);
 
-            imgg1.Dispose();
+            imageGraphics.Dispose();
             img.Dispose();
 
-            Rectangle r = nodeBounds;
             if ((e.State & TreeNodeStates.Selected) != 0)
             {
                 // Draw the background and node text for a selected node.
@@ -284,12 +276,12 @@ namespace obroRex
 
                 // Inflating by zero leaves the rectangle unchanged. It only converts it for
                 // DrawString.
-                RectangleF regSelect = Rectangle.Inflate(r, 0, 0);
+                RectangleF regSelect = Rectangle.Inflate(nodeBounds, 0, 0);
                 e.Graphics.DrawString(e.Node.Text, nodeFont, System.Drawing.Brushes.White, regSelect);
             }
             else
             {
-                RectangleF reg = Rectangle.Inflate(r, 0, 0);
+                RectangleF reg = Rectangle.Inflate(nodeBounds, 0, 0);
                 e.Graphics.DrawString(e.Node.Text, nodeFont, System.Drawing.Brushes.Black, reg);
             }
 
@@ -341,8 +333,7 @@ namespace obroRex
                     menuItem.Text = item;
                     // Only the Delete item depends on CheckOperationDeletion. Every other item is
                     // always enabled.
-                    bool tempState = (item.CompareTo("&Delete") != 0) ? true : state;
-                    menuItem.Enabled = tempState;
+                    menuItem.Enabled = (item.CompareTo("&Delete") != 0) ? true : state;
                     menuItem.Click += new EventHandler(menuItem_Click);
                     contextMenu.MenuItems.Add(menuItem);
                 }
@@ -376,20 +367,19 @@ namespace obroRex
             if (this.selectedNode_ != null)
             {
                 MenuItem menu = (MenuItem)sender;
-                string menuItem = menu.Text;
+                string itemText = menu.Text;
 
-                if (menuItem.CompareTo("&Rename") == 0)
+                if (itemText.CompareTo("&Rename") == 0)
                     renameItem();
-                else if (menuItem.CompareTo("&Copy to Clipboard") == 0)
+                else if (itemText.CompareTo("&Copy to Clipboard") == 0)
                     this.parentForm_.CopyToClipboard(this.engine_, this.selectedNode_.Index);
                 else
                 {
                     // Any item text other than Rename or Copy falls into the delete path. A new
                     // menu entry must be handled before this else.
-                    bool toTheEnd = menuItem.CompareTo("&Delete to End") == 0 ? true : false;
-                    bool toDelete = askToDeleteOperation(toTheEnd);
+                    bool toTheEnd = itemText.CompareTo("&Delete to End") == 0 ? true : false;
 
-                    if (toDelete)
+                    if (askToDeleteOperation(toTheEnd))
                     {
                         if (toTheEnd == true)
                             this.operationHandler_.DeleteToEnd(this.selectedNode_.Index);
@@ -401,11 +391,11 @@ namespace obroRex
         }
         private void renameItem()
         {
-            // The label must contain a space, split as "identifier rest". SaveType keeps the
+            // The label must contain a space, split as "identifier rest". savedArgumentPart_ keeps the
             // leading space and everything after it. With no space, IndexOf returns -1 and
             // Substring throws.
             int endPos = this.selectedNode_.Text.IndexOf(' ');
-            this.SaveType = this.selectedNode_.Text.Substring(endPos);
+            this.savedArgumentPart_ = this.selectedNode_.Text.Substring(endPos);
             this.selectedController_ = this.GetController(this.selectedNode_.Text.Substring(0, endPos));
             
             this.treeView1.LabelEdit = true;
@@ -556,8 +546,7 @@ namespace obroRex
                     // show their own menu.
                     if (node == null)
                     {
-                        Point saveLocation = e.Location;
-                        this.contextMenuStrip1.Show(this.treeView1, saveLocation);
+                        this.contextMenuStrip1.Show(this.treeView1, e.Location);
                     }
                 }
             }

@@ -22,13 +22,10 @@ namespace obroRex
         private void InitializeComponent()
         {
             AutoSize = true;
-            Point point = new Point(0, 0);
-            Location = point;
-            Padding padding = new Padding(0);
-            Margin = padding;
+            Location = new Point(0, 0);
+            Margin = new Padding(0);
             Name = "PageContainer";
-            Size size = new Size(200, 100);
-            Size = size;
+            Size = new Size(200, 100);
             ColumnCount = 1;
             ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
             TabIndex = 0;

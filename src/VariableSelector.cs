@@ -9,7 +9,8 @@ namespace obroRex
     /// <summary>
     /// Lets the user bind an operation argument to a variable of an earlier operation instead of
     /// editing its value. The choice is handed to selectorEventDelegate_
-    /// (OperationHandler.ReplaceController), which swaps the argument's controller.
+    /// (OperationHandler.ReplaceController), which binds the argument to it and points the
+    /// argument's controllers at it.
     /// </summary>
     class VariableSelector : IController
     {
@@ -140,8 +141,8 @@ namespace obroRex
 
         /// <summary>
         /// List to engine: nothing is left to write. A choice is bound at once by
-        /// selectorEventDelegate_ (OperationHandler.ReplaceController), which also swaps the
-        /// argument's controller and runs; the engine already holds what the list shows.
+        /// selectorEventDelegate_ (OperationHandler.ReplaceController), which also points the
+        /// argument's controllers at it and runs; the engine already holds what the list shows.
         /// </summary>
         public virtual void UpdateProperty()
         {
