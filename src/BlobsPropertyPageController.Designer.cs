@@ -38,12 +38,12 @@ namespace obroRex
 			}
 		}
 		
-		private void checkBox1_CheckedChanged(Object A_0, EventArgs A_1)
+		private void checkBox1_CheckedChanged(Object sender, EventArgs e)
 		{
 			motherController_.UpdateControl(false, false);
 		}
 		
-		private void checkBox2_CheckedChanged(Object A_0, EventArgs A_1)
+		private void checkBox2_CheckedChanged(Object sender, EventArgs e)
 		{
 			motherController_.UpdateControl(false, false);
 		}
@@ -60,9 +60,9 @@ namespace obroRex
 		
 		public void BuildPropertySheet()
 		{
-			int integerPropertyNode = propertyPageNodes_[0];
-			SetPageTitle (integerPropertyNode, "");
-			AddProperties (integerPropertyNode);
+			int pageNode = propertyPageNodes_[0];
+			SetPageTitle (pageNode, "");
+			AddProperties (pageNode);
 			
 			string        controllerName;
 			controllerName = "";

@@ -68,8 +68,7 @@ namespace obroRex
                 if (this.propertySheet_.localControllers_[i].ControllerName.Substring(0, 3) == "Det")
                 {
                     BoolController controller = (BoolController)propertySheet_.localControllers_[i];
-                    // The byte round trip simply inverts the current Checked value.
-                    controller.checkBox1.Checked = (byte)((controller.checkBox1.Checked == true) ? 0 : 1) != 0;
+                    controller.checkBox1.Checked = !controller.checkBox1.Checked;
                 }
                 i++;
             }

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace obroRex
 {
     /// <summary>
-    /// Property page for edge points; unlike the other pages, its constructor builds nothing, so
+    /// Property page for edge points; its constructor builds nothing, so
     /// BuildPropertySheet must be called before it is shown.
     /// </summary>
     class EdgePointPropertyPageController : PropertySheetController

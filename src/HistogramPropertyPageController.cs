@@ -58,8 +58,7 @@ namespace obroRex
         /// </summary>
         public void AddControlFromExternalController(String controllerName, String targetPageName)
         {
-            System.Windows.Forms.Padding padding = new Padding(12, 3, 0, 0);
-            this.propertyControllers_[0].Control.Margin = padding;
+            this.propertyControllers_[0].Control.Margin = new Padding(12, 3, 0, 0);
             this.AddPropertyExternalControl(propertyControllers_[0].Control, true);
         }
     }

@@ -26,10 +26,10 @@ namespace obroRex
 			try 
 			{
 				numberPages_ = propertyPageNodes_.Count;
-				int integerPropertyNode;
-				integerPropertyNode = 0;
-				SetPageTitle(propertyPageNodes_[integerPropertyNode], "");
-				AddProperties (propertyPageNodes_[integerPropertyNode]);
+				int pageIndex;
+				pageIndex = 0;
+				SetPageTitle(propertyPageNodes_[pageIndex], "");
+				AddProperties (propertyPageNodes_[pageIndex]);
 				success_ = true;
 			}
 			finally 
@@ -41,12 +41,12 @@ namespace obroRex
 			}
 		}
 		
-		private void checkBoxViewScores_CheckedChanged(Object A_0, EventArgs A_1)
+		private void checkBoxViewScores_CheckedChanged(Object sender, EventArgs e)
 		{
 			motherController_.UpdateControl(false, false);
 		}
 		
-		private void checkBoxViewContrasts_CheckedChanged(Object A_0, EventArgs A_1)
+		private void checkBoxViewContrasts_CheckedChanged(Object sender, EventArgs e)
 		{
 			motherController_.UpdateControl(false, false);
 		}

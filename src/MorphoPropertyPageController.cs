@@ -49,17 +49,13 @@ namespace obroRex
 
 					if  (menuType_ == menuType.SubMenu)
 						{
-						    subRadioButtonMenu_.checkedChanged_ =
-						    	(RadioButtonGroupWidget.CheckedChanged)
-						    	System.Delegate.Combine(subRadioButtonMenu_.checkedChanged_, new RadioButtonGroupWidget.CheckedChanged(SubmenuType_ChangeEvent));						
+						    subRadioButtonMenu_.checkedChanged_ += new RadioButtonGroupWidget.CheckedChanged(SubmenuType_ChangeEvent);
 						    subRadioButtonMenu_.Label = "Shape";
 
 						}
 					else
 						{
-						    subTabMenu_.pageChanged_ =
-						    	(TabGroupWidget.PageChanged)
-						    	System.Delegate.Combine(subTabMenu_.pageChanged_, new TabGroupWidget.PageChanged(SubTabMenuChangeEvent));	
+						    subTabMenu_.pageChanged_ += new TabGroupWidget.PageChanged(SubTabMenuChangeEvent);
 						}
 
 					SelectShapeFromCurrentProperties();

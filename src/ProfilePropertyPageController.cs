@@ -58,8 +58,7 @@ namespace obroRex
         {
             this.pictureBox_ = (PictureBox)this.propertyControllers_[0].Control;
 
-            System.Windows.Forms.Padding padding = new Padding(0, 0, 0, 0);
-            this.pictureBox_.Margin = padding;
+            this.pictureBox_.Margin = new Padding(0, 0, 0, 0);
 
             // Any size change rebuilds the whole page.
             pictureBox_.SizeChanged += new EventHandler(pictureBox_SizeChanged);
@@ -109,8 +108,7 @@ namespace obroRex
         {
             if (e.Button == MouseButtons.Right)
             {
-                Point point = e.Location;
-                contextMenu.Show(pictureBox_, point);
+                contextMenu.Show(pictureBox_, e.Location);
             }
         }
 

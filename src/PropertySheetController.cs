@@ -108,9 +108,9 @@ namespace obroRex
 			}
 		}
 
-		protected void SetColSpan(System.Windows.Forms.Control control,int nbbColumn)
+		protected void SetColSpan(System.Windows.Forms.Control control,int columnCount)
 		{
-			propertySheet_.SetColSpan( control, nbbColumn);
+			propertySheet_.SetColSpan( control, columnCount);
 		}
 
 		protected unsafe void AddPropertyExternalControl(System.Windows.Forms.Control control,bool autoSizeRow)
@@ -554,8 +554,8 @@ namespace obroRex
 		public void SetFormOrder(bool forceActivation)
 		{
 			int k,l;
-			Form morphoParametersPanel = null;			
-			Form morphoParameterWindow = null;
+			Form parametersPanel = null;			
+			Form parameterWindow = null;
 			
 			
 			if ( Visible && ( isActiveForm_ || forceActivation ))
@@ -568,10 +568,10 @@ namespace obroRex
 					if ( MdiParent.MdiChildren[k].GetType().Equals(typeof(OperationForm) ))
 					{
 						if ( MdiParent.MdiChildren[k].Name.CompareTo("OperationContextualHelpForm") != 0 )
-							morphoParameterWindow = (Form)MdiParent.MdiChildren[k];
+							parameterWindow = MdiParent.MdiChildren[k];
 					} 
 					else if ( MdiParent.MdiChildren[k].GetType().Equals(typeof(ParametersPanel) ))
-						morphoParametersPanel = (Form)MdiParent.MdiChildren[k];				
+						parametersPanel = MdiParent.MdiChildren[k];				
 				}
 
 				
@@ -580,35 +580,35 @@ namespace obroRex
 					// The Tag marks this window's state for other sheets scanning the children;
 					// a child without a Tag counts as unpinned.
 					Tag = "Pined";
-					if ( morphoParameterWindow != null && morphoParametersPanel != null )
+					if ( parameterWindow != null && parametersPanel != null )
 					{
-						ZOrder.SetZOrderTop(morphoParameterWindow);
-						ZOrder.SetZOrder(morphoParametersPanel, morphoParameterWindow);
-						ZOrder.SetZOrder(this, morphoParametersPanel);
+						ZOrder.SetZOrderTop(parameterWindow);
+						ZOrder.SetZOrder(parametersPanel, parameterWindow);
+						ZOrder.SetZOrder(this, parametersPanel);
 					}					
-					else if ( morphoParameterWindow != null )
+					else if ( parameterWindow != null )
 					{
-						ZOrder.SetZOrderTop(morphoParameterWindow);
-						ZOrder.SetZOrder(this, morphoParameterWindow);
+						ZOrder.SetZOrderTop(parameterWindow);
+						ZOrder.SetZOrder(this, parameterWindow);
 					}
-					else if ( morphoParametersPanel != null )
+					else if ( parametersPanel != null )
 					{
-						ZOrder.SetZOrderTop(morphoParametersPanel);
-						ZOrder.SetZOrder(this, morphoParametersPanel);
+						ZOrder.SetZOrderTop(parametersPanel);
+						ZOrder.SetZOrder(this, parametersPanel);
 					}
 					
 					// Each other pinned window is placed under the previous one, giving a chain
 					// that starts at this window.
-					Form lastForm = (Form)this;
+					Form lastForm = this;
 
 					for (k = 0; k < MdiParent.MdiChildren.Length; k++) 
 					{
 						if ( string.Compare((string)MdiParent.MdiChildren[k].Tag, "Pined") == 0 )
 						{
-							if ( MdiParent.MdiChildren[k] != (Form)this )
+							if ( MdiParent.MdiChildren[k] != this )
 							{
 								ZOrder.SetZOrder(MdiParent.MdiChildren[k], lastForm);
-								lastForm = (Form)MdiParent.MdiChildren[k];
+								lastForm = MdiParent.MdiChildren[k];
 							}
 						}
 
@@ -620,27 +620,27 @@ namespace obroRex
 					Tag = "UnPined";
 					// Unpinned windows are not moved themselves; only the pinned chain is
 					// restacked below the top parameter form.
-					if ( morphoParameterWindow != null || morphoParametersPanel != null )
+					if ( parameterWindow != null || parametersPanel != null )
 					{
 						Form topForm = null;
-						if ( morphoParameterWindow != null )
+						if ( parameterWindow != null )
 						{
-							if ( morphoParametersPanel != null )
+							if ( parametersPanel != null )
 							{
-								ZOrder.SetZOrderTop(morphoParameterWindow);
-								ZOrder.SetZOrder(morphoParametersPanel, morphoParameterWindow);
-								topForm = morphoParametersPanel;
+								ZOrder.SetZOrderTop(parameterWindow);
+								ZOrder.SetZOrder(parametersPanel, parameterWindow);
+								topForm = parametersPanel;
 							}
 							else
 							{
-								ZOrder.SetZOrderTop(morphoParameterWindow);
-								topForm = morphoParameterWindow;
+								ZOrder.SetZOrderTop(parameterWindow);
+								topForm = parameterWindow;
 							}				
 						}
-						else if ( morphoParametersPanel != null )
+						else if ( parametersPanel != null )
 						{
-							ZOrder.SetZOrderTop(morphoParametersPanel);
-							topForm = morphoParametersPanel;
+							ZOrder.SetZOrderTop(parametersPanel);
+							topForm = parametersPanel;
 						}
 
 						for (l = 0; l < MdiParent.MdiChildren.Length; l++) 
@@ -648,7 +648,7 @@ namespace obroRex
 							if ( string.Compare((string)MdiParent.MdiChildren[l].Tag, "Pined") == 0 )
 							{
 								ZOrder.SetZOrder(MdiParent.MdiChildren[l], topForm);
-								topForm = (Form)MdiParent.MdiChildren[l];
+								topForm = MdiParent.MdiChildren[l];
 							}
 						}
 
@@ -775,8 +775,7 @@ namespace obroRex
 				case menuType.SubMenu:
 					if (subRadioButtonMenu_ != null)
 					{
-						string pageName = subRadioButtonMenu_.GetSelectedItemName();
-						return pageName;
+						return subRadioButtonMenu_.GetSelectedItemName();
 					}
 					else return "";
 				case menuType.SubMenuTabs:

@@ -54,8 +54,8 @@ namespace obroRex
         /// </summary>
         public void BuildPropertySheet()
         {
-            TableLayoutPanel controller = (TableLayoutPanel)this.propertyControllers_[0].Control;
-            Panel panel = (Panel)controller.GetControlFromPosition(0, 0);
+            TableLayoutPanel table = (TableLayoutPanel)this.propertyControllers_[0].Control;
+            Panel panel = (Panel)table.GetControlFromPosition(0, 0);
             int i = 0;
             // The first control in the panel that has a Tag is taken as the raw check box. If none
             // has a Tag, the field stays null.
@@ -65,19 +65,16 @@ namespace obroRex
                 {
                     string tag = (string)panel.Controls[i].Tag;
                     this.rawCheckBox_ = (CheckBox)panel.Controls[i];
-                    System.Windows.Forms.Padding padding = new Padding(12, 3, 0, 0);
-                    this.rawCheckBox_.Margin = padding;
+                    this.rawCheckBox_.Margin = new Padding(12, 3, 0, 0);
                     break;
                 }
                 i++;
             }
-            this.fontPictureBox_ = (PictureBox)controller.GetControlFromPosition(0, 1);
-            Padding padding2 = new Padding(12, 3, 0, 0);
-            this.fontPictureBox_.Margin = padding2;
+            this.fontPictureBox_ = (PictureBox)table.GetControlFromPosition(0, 1);
+            this.fontPictureBox_.Margin = new Padding(12, 3, 0, 0);
             this.fontPictureBox_.Paint += new PaintEventHandler(PropertySheetController_Paint);
             // Selects the "Font" page and creates it first if it does not exist yet.
-            bool flag=this.SelectPage("Font", PropertySheetController.menuType.param_);
-            if (!flag)
+            if (!this.SelectPage("Font", PropertySheetController.menuType.param_))
             {
                 this.AddPage("Font");
                 this.SelectPage("Font", PropertySheetController.menuType.param_);

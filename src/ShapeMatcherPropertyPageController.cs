@@ -75,8 +75,7 @@ namespace obroRex
         {
             // Indents the embedded control 12 pixels left and 3 pixels top, so it lines up under
             // the page's property rows.
-            System.Windows.Forms.Padding margtmp = new System.Windows.Forms.Padding( 12, 3, 0, 0 );
-            propertyControllers_[0].Control.Margin = margtmp;
+            propertyControllers_[0].Control.Margin = new System.Windows.Forms.Padding( 12, 3, 0, 0 );
             AddPropertyExternalControl( propertyControllers_[0].Control, true );
             // Spans both columns of the page layout, so the embedded control takes the full width.
             SetColSpan( propertyControllers_[0].Control, 2 );
