@@ -226,10 +226,9 @@ namespace obroRex
 		/// </summary>
 		unsafe private void radioButton_CheckedChanged(object sender, EventArgs e)
 		{
-			const bool TRUE = true;
 			RadioButton rdbButton = (RadioButton)sender;
 
-			if(rdbButton.Checked == TRUE)
+			if(rdbButton.Checked)
 			{
 				// In mixed mode the last radio button is taken to be the "Custom" entry, and it is
 				// kept mutually exclusive with the others by hand.

@@ -86,7 +86,6 @@ namespace obroRex
     /// </summary>
     public virtual bool IsProperty
     {
-      // isProperty_ is never assigned in the code shown, so it keeps its default of false.
       get 
       { 
         return isProperty_; 
@@ -354,7 +353,7 @@ namespace obroRex
     // Local variable declarations.
     unsafe Viz.Engine *engine_;
     /// <summary>
-    /// argumentIndex_ and engine_ are only declared here. argumentNode_ is read through
+    /// argumentIndex_ and engine_ are stored but never read. argumentNode_ is read through
     /// ControllerNode.
     /// </summary>
     int argumentIndex_, argumentNode_;

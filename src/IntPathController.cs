@@ -26,7 +26,7 @@ namespace obroRex
     protected IController manipulatorController_;
     protected IController motherController_;
     /// <summary>
-    /// currentSite_ and currentIsAboveStatus_ are not read in this part of the class.
+    /// currentSite_ and currentIsAboveStatus_ are never read.
     /// </summary>
     unsafe protected Site *currentSite_;
     protected bool currentIsAboveStatus_;
@@ -217,7 +217,6 @@ namespace obroRex
       }
       set
       {
-        // SetManipulatorController is declared in another part of this partial class.
         SetManipulatorController(value);
       }
     }

@@ -38,8 +38,7 @@ namespace obroRex
     protected int profileValue_;
     protected DraggingHandles direction_;
     /// <summary>
-    /// operationName_, profileValue_, direction_ and thickness are not read in this part of the
-    /// class.
+    /// operationName_, direction_ and thickness are never read.
     /// </summary>
     protected string operationName_;
     protected bool thickness;
@@ -109,7 +108,6 @@ namespace obroRex
       if (motherController_ != motherController && manipulatorController_ != null)
       {
         motherController_ = motherController;
-        // ResetProfilePosition is declared in another part of this partial class.
         ResetProfilePosition();
       }
     }

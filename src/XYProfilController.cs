@@ -38,10 +38,9 @@ namespace obroRex
 
         public virtual bool HideCtrl(bool isChildCall)
         {
-            bool isSuccess = false;
-            // Only states below 3 let the controller hide; at 3 or above nothing is changed and
-            // false is returned.
-            if ( (int)argumentState_ < 3 )
+            // Only states below eLocked let the controller hide; at eLocked or above nothing is
+            // changed and false is returned.
+            if ( argumentState_ < controllerState.eLocked )
             {          
                 // Detaching first means the parent no longer lists this controller when it is
                 // hidden and refreshed next.
@@ -56,11 +55,9 @@ namespace obroRex
                     motherController_.UpdateControl(true, false);
                 }
             
-                // Returns true directly; isSuccess stays false and is only the result for the
-                // refused case.
                 return true;
             }                 
-            return isSuccess;
+            return false;
         }
 
         public virtual void ShowCtrl(bool bringToFront)
@@ -186,8 +183,7 @@ namespace obroRex
 
         public virtual Control Control
         {
-         // Null if the instance is not a Control.
-         get{ return this as Control;}
+         get{ return this; }
         }
 
         public virtual void SetWindowPossiblity(bool isPossible)
