@@ -67,9 +67,7 @@ namespace obroRex
 		{
 			if (e.Button == MouseButtons.Right)
 			{
-				ContextMenu cm = contextMenu;
-				Point point = e.Location;
-				cm.Show(this, point);
+				contextMenu.Show(this, e.Location);
 			}
 		}
 		

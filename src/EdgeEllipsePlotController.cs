@@ -56,7 +56,7 @@ namespace obroRex
             }
             // The first int of the plot structure is read as a flag. A nonzero value switches the
             // cursor to a cross.
-            if (*(int*)edgePlot_ != 0)
+            if (edgePlot_->visible_ != 0)
             {
                 pictureBox2.Cursor = Cursors.Cross;
             }

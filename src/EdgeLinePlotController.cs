@@ -47,11 +47,7 @@ namespace obroRex
             resizeMutex_ = false;
         }
 
-        /// <summary>
-        /// Declared with new, so this method runs only when called through this class, not through
-        /// a GenericPlotController reference.
-        /// </summary>
-        unsafe public new void ImageForm_MouseDown( object sender, MouseEventArgs e )
+        unsafe public void ImageForm_MouseDown( object sender, MouseEventArgs e )
         {
             if ( e.Button == MouseButtons.Left )
             {

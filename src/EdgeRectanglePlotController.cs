@@ -52,7 +52,7 @@ namespace obroRex
             }
             // The first int of the plot structure is taken as a flag; a nonzero value shows a
             // cross cursor.
-            if (*(int*)edgePlot_ != 0)
+            if (edgePlot_->visible_ != 0)
             {
                 pictureBox2.Cursor = Cursors.Cross;
             }

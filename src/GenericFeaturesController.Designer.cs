@@ -42,12 +42,11 @@ namespace obroRex
             if (automaticResizing_ == true)
             {
                 resizeMutex_ = true;
-                int height, dgwWidth;
+                int dgwWidth;
                 int dgwHeight = dgwWidth = 0;
                 if (this.ColumnCount > 0)
                 {
-                    height = Columns[0].HeaderCell.Size.Height;
-                    dgwHeight = height;
+                    dgwHeight = Columns[0].HeaderCell.Size.Height;
                 }
                 if (RowCount > 0)
                 {

@@ -39,9 +39,8 @@ namespace obroRex
         {
             if (e.Button == MouseButtons.Right)
             {
-                Point point = e.Location;
                 // The menu is shown at the click point, relative to the canvas clicked.
-                contextMenu.Show(pictureBox2, point);
+                contextMenu.Show(pictureBox2, e.Location);
             }
         }
 
