@@ -14,10 +14,10 @@ internal partial class Module1
 	internal unsafe static int UnloadSignaled;
 
 	[FixedAddressValueType]
-	internal static b.Progress ThreadProgress;
+	internal static CrtImplementationDetails.Progress ThreadProgress;
 
 	[FixedAddressValueType]
-	internal static b.Progress StartupProgress;
+	internal static CrtImplementationDetails.Progress StartupProgress;
 
 	[FixedAddressValueType]
 	internal unsafe static int UnloadHookCount;
@@ -26,10 +26,10 @@ internal partial class Module1
 	internal unsafe static bool IsInitialized;
 
 	[FixedAddressValueType]
-	internal static b.Progress AppDomainProgress;
+	internal static CrtImplementationDetails.Progress AppDomainProgress;
 
 	[FixedAddressValueType]
-	internal static b.Progress ShutdownProgress;
+	internal static CrtImplementationDetails.Progress ShutdownProgress;
 
 	[FixedAddressValueType]
 	internal unsafe static delegate*<void>* __onexitend_app_domain;
@@ -1731,7 +1731,7 @@ internal partial class Module1
 
 	internal static unsafe ulong MaxSizeEy(std.ey* self, std._Nil unused)
 	{
-		return 18446744073709551615uL;
+		return ulong.MaxValue;
 	}
 
 	internal static unsafe sbyte* AllocateBytes(std.ey* self, ulong _Count)
@@ -1808,7 +1808,7 @@ internal partial class Module1
 
 	internal static unsafe ulong MaxSizeFq(std.fq* _Al)
 	{
-		return 18446744073709551615uL;
+		return ulong.MaxValue;
 	}
 
 	internal static unsafe char* AllocateWideChars(std.fr* self, ulong _Count)
@@ -1864,7 +1864,7 @@ internal partial class Module1
 
 	internal static unsafe ulong MaxSizeFqAlt(std.fq* self)
 	{
-		return 18446744073709551615uL;
+		return ulong.MaxValue;
 	}
 
 	internal static unsafe std.gb* CastGaToGbAlt(std.ga* self)
@@ -2082,20 +2082,19 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe int CompareWideRanges(char* _Left, ulong _Left_size, char* _Right, ulong _Right_size)
 	{
-		ulong val;
+		ulong prefixLength;
 		if (_Left_size < _Right_size)
 		{
-			val = _Left_size;
+			prefixLength = _Left_size;
 		}
 		else
 		{
-			val = _Right_size;
+			prefixLength = _Right_size;
 		}
-		ulong _Num = val;
-		int num = bhw(_Left, _Right, _Num);
-		if (num != 0)
+		int prefixOrder = bhw(_Left, _Right, prefixLength);
+		if (prefixOrder != 0)
 		{
-			return num;
+			return prefixOrder;
 		}
 		if (_Left_size >= _Right_size)
 		{
@@ -2244,7 +2243,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool IsEqualBb(std.bb* self, std.bb* _Right)
 	{
-		return (byte)((*(long*)self == *(long*)_Right) ? 1u : 0u) != 0;
+		return *(long*)self == *(long*)_Right;
 	}
 
 	internal static unsafe std.fx* GetFxFromFh(std.fh* self)
@@ -2282,7 +2281,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool IsNotEqualBa(std.ba* self, std.ba* _Right)
 	{
-		return (byte)((*(long*)self != *(long*)_Right) ? 1u : 0u) != 0;
+		return *(long*)self != *(long*)_Right;
 	}
 
 	internal static unsafe std.bc* InitBcFromNode(std.bc* self, std.fx* _Pnode, std.gd* _Plist)
@@ -2302,13 +2301,13 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool KeysEqualEw(std.ew* self, std.cq* _Keyval1, std.cq* _Keyval2)
 	{
-		return (byte)((brm(_Keyval1, _Keyval2) != 0) ? 1u : 0u) != 0;
+		return brm(_Keyval1, _Keyval2) != 0;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool IsEqualBa(std.ba* self, std.ba* _Right)
 	{
-		return (byte)((*(long*)self == *(long*)_Right) ? 1u : 0u) != 0;
+		return *(long*)self == *(long*)_Right;
 	}
 
 	internal static unsafe std.UnsafeRecord40* GetValueFromBa(std.ba* self)
@@ -2343,7 +2342,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool bug(std.ar* self, std.cq* _Left, std.cq* _Right)
 	{
-		return (byte)((brm(_Left, _Right) == 0) ? 1u : 0u) != 0;
+		return brm(_Left, _Right) == 0;
 	}
 
 	/// <summary>
@@ -2470,7 +2469,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool IsEqualCq(std.cq* _Left, std.cq* _Right)
 	{
-		return (byte)((brm(_Left, _Right) == 0) ? 1u : 0u) != 0;
+		return brm(_Left, _Right) == 0;
 	}
 
 	[SpecialName]
@@ -2844,25 +2843,25 @@ internal partial class Module1
 		// pasting over a selection is judged on the result. For example, with text "12.5", the
 		// selection covering ".5", and '.' typed, the candidate is "12.".
 		string text = textBox.Text.Substring(0, textBox.SelectionStart) + KeyChar + textBox.Text.Substring(textBox.SelectionLength + textBox.SelectionStart);
-		c.__l2.States states = c.__l2.States.Ready;
+		c.__l2.States state = c.__l2.States.Ready;
 		// Small state machine over the candidate text. The first character is accepted whatever it
 		// is. After that, a '-' is rejected, and a second '.' is rejected once a '.' has been
 		// seen. So "-1.5" passes, while "1-2" and "1.2.3" are rejected.
 		for (int i = 0; i < text.Length; i++)
 		{
-			switch (states)
+			switch (state)
 			{
 				case c.__l2.States.Ready:
 					// The first character never triggers a rejection, so a leading '-' or '.' is
 					// allowed. A lone "-" therefore passes even though it is not yet a number.
-					states = (text[i] == '.') ? c.__l2.States.Float : c.__l2.States.Integer;
+					state = (text[i] == '.') ? c.__l2.States.Float : c.__l2.States.Integer;
 					break;
 				case c.__l2.States.Integer:
 					if (text[i] == '-')
 					{
 						return true;
 					}
-					states = (text[i] == '.') ? c.__l2.States.Float : c.__l2.States.Integer;
+					state = (text[i] == '.') ? c.__l2.States.Float : c.__l2.States.Integer;
 					break;
 				case c.__l2.States.Float:
 					if (text[i] == '-' || text[i] == '.')
@@ -2906,16 +2905,14 @@ internal partial class Module1
 		}
 		else
 		{
-			int num;
 			if (A < 0)
 			{
-				num = 0;
+				result = 0;
 			}
 			else
 			{
-				num = Max - 1;
+				result = Max - 1;
 			}
-			result = num;
 		}
 		return result;
 	}
@@ -2972,22 +2969,22 @@ internal partial class Module1
 		Exception innerException,
 		Exception nestedException)
 	{
-		throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+		throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
 	}
 
 	internal static void ThrowModuleLoadException(string errorMessage)
 	{
-		throw new b.ModuleLoadException(errorMessage);
+		throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
 	}
 
 	internal static void ThrowModuleLoadException(string errorMessage, Exception innerException)
 	{
-		throw new b.ModuleLoadException(errorMessage, innerException);
+		throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
 	}
 
 	internal static void RegisterUninitializer(EventHandler handler)
 	{
-		b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+		CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
 	}
 
 	/// <summary>
@@ -3006,7 +3003,7 @@ internal partial class Module1
 		{
 			result = 1;
 		}
-		return (byte)result != 0;
+		return result != 0;
 	}
 
 	[SecuritySafeCritical]
@@ -3031,7 +3028,7 @@ internal partial class Module1
 		{
 			result = 0;
 		}
-		return (byte)result != 0;
+		return result != 0;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -3060,31 +3057,31 @@ internal partial class Module1
 
 	internal static void ResetAppDomainProgress()
 	{
-		AppDomainProgress = b.Progress.NotStarted;
+		AppDomainProgress = CrtImplementationDetails.Progress.NotStarted;
 	}
 
 	internal static void ResetThreadProgress()
 	{
-		ThreadProgress = b.Progress.NotStarted;
+		ThreadProgress = CrtImplementationDetails.Progress.NotStarted;
 	}
 
 	internal static void ResetShutdownProgress()
 	{
-		ShutdownProgress = b.Progress.NotStarted;
+		ShutdownProgress = CrtImplementationDetails.Progress.NotStarted;
 	}
 
 	internal static void ResetStartupProgress()
 	{
-		StartupProgress = b.Progress.NotStarted;
+		StartupProgress = CrtImplementationDetails.Progress.NotStarted;
 	}
 
 	/// <summary>
 	/// Sets the message describing a default-appdomain failure before cat runs.
 	/// </summary>
 	[SecuritySafeCritical]
-	internal unsafe static void ThrowIfDefaultAppDomainFailed(b.LanguageSupport* supp)
+	internal unsafe static void ThrowIfDefaultAppDomainFailed(CrtImplementationDetails.LanguageSupport* supp)
 	{
-		SetLoadFailureMessage((PackedBlock8*)supp, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+		SetLoadFailureMessage((GcRootString*)supp, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
 		cat();
 	}
 
@@ -3094,9 +3091,9 @@ internal partial class Module1
 	/// </summary>
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static void RegisterUnloadEvents(b.LanguageSupport* supp)
+	internal unsafe static void RegisterUnloadEvents(CrtImplementationDetails.LanguageSupport* supp)
 	{
-		SetLoadFailureMessage((PackedBlock8*)supp, "The C++ module failed to load during registration for the unload events.\n");
+		SetLoadFailureMessage((GcRootString*)supp, "The C++ module failed to load during registration for the unload events.\n");
 		RegisterUninitializer(new EventHandler(HandleUnloadEvent));
 	}
 
@@ -3149,7 +3146,7 @@ internal partial class Module1
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void HandleUnloadFailure(b.LanguageSupport* supp, Exception innerException)
+	internal unsafe static void HandleUnloadFailure(CrtImplementationDetails.LanguageSupport* supp, Exception innerException)
 	{
 		// Mirrors the unload path for a failed load. Any error raised while cleaning up is wrapped
 		// together with the original load error, so neither exception is lost.
@@ -3173,22 +3170,22 @@ internal partial class Module1
 	}
 
 	[SecurityCritical]
-	internal unsafe static b.LanguageSupport* AllocateHandleSlot(b.LanguageSupport* supp)
+	internal unsafe static CrtImplementationDetails.LanguageSupport* AllocateHandleSlot(CrtImplementationDetails.LanguageSupport* supp)
 	{
-		AllocGcHandle((PackedBlock8*)supp);
+		AllocGcHandle((GcRootString*)supp);
 		return supp;
 	}
 
 	[SecurityCritical]
-	internal unsafe static void FreeHandleSlot(b.LanguageSupport* supp)
+	internal unsafe static void FreeHandleSlot(CrtImplementationDetails.LanguageSupport* supp)
 	{
-		FreeGcHandle((PackedBlock8*)supp);
+		FreeGcHandle((GcRootString*)supp);
 	}
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-	internal unsafe static void LoadModuleSafely(b.LanguageSupport* supp)
+	internal unsafe static void LoadModuleSafely(CrtImplementationDetails.LanguageSupport* supp)
 	{
 		// Records whether the counter was incremented, so the failure path decrements it only when
 		// it was actually raised.
@@ -3198,7 +3195,7 @@ internal partial class Module1
 		{
 			// The failure message is set before each stage. On failure, whatever message was
 			// stored last is what the ModuleLoadException reports.
-			SetLoadFailureMessage((PackedBlock8*)supp, "The C++ module failed to load.\n");
+			SetLoadFailureMessage((GcRootString*)supp, "The C++ module failed to load.\n");
 			// The increment sits in a finally of a constrained region so that a thread abort
 			// cannot land between incrementing and setting successfulIncrement. Without this, the
 			// counter and the flag could disagree.
@@ -3221,7 +3218,7 @@ internal partial class Module1
 			}
 			// Always throws. The GC handle must already hold a string, because
 			// GetLoadFailureMessage casts its target to string.
-			ThrowModuleLoadException(GetLoadFailureMessage((PackedBlock8*)supp), innerException);
+			ThrowModuleLoadException(GetLoadFailureMessage((GcRootString*)supp), innerException);
 		}
 		catch
 		{
@@ -3229,7 +3226,7 @@ internal partial class Module1
 			{
 				HandleUnloadFailure(supp, null);
 			}
-			ThrowModuleLoadException(GetLoadFailureMessage((PackedBlock8*)supp), null);
+			ThrowModuleLoadException(GetLoadFailureMessage((GcRootString*)supp), null);
 		}
 	}
 
@@ -3238,20 +3235,18 @@ internal partial class Module1
 	/// and not yet freed.
 	/// </summary>
 	[SecuritySafeCritical]
-	internal unsafe static string GetLoadFailureMessage(PackedBlock8* context)
+	internal unsafe static string GetLoadFailureMessage(GcRootString* context)
 	{
 		// Reads the handle stored in the first word of context.
-		IntPtr intPtr = new IntPtr(*(void**)context);
-		return (string)((GCHandle)intPtr).Target;
+		return (string)((GCHandle)new IntPtr(*(void**)context)).Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static PackedBlock8* SetLoadFailureMessage(PackedBlock8* context, string errorMessage)
+	internal unsafe static GcRootString* SetLoadFailureMessage(GcRootString* context, string errorMessage)
 	{
 		// The handle is reused in place; only its target changes.
-		IntPtr intPtr = new IntPtr(*(void**)context);
-		GCHandle handle = (GCHandle)intPtr;
+		GCHandle handle = (GCHandle)new IntPtr(*(void**)context);
 		handle.Target = errorMessage;
 		return context;
 	}
@@ -3262,20 +3257,18 @@ internal partial class Module1
 	/// </summary>
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FreeGcHandle(PackedBlock8* context)
+	internal unsafe static void FreeGcHandle(GcRootString* context)
 	{
-		IntPtr intPtr = new IntPtr(*(void**)context);
-		((GCHandle)intPtr).Free();
+		((GCHandle)new IntPtr(*(void**)context)).Free();
 		*(void**)context = null;
 	}
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal unsafe static PackedBlock8* AllocGcHandle(PackedBlock8* context)
+	internal unsafe static GcRootString* AllocGcHandle(GcRootString* context)
 	{
 		// The handle is allocated with a null target. SetLoadFailureMessage fills it in later.
-		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-		*(void**)context = intPtr.ToPointer();
+		*(void**)context = ((IntPtr)GCHandle.Alloc(null)).ToPointer();
 		return context;
 	}
 
@@ -3301,7 +3294,7 @@ internal partial class Module1
 		{
 			// The handle itself is boxed as a ValueType; callers must unwrap its Target
 			// themselves.
-			return (ValueType)GCHandle.FromIntPtr(new IntPtr(StoredHandle));
+			return GCHandle.FromIntPtr(new IntPtr(StoredHandle));
 		}
 		return null;
 	}
@@ -3331,7 +3324,7 @@ internal partial class Module1
 		{
 			result = 1;
 		}
-		return (byte)result != 0;
+		return result != 0;
 	}
 
 	/// <summary>
@@ -3436,14 +3429,12 @@ internal partial class Module1
 	[SecurityCritical]
 	internal unsafe static int _initatexit_m()
 	{
-		bool value = true;
 		int result = 0;
 		// The table is allocated only if the lock object exists after entering the scope.
 		// Otherwise 0 is returned and no table is set up.
-		if (InitializeLockAndCheck() == value)
+		if (InitializeLockAndCheck())
 		{
-			IntPtr intPtr = Marshal.AllocHGlobal(256);
-			bfp = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+			bfp = (delegate*<void>*)EncodePointer(Marshal.AllocHGlobal(256).ToPointer());
 			bft = bfp;
 			bfq = 32uL;
 			result = 1;
@@ -3459,11 +3450,9 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static int _initatexit_app_domain()
 	{
-		bool value = true;
-		if (InitializeLockAndCheck() == value)
+		if (InitializeLockAndCheck())
 		{
-			IntPtr intPtr = Marshal.AllocHGlobal(256);
-			__onexitbegin_app_domain = (delegate*<void>*)EncodePointer(intPtr.ToPointer());
+			__onexitbegin_app_domain = (delegate*<void>*)EncodePointer(Marshal.AllocHGlobal(256).ToPointer());
 			__onexitend_app_domain = __onexitbegin_app_domain;
 			__exit_list_size_app_domain = 32uL;
 		}
@@ -3473,7 +3462,7 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static ModuleHandle GetThisModuleHandle()
 	{
-		return typeof(b.ThisModule).Module.ModuleHandle;
+		return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
 	}
 
 	/// <summary>

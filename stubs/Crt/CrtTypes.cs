@@ -19,8 +19,9 @@ internal struct HINSTANCE__ { }
 
 internal struct _EXCEPTION_POINTERS { }
 
-// Module1 views a b.LanguageSupport as one, and keeps a GCHandle in its first word.
-internal struct PackedBlock8 { }
+// Holds a GC handle to the load-failure message string in its first word, as C++/CLI's
+// gcroot<String^> does. Module1 views a CrtImplementationDetails.LanguageSupport as one.
+internal struct GcRootString { }
 
 internal enum _crt_argv_mode { }
 

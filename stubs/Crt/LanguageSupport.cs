@@ -1,11 +1,11 @@
 // Declaration-only shell standing in for the C++ runtime of the original mixed assembly: the
-// module-startup types of the C++/CLI runtime (namespace b, beside ModuleUninitializer) that
-// src/Module1.cs names. Never called at run time: the startup and unload paths that use them
-// (LoadModuleSafely, HandleUnloadFailure, ...) are not reached by the program.
+// module-startup types of the C++/CLI runtime (namespace CrtImplementationDetails, beside
+// ModuleUninitializer) that src/Module1.cs names. Never called at run time: the startup and unload
+// paths that use them (LoadModuleSafely, HandleUnloadFailure, ...) are not reached by the program.
 //
 // Only the members Module1 uses are declared.
 
-namespace b
+namespace CrtImplementationDetails
 {
 	using System;
 
@@ -16,7 +16,7 @@ namespace b
 
 	/// <summary>
 	/// The native startup record. Module1 only passes pointers to it around and views its first
-	/// word as a PackedBlock8.
+	/// word as a GcRootString.
 	/// </summary>
 	internal struct LanguageSupport { }
 
