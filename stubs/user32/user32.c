@@ -7,7 +7,7 @@
  * frame window; the frame is what stacks among its siblings (the MDI children of a parent, or the
  * top-level windows), so every call acts on the frame of the window it is given.
  *
- * Built by src/obroRex.csproj (gcc -shared -fPIC ... -lX11) as libuser32.so next to obroRex.exe;
+ * Built by src/obroRex.csproj (cc -shared -fPIC ... -lX11) as libuser32.so next to obroRex.exe;
  * obroRex.exe.config maps user32.dll to it.
  */
 #include <X11/Xlib.h>
