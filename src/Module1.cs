@@ -1480,7 +1480,7 @@ internal partial class Module1
 		bil(_Ptr, _Count, 2uL);
 	}
 
-	internal static unsafe std.er._Bxty* CastEjToEsBxty(std.ej* self)
+	internal static unsafe std.er._Bxty* CastEjToErBxty(std.ej* self)
 	{
 		return (std.er._Bxty*)self;
 	}
@@ -1515,7 +1515,7 @@ internal partial class Module1
 		bil(_Ptr, _Count, 1uL);
 	}
 
-	internal static unsafe std.es._Bxty* CastEkToErBxty(std.ek* self)
+	internal static unsafe std.es._Bxty* CastEkToEsBxty(std.ek* self)
 	{
 		return (std.es._Bxty*)self;
 	}
